@@ -1,0 +1,12 @@
+using Xamarin.Forms;
+
+namespace TalbeNex.Effects
+{
+    public partial class TintImage: RoutingEffect
+    {
+        public TintImage(Color color) : base("TalbeNex.TintImage")
+        {
+            this.TintColor = color;
+        }
+    }
+}

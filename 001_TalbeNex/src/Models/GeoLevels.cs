@@ -1,0 +1,81 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using MonkeyCache.FileStore;
+using WSClient.CustomerArea.Request;
+using WSClient.CustomerArea.Response;
+using WSClient.Model;
+
+namespace TalbeNex.Models
+{
+    public class GeoLevels
+    {
+        static readonly GeoLevels instance = new GeoLevels();
+
+        private GeoLevels()
+        {
+        }
+
+        static string CacheKeyGeoLevel2 { get; } = "GEO_LEVEL";
+        static int SHIFT { get; } = 100;
+        public static GeoLevels Instance => instance;
+
+        /// <summary>
+        /// Fetches all levels under a parent in pages of SHIFT rows until the reported total is
+        /// covered; an error ends the loop and returns what was collected so far.
+        /// </summary>
+        public async Task<List<GeoLevel>> SearchGeoLevels(long Father, int levelID)
+        {
+            List<GeoLevel> geoLevels = new List<GeoLevel>();
+            int initLimit = 0;
+            int recordCount;
+            do
+            {
+                var request = new GetGeoLevelsRQ
+                {
+                    Session = TalbeNex.Utility.LocalSave.Get("Session"),
+                    FatherId = Father,
+                    Level = levelID,
+                    Pagination = new Pagination
+                    {
+                        InitLimit = initLimit,
+                        RowCount = SHIFT
+                    }
+                };
+
+                GetGeoLevelsRP response = await request.Send();
+                if (response.AnswerCode != 0)
+                    break;
+
+                // With 250 records the offsets 0, 100 and 200 are requested, then the loop stops
+                // at 300.
+                recordCount = (int)response.Pagination.RecordsTotal;
+                initLimit += SHIFT;
+                geoLevels.AddRange(response.GeoLevelList);
+
+
+            } while (initLimit < recordCount);
+
+            return geoLevels;
+        }
+
+        public async Task<List<GeoLevel>> GetGeoLevels(long fatherId, int levelId)
+        {
+
+            // The key joins level and parent with no separator, so level 1 with parent 23 and
+            // level 12 with parent 3 share the key GEO_LEVEL-123.
+            string K = $"{CacheKeyGeoLevel2}-{levelId}{fatherId}";
+            if (!(Barrel.Current.IsExpired(K)))
+            {
+                // An empty cached list counts as a miss and is fetched again.
+                if (Barrel.Current.Get<List<GeoLevel>>(K).Count > 0)
+                {
+                    return Barrel.Current.Get<List<GeoLevel>>(K);
+                }
+            }
+            List<GeoLevel> response = await Instance.SearchGeoLevels(fatherId, levelId);
+            // Whatever was fetched, even an empty or partial list, is cached for seven days.
+            Barrel.Current.Add(key: K, data: response, expireIn: System.TimeSpan.FromDays(7));
+            return response;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace TalbeNex.Services
+{
+    public interface IBadgeService
+    {
+        void SetBadgeValue(int quantity);
+    }
+}

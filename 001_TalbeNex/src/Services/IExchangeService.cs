@@ -1,0 +1,28 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using WSClient.BackOffice.Response;
+using WSClient.Common;
+using WSClient.Controllers;
+using WSClient.Model;
+using WSClient.Model.Enum;
+using WSClient.Model.Request;
+using WSClient.Model.Response;
+using Utilities = WSClient.Common.Utilities;
+using WSClient.CustomerArea.Response;
+using WSClient.CustomerArea.Request;
+using WSClient.Terminal.Response;
+using WSClient.Terminal.Request;
+
+namespace TalbeNex.Services
+{
+    public interface IExchangeService
+    {
+        Task<ExchangePrizesRP> ExchangePrizes(List<ExchangeablePrize> exchangeablePrizes, ShippingInformation shippingInformation);
+        Task<GetExchangePrizesRP> GetExchangedPrizes(int initLimit, int shift);
+        Task<GetExchangeCodesRP> GetExchangeCodes(int initLimit, int shift);
+        Task<GetMovementsRP> GetMovementsDispersion();
+        Task<AnswerPollRP> SendAnswers(long movementID, string pollID, List<QuestionsAnswers> questionsAnswers);
+        Task<DeliverPrizesRP> DeliverPrizes(long campaignID, string customerID, long prizeID, string exchangeCode);
+        Task<CancelTransactionByIdRP> CancelTransaction(long movementID);
+    }
+}

@@ -1,0 +1,17 @@
+using System.Threading.Tasks;
+using WSClient.Common;
+using WSClient.Controllers;
+using WSClient.Model;
+using WSClient.Model.Enum;
+using WSClient.Model.Request;
+using Utilities = WSClient.Common.Utilities;
+using WSClient.CustomerArea.Response;
+using WSClient.CustomerArea.Request;
+
+namespace TalbeNex.Services
+{
+    public interface IMovementsService
+    {
+        Task<GetMovementsRP> GetMovementsAccumulation(int initLimit, int rowCount);
+    }
+}

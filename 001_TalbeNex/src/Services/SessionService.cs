@@ -1,0 +1,88 @@
+using System;
+using System.Threading.Tasks;
+using TalbeNex.Configuration;
+
+namespace TalbeNex.Services
+{
+    public class SessionService : ISessionService
+    {
+        public SessionService()
+        {
+        }
+
+        //WSClient.CustomerArea.Request.SynchroRQ
+        async public Task<string> CustomerAreaSession()
+        {
+            var synchroRP = await new WSClient.CustomerArea.Request.SynchroRQ().Send();
+            if (synchroRP.Success)
+            {
+                return synchroRP.Session;
+            }
+            return string.Empty;
+        }
+
+        //WSClient.Terminal.Request.SynchroAndLoginRQ
+        async public Task<string> TerminalSessionID()
+        {
+            var request = new WSClient.Terminal.Request.SynchroAndLoginRQ();
+            var log = await request.Send();
+            if (log.Success)
+            {
+                return log.SessionID;
+            }
+            return string.Empty;
+        }
+
+        //WSClient.BackOffice.Request.SynchroRQ, WSClient.BackOffice.Request.LoginRQ
+        async public Task<string> BackOfficeToken()
+        {
+            var backOfficeToken = await new WSClient.BackOffice.Request.SynchroRQ().Send();
+
+            if (backOfficeToken.AnswerCode == 0)
+            {
+                var log = new WSClient.BackOffice.Request.LoginRQ()
+                {
+                    SessionID = backOfficeToken.SessionID
+                };
+                await log.Send();
+
+                return backOfficeToken.SessionID;
+            }
+
+            return string.Empty;
+        }
+
+        //WSClient.Alianzas.request.LoginWSRQ
+        async public Task<string> AlianzasToken()
+        {
+            var request = new WSClient.Alianzas.request.LoginWSRQ
+            {
+                IdDispositivo = (int)Config.Shared.DeviceType,
+            };
+
+            WSClient.Alianzas.response.LoginWSRP result = await request.Send();
+
+            if (result.Success)
+            {
+                return result.Token;
+            }
+
+            return string.Empty;
+        }
+
+        //WSClient.ExternalTransfers.Request.SynchroAndLoginRQ
+        async public Task<string> ExternalTransfersSessionID()
+        {
+            var login = new WSClient.ExternalTransfers.Request.SynchroAndLoginRQ();
+            var log = await login.Send();
+            if (log.Success)
+            {
+                return log.SessionID;
+            }
+            return string.Empty;
+        }
+
+        
+
+    }
+}

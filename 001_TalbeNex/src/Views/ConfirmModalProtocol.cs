@@ -1,0 +1,9 @@
+namespace TalbeNex.Views
+{
+    public interface ConfirmModalProtocol
+    {
+        void ModalCloseEvent();
+        void ModalCancelEvent();
+        void ModalConfirmEvent();
+    }
+}

@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+using WSClient.Common;
+using WSClient.Model;
+
+namespace WSClient.CustomerArea.Response
+{
+    public class GetNotExchangedPrizesRP : WSClient.Response
+    {
+        public List<ExchangePrize> Prizes { get; set; }
+        /// <summary>
+        /// Pagination can only be set inside this assembly, by the request parsers.
+        /// </summary>
+        public Pagination Pagination { get; internal set; }
+        public GetNotExchangedPrizesRP() : base(true)
+        {
+        }
+    }
+}
