@@ -54,10 +54,9 @@ namespace WSClient
 					toReturn.Success = false;
 					return toReturn;
 				}
-				// A plain text test for the success code, either right after the opening tag or
-				// right before the closing one. For success code 0 it looks for "answerCode>0" or
-				// "0</answerCode>".
-				if (!str.Contains (string.Format ("answerCode>{0}", this.SuccessCode ())) && !str.Contains (string.Format ("{0}</answerCode>", this.SuccessCode ()))) 
+				// A plain text test for the whole success code between the answerCode tags. For
+				// success code 0 it looks for "answerCode>0<", so 50 is not taken for 0.
+				if (!str.Contains (string.Format ("answerCode>{0}<", this.SuccessCode ()))) 
 				{
 					// A reply without the success code is not handed to HandleResonde; only its
 					// answer code is read.

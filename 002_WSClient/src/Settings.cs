@@ -67,6 +67,19 @@ namespace WSClient
 		private Settings ()
 		{
 			this.SetConfigPer ();
+			CUSTOMER_AREA_URL = OnServer (CUSTOMER_AREA_URL);
+			TERMINAL_URL = OnServer (TERMINAL_URL);
+			ALIANZAS_URL = OnServer (ALIANZAS_URL);
+		}
+
+		/// <summary>
+		/// With TALBENEX_SERVER set (e.g. http://127.0.0.1:5080), the address keeps its path and
+		/// takes that scheme and host; unset, it stays as it is.
+		/// </summary>
+		public static string OnServer(string url)
+		{
+			string server = System.Environment.GetEnvironmentVariable ("TALBENEX_SERVER");
+			return string.IsNullOrEmpty (server) ? url : server.TrimEnd ('/') + new System.Uri (url).PathAndQuery;
 		}
 
 		/// <summary>

@@ -10,6 +10,7 @@ namespace WSClient.Model
         public string Card { get; set; }
         public short Status { get; set; }
         public string GarrotorCode { get; set; }
+        public string FidelyCode { get; set; }
         public long ParentCustomerId { get; set; }
         public long MlmCustomerId { get; set; }
         public string MlmCustomerCard { get; set; }

@@ -1,5 +1,5 @@
 using System.Linq;
-using Settings;
+using static WSClient.Settings;
 using WSClient.Alianzas.response;
 
 namespace WSClient.Alianzas.request

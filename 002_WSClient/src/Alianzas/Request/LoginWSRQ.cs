@@ -1,4 +1,4 @@
-using Settings;
+using static WSClient.Settings;
 using System.Linq;
 using System.Xml.Linq;
 using WSClient.Alianzas.response;

@@ -4,7 +4,6 @@ using System.Xml.Linq;
 using WSClient.Common;
 using WSClient.CustomerArea.Response;
 using WSClient.Model;
-using WSClient.Webservice;
 
 namespace WSClient.CustomerArea.Request {
     public class GetExchangeCodesRQ : CustomerAreaRQ<GetExchangeCodesRP> {

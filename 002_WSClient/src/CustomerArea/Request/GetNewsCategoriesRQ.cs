@@ -1,12 +1,14 @@
 using WSClient.CustomerArea.Response;
 using WSClient.Model;
 using WSClient.Common;
+using System.Linq;
 using System.Security;
+using System.Xml.Linq;
 
 namespace WSClient.CustomerArea.Request
 {
    /// <summary>
-   /// Request for news categories filtered by name; it supplies no response parser of its own.
+   /// Request for news categories filtered by name.
    /// </summary>
    public class GetNewsCategoriesRQ : CustomerAreaRQ<GetNewsCategoriesRP>
    {
@@ -36,6 +38,19 @@ namespace WSClient.CustomerArea.Request
                               </fid:GetNewsCategoriesRequest>
                            </soapenv:Body>
                         </soapenv:Envelope>";
+      }
+
+      protected override GetNewsCategoriesRP HandleResonde(string responseString)
+      {
+         XDocument doc = XDocument.Parse(responseString);
+         string ns = "{" + Settings.Shared.CUSTOMER_AREA_NS + "}";
+
+         return doc.Descendants()
+            .Where(x => x.Name.LocalName == "GetNewsCategoriesResponse")
+            .Select(x => new GetNewsCategoriesRP
+            {
+               AnswerCode = int.Parse(x.Element(ns + "answerCode").Value)
+            }).First();
       }
       #endregion
    }

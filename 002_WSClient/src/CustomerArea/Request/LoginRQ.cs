@@ -7,7 +7,7 @@ using WSClient.Common;
 using WSClient.CustomerArea.Response;
 using WSClient.Model;
 using WSClient.Model.Enum;
-using WSClient.Settings;
+using static WSClient.Settings;
 
 namespace WSClient.CustomerArea.Request
 {

@@ -4,7 +4,7 @@ using System.Net.Http;
 using System.Security;
 using System.Xml.Linq;
 using WSClient.CustomerArea.Response;
-using WSClient.Settings;
+using static WSClient.Settings;
 
 namespace WSClient.CustomerArea.Request
 {

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Security;
 using System.Xml.Linq;
-using Settings;
+using static WSClient.Settings;
 using WSClient.Common;
 using WSClient.CustomerArea.Response;
 using WSClient.Extensions;

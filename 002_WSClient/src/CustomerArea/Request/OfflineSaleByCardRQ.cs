@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Security;
 using System.Xml.Linq;
-using Settings;
+using static WSClient.Settings;
 using WSClient.Common;
 using WSClient.CustomerArea.Response;
 using WSClient.Model;

@@ -1,12 +1,9 @@
 using System.Linq;
 using System.Security;
 using System.Xml.Linq;
-using WSClient.Customer.Model;
 using WSClient.CustomerArea.Response;
 using WSClient.Extensions;
 using WSClient.Model;
-using WSClient.Provider;
-using WSClient.LoyaltySale.Model;
 
 namespace WSClient.CustomerArea.Request
 

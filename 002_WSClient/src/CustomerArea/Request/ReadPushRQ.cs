@@ -1,10 +1,7 @@
 using System.Linq;
 using System.Xml.Linq;
-using WSClient.Customer.Model;
 using WSClient.CustomerArea.Response;
 using WSClient.Extensions;
-using WSClient.Provider;
-using WSClient.LoyaltySale.Model;
 
 namespace WSClient.CustomerArea.Request
 {

@@ -4,7 +4,7 @@ using System.Linq;
 using WSClient.Terminal.Response;
 using WSClient.Common;
 using WSClient.Model;
-using WSClient.Settings;
+using static WSClient.Settings;
 
 namespace WSClient.Terminal.Request
 {

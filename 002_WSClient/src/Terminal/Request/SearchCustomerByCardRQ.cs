@@ -7,7 +7,7 @@ using WSClient.Common;
 using WSClient.Model;
 using WSClient.Terminal.Response;
 
-using Settings;
+using static WSClient.Settings;
 
 namespace WSClient.Terminal.Request
 {

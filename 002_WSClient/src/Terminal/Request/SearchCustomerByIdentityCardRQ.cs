@@ -7,7 +7,7 @@ using System.Linq;
 using System.Security;
 using System.Xml.Linq;
 using System.Xml.Serialization;
-using Settings;
+using static WSClient.Settings;
 
 namespace WSClient.Terminal.Request
 {
