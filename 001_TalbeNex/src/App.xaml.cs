@@ -51,10 +51,6 @@ namespace TalbeNex
             DependencyService.Register<Services.ExchangeService>();
         }
 
-        protected override void OnStart(){
-            // Handle when your app starts
-        }
-
         protected override void OnSleep()
         {
             // Handle when your app sleeps

@@ -3,7 +3,6 @@ using System.Windows.Input;
 using TalbeNex.Configuration;
 using TalbeNex.Models;
 using TalbeNex.Models.Session;
-using TalbeNex.Controls;
 using TalbeNex.Resx;
 using TalbeNex.Services;
 using TalbeNex.Utility;
@@ -333,7 +332,7 @@ namespace TalbeNex
                 // If the HeadingBlack3 resource is missing, headingStyle is null and the label
                 // keeps its default style, with the explicit font settings below still applied.
                 Application.Current.Resources.TryGetValue("HeadingBlack3", out var headingStyle);
-                grid.Children.Add(new Label
+                var label = new Label
                 {
                     Text = r.Label,
                     Style = (Style)headingStyle,
@@ -341,19 +340,21 @@ namespace TalbeNex
                     FontAttributes = FontAttributes.Bold,
                     FontSize = 15,
                     VerticalTextAlignment = TextAlignment.Center,
-                    Margin = new Thickness(0, 10, 5, 10),
-                    [Grid.ColumnProperty] = 1
-                });
+                    Margin = new Thickness(0, 10, 5, 10)
+                };
+                Grid.SetColumn(label, 1);
+                grid.Children.Add(label);
 
                 if (r.HasLine == true)
                 {
-                    grid.Children.Add(new BoxView
+                    var line = new BoxView
                     {
                         BackgroundColor = Color.Black,
-                        Margin = new Thickness(0, 0, 10, 0),
-                        [Grid.RowProperty] = 1,
-                        [Grid.ColumnSpanProperty] = 2
-                    });
+                        Margin = new Thickness(0, 0, 10, 0)
+                    };
+                    Grid.SetRow(line, 1);
+                    Grid.SetColumnSpan(line, 2);
+                    grid.Children.Add(line);
                 }
 
                 return grid;

@@ -19,6 +19,11 @@ namespace TalbeNex.Configuration
         private Config()
         {
             SetConfigPer();
+            LOGIN_SERVICE_ENDPOINT = WSClient.Settings.OnServer(LOGIN_SERVICE_ENDPOINT);
+            CMS_URL = WSClient.Settings.OnServer(CMS_URL);
+            UrlServer = WSClient.Settings.OnServer(UrlServer);
+            LOGIN_SERVICE_KEY = System.Environment.GetEnvironmentVariable("TALBENEX_LOGIN_KEY") ?? LOGIN_SERVICE_KEY;
+            LOGIN_SERVICE_IV = System.Environment.GetEnvironmentVariable("TALBENEX_LOGIN_IV") ?? LOGIN_SERVICE_IV;
         }
 
         public string LOGIN_SERVICE_ENDPOINT;
@@ -79,7 +84,7 @@ namespace TalbeNex.Configuration
 
         public void SetConfigPer()
         {
-            DeviceType = Device.RuntimePlatform == Device.iOS ? DeviceType.iOS : DeviceType.Android;
+            DeviceType = Device.RuntimePlatform == Device.iOS ? DeviceType.IOS : DeviceType.ANDROID;
 
             LOGIN_SERVICE_ENDPOINT = "https://login.example/pe/app/apiauth/apiauth.php";
             LOGIN_SERVICE_USERNAME = "YOUR_LOGIN_SERVICE_USERNAME";

@@ -2,11 +2,8 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using WSClient.BackOffice.Response;
 using WSClient.Common;
-using WSClient.Controllers;
 using WSClient.Model;
 using WSClient.Model.Enum;
-using WSClient.Model.Request;
-using WSClient.Model.Response;
 using Utilities = WSClient.Common.Utilities;
 using WSClient.CustomerArea.Response;
 using WSClient.CustomerArea.Request;
@@ -23,6 +20,6 @@ namespace TalbeNex.Services
         Task<GetMovementsRP> GetMovementsDispersion();
         Task<AnswerPollRP> SendAnswers(long movementID, string pollID, List<QuestionsAnswers> questionsAnswers);
         Task<DeliverPrizesRP> DeliverPrizes(long campaignID, string customerID, long prizeID, string exchangeCode);
-        Task<CancelTransactionByIdRP> CancelTransaction(long movementID);
+        Task<WSClient.BackOffice.Response.CancelTransactionByIdRP> CancelTransaction(long movementID);
     }
 }

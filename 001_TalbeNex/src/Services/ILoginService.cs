@@ -1,6 +1,5 @@
 using System.Threading.Tasks;
 using WSClient.Common;
-using WSClient.Controllers;
 using WSClient.Alianzas.Request;
 using WSClient.Alianzas.Response;
 using WSClient.Alianzas.response;

@@ -1,9 +1,7 @@
 using System.Threading.Tasks;
 using WSClient.Common;
-using WSClient.Controllers;
 using WSClient.Model;
 using WSClient.Model.Enum;
-using WSClient.Model.Request;
 using Utilities = WSClient.Common.Utilities;
 using WSClient.CustomerArea.Response;
 using WSClient.CustomerArea.Request;

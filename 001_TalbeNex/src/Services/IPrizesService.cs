@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using WSClient.Common;
-using WSClient.Controllers;
 using WSClient.Model;
 using WSClient.Model.Enum;
 using Utilities = WSClient.Common.Utilities;

@@ -1,6 +1,5 @@
 using System.Threading.Tasks;
 using WSClient.Common;
-using WSClient.Controllers;
 using WSClient.Model;
 using Response = WSClient.Response;
 using Utilities = WSClient.Common.Utilities;

@@ -1,6 +1,5 @@
 using System.Threading.Tasks;
 using WSClient.Common;
-using WSClient.Controllers;
 using WSClient.CustomerArea.Response;
 using WSClient.Terminal.Response;
 using WSClient.BackOffice.Response;

@@ -146,7 +146,7 @@ namespace TalbeNex.Services
             {
                 Session = Utility.LocalSave.Get("Session"),
                 PlayerId = playerIR,
-                DeviceType = Xamarin.Forms.Device.RuntimePlatform == "iOS" ? WSClient.Model.Enum.DeviceType.iPhone : WSClient.Model.Enum.DeviceType.GAD,
+                DeviceType = Xamarin.Forms.Device.RuntimePlatform == "iOS" ? WSClient.Model.Enum.DeviceType.IOS : WSClient.Model.Enum.DeviceType.ANDROID,
                 Status = 1
 
             };

@@ -1,8 +1,6 @@
 using System;
 using System.Threading.Tasks;
-using TalbeNex.Content;
 using TalbeNex.Models;
-using TalbeNex.Models.Enums;
 using WSClient.Model;
 
 namespace TalbeNex.Services
@@ -57,7 +55,7 @@ namespace TalbeNex.Services
                 Customer = customer
             };
 
-            var result = await request.Send();
+            WSClient.Response result = await request.Send();
 
             if (result.Success)
             {

@@ -22,8 +22,8 @@ nameof(Current), typeof(string), typeof(FooterTemplate), default(string), Bindin
             // Every footer instance shares one view model, so all footers show the same current
             // page and busy state.
             BindingContext = FooterViewModel.Shared;
-            SetBinding(CurrentProperty, nameof(FooterViewModel.Current));
-            SetBinding(IsBussyProperty, nameof(FooterViewModel.IsBussy));
+            this.SetBinding(CurrentProperty, nameof(FooterViewModel.Current));
+            this.SetBinding(IsBussyProperty, nameof(FooterViewModel.IsBussy));
         }
 
         public string Current

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.ComponentModel;
-using TalbeNex.Controls;
 using TalbeNex.Models;
 using TalbeNex.Views;
 using Xamarin.CommunityToolkit.Extensions;

@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using WSClient.Terminal.Response;
 using WSClient.Terminal.Request;
-using TalbeNex.Interface;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 

@@ -15,6 +15,8 @@ namespace TalbeNex.ViewModels
             get { return _shared; }
         }
 
+        private Color _homeColor, prizeColor, kartColor, newsColor, heartColor;
+
 
         /// <summary>
         /// Each colour setter raises a change on every assignment, even when the value is the same.

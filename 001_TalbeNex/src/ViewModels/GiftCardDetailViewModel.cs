@@ -3,6 +3,7 @@ using TalbeNex.Configuration;
 using TalbeNex.Models;
 using TalbeNex.Services;
 using TalbeNex.Utility;
+using TalbeNex.Views;
 using Newtonsoft.Json;
 using System;
 using Xamarin.CommunityToolkit.UI.Views;

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using TalbeNex.Models;
 using Xamarin.Forms;
 using TalbeNex.Utility;
+using TalbeNex.Views;
 using SkiaSharp;
 using SkiaSharp.Views.Forms;
 using WSClient.Model;

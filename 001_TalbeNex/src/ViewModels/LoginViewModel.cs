@@ -1,5 +1,4 @@
 using System.Threading.Tasks;
-using WSClient.Enum;
 using WSClient.Model;
 using WSClient.Terminal.Response;
 using Xamarin.Forms;

@@ -1,6 +1,5 @@
 using System;
 using TalbeNex.Services;
-using WSClient.Enum;
 using Xamarin.Forms;
 using System.Collections.Generic;
 using WSClient.Model;

@@ -95,7 +95,7 @@ namespace TalbeNex.ViewModels
                     });
             }
 
-            var resWish = await prizesService.UpdateWishlist(Session.CustomerProfile.Instance.Id.ToString(), prizesUpdate);
+            var resWish = await prizesService.UpdateWishlist(Models.Session.CustomerProfile.Instance.Id.ToString(), prizesUpdate);
 
             // Local list and database change only after the service accepts the update, so a
             // failure leaves both as they were.

@@ -238,7 +238,7 @@ namespace TalbeNex.ViewModels
         {
             // Marking as read is fire and forget; navigation does not wait for it or check its
             // result.
-            _ = newsService.ReadNewsRQ(t.Id);
+            newsService.ReadNewsRQ(t.Id);
 
             New newNews = TrainigList.Where(it => it.Id == t.Id).First();
             int index = TrainigList.IndexOf(newNews);

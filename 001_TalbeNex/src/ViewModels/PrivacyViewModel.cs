@@ -7,7 +7,6 @@ using WSClient;
 using WSClient.Alianzas.response;
 using Newtonsoft.Json;
 using TalbeNex.Utility;
-using WSClient.Core.Model.Response;
 using TalbeNex.Views;
 using TalbeNex.Resx;
 using MonkeyCache.FileStore;

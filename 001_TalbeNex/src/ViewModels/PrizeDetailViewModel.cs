@@ -7,7 +7,6 @@ using WSClient;
 using WSClient.Alianzas.response;
 using Newtonsoft.Json;
 using TalbeNex.Utility;
-using WSClient.Core.Model.Response;
 namespace TalbeNex.ViewModels
 {
     public class PrizeDetailViewModel : BaseViewModel

@@ -330,7 +330,7 @@ namespace TalbeNex.ViewModels
             while (i < WishList.Count)
             {
                 PrizeRO prize = PrizesHolder.Shared.Prizes.Find((PrizeRO it) => it.Id == WishList[i].Id);
-                if (prize != null && Cart.Current.Items.Where((PrizeCart it) => it.Prize.Id == prize.Id).Count() == 0 && WishList[i].Points <= Session.CustomerProfile.Instance.Points)
+                if (prize != null && Cart.Current.Items.Where((PrizeCart it) => it.Prize.Id == prize.Id).Count() == 0 && WishList[i].Points <= Models.Session.CustomerProfile.Instance.Points)
                 {
                     WishListPrize.Add(PrizesHolder.Shared.Prizes.Find((PrizeRO it) => it.Id == WishList[i].Id));
                 }
@@ -393,7 +393,7 @@ namespace TalbeNex.ViewModels
 
             var servicio = this.prizesService;
 
-            return (await servicio.UpdateWishlist(Session.CustomerProfile.Instance.Id.ToString(), request)).Success;
+            return (await servicio.UpdateWishlist(Models.Session.CustomerProfile.Instance.Id.ToString(), request)).Success;
         }
 
         public void ApplyFilter(List<ClassificationPrize> list)

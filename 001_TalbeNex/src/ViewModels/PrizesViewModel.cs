@@ -174,7 +174,7 @@ namespace TalbeNex.ViewModels
             }
             var servicio = this.prizesService;
 
-            return (await servicio.UpdateWishlist(Session.CustomerProfile.Instance.Id.ToString(), request)).Success;
+            return (await servicio.UpdateWishlist(Models.Session.CustomerProfile.Instance.Id.ToString(), request)).Success;
         }
 
         /// <summary>

@@ -30,7 +30,7 @@ namespace TalbeNex.ViewModels
 
             IsBusy = true;
 
-            var termsData = await Session.DynamicInfoContent.SearchInfoContent(termsId);
+            var termsData = await Models.Session.DynamicInfoContent.SearchInfoContent(termsId);
             var s = termsData.response.StaticContentBody;
 
             // iOS uses a larger font size (48px against 18px).

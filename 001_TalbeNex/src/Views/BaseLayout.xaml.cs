@@ -21,7 +21,7 @@ namespace TalbeNex.Views
             notificationTopFrameStyle.Setters.Add(new Setter { Property = VisualElement.WidthRequestProperty, Value = 13d });
             notificationTopFrameStyle.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = AppResource("Secondary") });
             notificationTopFrameStyle.Setters.Add(new Setter { Property = View.MarginProperty, Value = PlatformValue(new Thickness(6, 6), new Thickness(6, 7)) });
-            notificationTopFrameStyle.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = PlatformValue(new Thickness(2), new Thickness(3)) });
+            notificationTopFrameStyle.Setters.Add(new Setter { Property = Xamarin.Forms.Layout.PaddingProperty, Value = PlatformValue(new Thickness(2), new Thickness(3)) });
 
             var menuButtonStyle = new Style(typeof(ImageButton));
             menuButtonStyle.Setters.Add(new Setter { Property = ImageButton.SourceProperty, Value = ImageSource.FromFile("header_icon_menu.png") });
@@ -129,7 +129,7 @@ namespace TalbeNex.Views
             Grid.SetRow(content, 4);
             header.Children.Add(content);
 
-            layout.Children.Add(header);
+            ((ICollection<View>)layout.Children).Add(header);
 
             pointsButton = new Xamarin.Forms.PancakeView.PancakeView();
             pointsButton.Rotation = -90;
@@ -144,7 +144,7 @@ namespace TalbeNex.Views
             RelativeLayout.SetYConstraint(pointsButton, PlatformValue(
                 Constraint.RelativeToParent(parent => parent.Height * 0.55 + 80),
                 Constraint.RelativeToParent(parent => parent.Height * 0.6 + 80)));
-            layout.Children.Add(pointsButton);
+            ((ICollection<View>)layout.Children).Add(pointsButton);
 
             pointsLabel = new Label();
             pointsLabel.VerticalOptions = LayoutOptions.End;
@@ -162,7 +162,7 @@ namespace TalbeNex.Views
                 Constraint.RelativeToParent(parent => parent.Height * 0.55 + 80),
                 Constraint.RelativeToParent(parent => parent.Height * 0.6 + 80)));
             pointsLabel.Margin = PlatformValue(new Thickness(0, 0, 0, 10), new Thickness(0, 0, 0, 5));
-            layout.Children.Add(pointsLabel);
+            ((ICollection<View>)layout.Children).Add(pointsLabel);
 
             redeemButton = new Xamarin.Forms.PancakeView.PancakeView();
             redeemButton.Rotation = -90;
@@ -177,7 +177,7 @@ namespace TalbeNex.Views
             RelativeLayout.SetYConstraint(redeemButton, PlatformValue(
                 Constraint.RelativeToParent(parent => parent.Height * 0.55 - 55),
                 Constraint.RelativeToParent(parent => parent.Height * 0.6 - 55)));
-            layout.Children.Add(redeemButton);
+            ((ICollection<View>)layout.Children).Add(redeemButton);
 
             redeemButtonLabel = new Label();
             redeemButtonLabel.Rotation = -90;
@@ -198,14 +198,14 @@ namespace TalbeNex.Views
             var redeemTap = new TapGestureRecognizer();
             redeemTap.Tapped += TapGestureRecognizer_Tapped2;
             redeemButtonLabel.GestureRecognizers.Add(redeemTap);
-            layout.Children.Add(redeemButtonLabel);
+            ((ICollection<View>)layout.Children).Add(redeemButtonLabel);
 
             var activityIndicator = new CustomActivityIndicator();
             RelativeLayout.SetHeightConstraint(activityIndicator, Constraint.RelativeToParent(parent => parent.Height));
             RelativeLayout.SetWidthConstraint(activityIndicator, Constraint.RelativeToParent(parent => parent.Width));
             activityIndicator.SetBinding(VisualElement.IsVisibleProperty, "IsBusy");
             activityIndicator.SetBinding(CustomActivityIndicator.IsRunningProperty, "IsBusy");
-            layout.Children.Add(activityIndicator);
+            ((ICollection<View>)layout.Children).Add(activityIndicator);
 
             root.Children.Add(layout);
             Content = root;
@@ -214,7 +214,8 @@ namespace TalbeNex.Views
         private static object AppResource(string key)
         {
             // Throws KeyNotFoundException if the key is missing from the application resources.
-            return Application.Current.Resources[key];
+            // TryGetValue also searches the dictionaries merged by Source; the indexer does not.
+            return Application.Current.Resources.TryGetValue(key, out var value) ? value : throw new KeyNotFoundException(key);
         }
 
         private static T PlatformValue<T>(T android, T ios)

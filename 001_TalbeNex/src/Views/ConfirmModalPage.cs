@@ -2,6 +2,7 @@ using System;
 using TalbeNex.CustomControl;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
+using Application = Xamarin.Forms.Application;
 
 namespace TalbeNex.Views
 {

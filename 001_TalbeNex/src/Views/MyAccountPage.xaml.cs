@@ -1,4 +1,3 @@
-using TalbeNex.Controls;
 using TalbeNex.CustomControl;
 using TalbeNex.ViewModels;
 using TalbeNex.Resx;

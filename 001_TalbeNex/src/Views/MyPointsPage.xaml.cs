@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace TalbeNex.Views
 {
-    [XamlFilePath("Views/MyPointsPage.xaml")]
     public partial class MyPointsPage : ContentPage
     {
         /// <summary>

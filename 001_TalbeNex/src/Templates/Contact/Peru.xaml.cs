@@ -2,7 +2,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 namespace TalbeNex.Templates.Contact
 {
-    [XamlFilePathAttribute("Templates/Contact/Peru.xaml")]
     public partial class Peru : ContentView
     {
         /// <summary>

@@ -8,11 +8,11 @@ namespace TalbeNex.CustomControl
     /// a clipped frame.
     /// </summary>
     [Preserve (AllMembers = true)]
-    public class MapImage : Frame
+    public class AtlasImage : Frame
     {
         private Image Image { get; set; }
 
-        public MapImage()
+        public AtlasImage()
         {
 
             Padding = new Thickness(0);
@@ -27,7 +27,7 @@ namespace TalbeNex.CustomControl
             Content = image;
         }
 
-        public static BindableProperty SourceProperty = BindableProperty.Create("Source", typeof(string), typeof(MapImage), null, BindingMode.OneWay, null, SourcePropertyChanged);
+        public static BindableProperty SourceProperty = BindableProperty.Create("Source", typeof(string), typeof(AtlasImage), null, BindingMode.OneWay, null, SourcePropertyChanged);
         public string Source
         {
             get { return (string)GetValue(SourceProperty); }
@@ -36,14 +36,14 @@ namespace TalbeNex.CustomControl
 
         private static void SourcePropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            var control = (MapImage)bindable;
+            var control = (AtlasImage)bindable;
             control.Image.Source = (string)newValue;
         }
 
         /// <summary>
         /// Default null for a float property; set ImageHeight explicitly before relying on it.
         /// </summary>
-        public static BindableProperty ImageHeightProperty = BindableProperty.Create("ImageHeight", typeof(float), typeof(MapImage), null, BindingMode.OneWay, null, ImageHeightPropertyChanged);
+        public static BindableProperty ImageHeightProperty = BindableProperty.Create("ImageHeight", typeof(float), typeof(AtlasImage), null, BindingMode.OneWay, null, ImageHeightPropertyChanged);
         public float ImageHeight
         {
             get { return (float)GetValue(ImageHeightProperty); }
@@ -52,13 +52,14 @@ namespace TalbeNex.CustomControl
 
         private static void ImageHeightPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            var control = (MapImage)bindable;
+            var control = (AtlasImage)bindable;
             // Frame height equals one band, so exactly one section is visible.
             control.HeightRequest = (float)newValue;
+            control.Image.HeightRequest = control.Quantity * (float)newValue;
         }
 
 
-        public static BindableProperty ImageWidthProperty = BindableProperty.Create("ImageWidth", typeof(float), typeof(MapImage), null, BindingMode.OneWay, null, ImageWidthPropertyChanged);
+        public static BindableProperty ImageWidthProperty = BindableProperty.Create("ImageWidth", typeof(float), typeof(AtlasImage), null, BindingMode.OneWay, null, ImageWidthPropertyChanged);
         public float ImageWidth
         {
             get { return (float)GetValue(ImageWidthProperty); }
@@ -67,14 +68,14 @@ namespace TalbeNex.CustomControl
 
         private static void ImageWidthPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            var control = (MapImage)bindable;
+            var control = (AtlasImage)bindable;
             control.WidthRequest = (float)newValue;
         }
 
         /// <summary>
         /// Index of the band to show.
         /// </summary>
-        public static BindableProperty CurrentImageProperty = BindableProperty.Create("CurrentImage", typeof(short), typeof(MapImage), null, BindingMode.OneWay, null, CurrentImagePropertyChanged);
+        public static BindableProperty CurrentImageProperty = BindableProperty.Create("CurrentImage", typeof(short), typeof(AtlasImage), null, BindingMode.OneWay, null, CurrentImagePropertyChanged);
         public short CurrentImage
         {
             get { return (short)GetValue(CurrentImageProperty); }
@@ -84,10 +85,27 @@ namespace TalbeNex.CustomControl
 
         private static void CurrentImagePropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            var control = (MapImage)bindable;
+            var control = (AtlasImage)bindable;
             // Offset is index times band height, e.g. 2 × 40 = 80. ImageHeight is read at change
             // time, so set it before CurrentImage.
             control.Image.TranslationY = (short)newValue * control.ImageHeight;
+        }
+
+        /// <summary>
+        /// Number of bands in the image; the image is made that many bands tall, whichever of
+        /// Quantity and ImageHeight is set first.
+        /// </summary>
+        public static BindableProperty QuantityProperty = BindableProperty.Create("Quantity", typeof(int), typeof(AtlasImage), 1, BindingMode.OneWay, null, QuantityPropertyChanged);
+        public int Quantity
+        {
+            get { return (int)GetValue(QuantityProperty); }
+            set { SetValue(QuantityProperty, value); }
+        }
+
+        private static void QuantityPropertyChanged(BindableObject bindable, object oldValue, object newValue)
+        {
+            var control = (AtlasImage)bindable;
+            control.Image.HeightRequest = (int)newValue * control.ImageHeight;
         }
 
 
