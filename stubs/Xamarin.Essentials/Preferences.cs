@@ -11,12 +11,6 @@ namespace Xamarin.Essentials
 
         static string FilePath => Path.Combine(FileSystem.AppDataDirectory, "preferences.json");
 
-        public static bool ContainsKey(string key)
-        {
-            lock (locker)
-                return Load().ContainsKey(key);
-        }
-
         public static void Remove(string key)
         {
             lock (locker)

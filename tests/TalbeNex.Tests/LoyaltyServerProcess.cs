@@ -14,7 +14,7 @@ namespace TalbeNex.Tests
     /// </summary>
     public sealed class LoyaltyServerProcess : IDisposable
     {
-        public const string LoginKey = "TalbeNexSampleLoginKey0000000032", LoginIV = "TalbeNexSampleIV";
+        public const string LoginKey = "TalbeNexSampleKey-0123456789abcd", LoginIV = "TalbeNexSampleIV";
         readonly Process process;
         public string Url { get; }
         public static string Root { get; } = FindRoot();
