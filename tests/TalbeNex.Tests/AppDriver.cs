@@ -68,8 +68,8 @@ namespace TalbeNex.Tests
             for (Element e = view; e != null; e = e.Parent)
                 if (e is VisualElement visual && !visual.IsEnabled)
                     return;
-            if (view is Button button)
-                ((IButtonController)button).SendClicked();
+            if (view is IButtonController button)
+                button.SendClicked();
             else
                 foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>())
                     tap.SendTapped(view);

@@ -122,8 +122,8 @@ namespace TalbeNex.Models
             var key = CustomerProfile.Instance.Id.ToString();
             var text = Preferences.Get($"cart-{key}", null);
 
-            // Null means nothing was ever saved for this customer, which FillKart treats as
-            // leaving the cart untouched.
+            // Null means nothing was ever saved for this customer, which FillKart treats as an
+            // empty cart, so a cart left by the previous customer's session does not show.
             if (text == null)
                 return null;
 
@@ -139,7 +139,7 @@ namespace TalbeNex.Models
 
         public void FillKart()
         {
-            var items = RetrieveInfo();
+            var items = RetrieveInfo() ?? new List<PrizeCart>();
 
             if (items != null)
             {

@@ -62,7 +62,7 @@ namespace TalbeNex.ViewModels
                         PrizeCode = item.Prize.PrizeCode,
                         Quantity = item.Quantity,
                         ShopId = item.Prize.ShopId,
-                        CatalogId = item.Prize.CatalogId,
+                        CatalogId = item.Prize.IdCatalog,
                         PointUse = item.Prize.Points,
                         MoneyUse = item.Prize.MoneyValue
                     },
