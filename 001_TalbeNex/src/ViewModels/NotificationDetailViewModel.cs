@@ -44,7 +44,7 @@ namespace TalbeNex.ViewModels
             if (Notification == null)
             {
                 await Task.Delay(300);
-                await Shell.Current.GoToAsync("/notifications");
+                await Shell.Current.GoToAsync("//HomePage/NotificationPage");
                 return;
             }
 

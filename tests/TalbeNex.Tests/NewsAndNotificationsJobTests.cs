@@ -1,0 +1,140 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Com.OneSignal;
+using Headless;
+using TalbeNex.Models;
+using TalbeNex.ViewModels;
+using TalbeNex.Views;
+using Xamarin.Forms;
+using Xunit;
+
+namespace TalbeNex.Tests
+{
+    public class NewsAndNotificationsJobTests : AppDriver
+    {
+        static AppShell Shell => (AppShell)HeadlessHost.App.MainPage;
+
+        static string Location => HeadlessHost.Invoke(() => Shell.CurrentState.Location.ToString());
+
+        /// <summary>
+        /// The number on the header bell of the shown page.
+        /// </summary>
+        static string Badge => HeadlessHost.Invoke(() => Find<Label>(l => l.Parent is Frame f && f.GestureRecognizers.Count > 0).Text);
+
+        /// <summary>
+        /// A tap on a flyout row, as the flyout's renderer reports it.
+        /// </summary>
+        static Task Flyout(string title) => HeadlessHost.Run(async () => ((IShellController)Shell).OnFlyoutItemSelected(
+            ((IShellController)Shell).GenerateFlyoutGrouping().SelectMany(g => g).OfType<BaseShellItem>().First(i => i.Title == title)));
+
+        /// <summary>
+        /// A tap on a row of the page's CollectionView: the row is realised from its template under the
+        /// list, as a renderer does, and its tap gesture is sent.
+        /// </summary>
+        static Task TapRow(object item) => HeadlessHost.Run(async () =>
+        {
+            var list = Find<CollectionView>();
+            var row = (View)list.ItemTemplate.CreateContent();
+            row.BindingContext = item;
+            list.AddLogicalChild(row);
+            var tapped = Find<View>(v => v.GestureRecognizers.Count > 0, row);
+            foreach (var tap in tapped.GestureRecognizers.OfType<TapGestureRecognizer>())
+                tap.SendTapped(tapped);
+        });
+
+        static Task Push(Dictionary<string, object> data) => HeadlessHost.Run(async () => OneSignal.Current.DeliverNotification(data));
+
+        [Fact]
+        public async Task NewsListsFiltersRefreshesAndOpensAnItemMarkedRead()
+        {
+            await LogIn("10000002", "Clave456");
+            await HeadlessHost.Run(async () =>
+                ((IShellItemController)Shell.tabBar).ProposeSection(Shell.tabBar.Items.First(s => s.CurrentItem.Route == "NewsPage")));
+            var vm = (NewsViewModel)Assert.IsType<NewsPage>(Page).BindingContext;
+            Assert.Equal(new[] { "Todas", "Promociones", "Novedades" }, vm.Categories.Select(c => c.Name));
+            Assert.Equal(4, vm.TrainigList.Count);
+
+            await HeadlessHost.Run(async () => Find<Picker>().SelectedIndex = 1);
+            Assert.Equal(new[] { "Promociones", "Promociones" }, vm.TrainigList.Select(n => n.Category.Name));
+
+            await HeadlessHost.Run(async () => Find<RefreshView>().IsRefreshing = true);
+            Assert.Equal(4, vm.TrainigList.Count);
+            Assert.False(vm.IsRefreshing);
+
+            var unread = vm.TrainigList.First(n => !n.Seen);
+            await TapRow(unread);
+            Assert.Equal("//NewsPage/NewsDetailPage", Location);
+            Assert.NotNull(Text(unread.LongDescription));
+            await TapButton("<< Regresar a Noticias");
+            Assert.IsType<NewsPage>(Page);
+            await HeadlessHost.Run(async () => vm.RefreshList());
+            Assert.True(vm.TrainigList.Single(n => n.Id == unread.Id).Seen);
+        }
+
+        [Fact]
+        public async Task BellListsThePushesAndOpeningTheUnreadOneMarksItReadAndDropsTheBadge()
+        {
+            await LogIn("10000002", "Clave456");
+            Assert.Equal("1", Badge);
+            await HeadlessHost.Run(async () =>
+                ((IButtonController)Find<ImageButton>(b => b.Command == ((BaseViewModel)Page.BindingContext).NotificationsCommand)).SendClicked());
+            var vm = (NotificationViewModel)Assert.IsType<NotificationPage>(Page).BindingContext;
+            Assert.Equal(new long[] { 8102, 8101 }, vm.NotificationList.Select(n => n.Id));
+
+            await TapRow(vm.NotificationList[0]);
+            Assert.Equal("//HomePage/NotificationPage/NotificacionDetailPage", Location);
+            Assert.NotNull(Text("Mira los premios de temporada."));
+            Assert.Equal("0", Badge);
+            await HeadlessHost.Run(() => NotificationsHolder.Shared.SearchNotifications());
+            Assert.All(NotificationsHolder.Shared.Notifications, n => Assert.True(n.Read));
+        }
+
+        [Fact]
+        public async Task PushReceivedRefreshesTheBadge()
+        {
+            await LogIn("10000002", "Clave456");
+            Assert.Equal("1", Badge);
+            await new WSClient.CustomerArea.Request.ReadPushRQ { Session = Utility.LocalSave.Get("Session"), IdMessage = 8102 }.Send();
+            await Push(new Dictionary<string, object>());
+            Assert.Equal("0", Badge);
+        }
+
+        [Fact]
+        public async Task PushOpenedWithItsMessageIdOpensThatNotification()
+        {
+            await LogIn("10000001", "Clave123");
+            await Push(new Dictionary<string, object> { ["messageId"] = 8003 });
+            Assert.Equal("//HomePage/NotificationPage/NotificacionDetailPage", Location);
+            Assert.NotNull(Text("20% menos puntos en parlantes."));
+        }
+
+        [Fact]
+        public async Task PushOfAMessageOutsideTheListFallsBackToTheNotifications()
+        {
+            await LogIn("10000001", "Clave123");
+            await Push(new Dictionary<string, object> { ["messageId"] = 8004 });
+            Assert.Equal("//HomePage/NotificationPage", Location);
+            Assert.Equal(3, NotificationsHolder.Shared.Notifications.Count);
+            Assert.Empty(HeadlessHost.Unhandled);
+        }
+
+        [Fact]
+        public async Task TermsShowTheCmsContent()
+        {
+            await LogIn("10000003", "Clave789");
+            await Flyout("Términos y Condiciones");
+            Assert.IsType<TermsPage>(Page);
+            Assert.Contains("Los puntos se acumulan", HeadlessHost.Invoke(() => ((HtmlWebViewSource)Find<WebView>().Source).Html));
+        }
+
+        [Fact]
+        public async Task ContactShowsThePeruTemplate()
+        {
+            await LogIn("10000003", "Clave789");
+            await Flyout("Contáctanos");
+            Assert.IsType<ContactPage>(Page);
+            Assert.Single(All<Templates.Contact.Peru>());
+        }
+    }
+}
