@@ -237,8 +237,11 @@ namespace TalbeNex
                     Barrel.Current.Empty(key: "PRIZES_KEY");
                     PrizesHolder.Shared.Clear();
                     MyPrizesViewModel.PrizesComplete.Clear();
+                    MyPrizesViewModel.initLimit = 0;
                     MyReferralsViewModel.ReferralComplete.Clear();
+                    MyReferralsViewModel.initLimit = 0;
                     MyPointsViewModel.AcquiredTotal.Clear();
+                    MyPointsViewModel.initLimit = 0;
                     NotificationsHolder.Shared.Notifications.Clear();
                     NewsViewModel.NewsComplete.Clear();
                     SessionManager.Instance.EndTrackSession();
@@ -372,8 +375,11 @@ namespace TalbeNex
             Barrel.Current.Empty(key: "PRIZES_KEY");
             PrizesHolder.Shared.Clear();
             MyPrizesViewModel.PrizesComplete.Clear();
+            MyPrizesViewModel.initLimit = 0;
             MyReferralsViewModel.ReferralComplete.Clear();
+            MyReferralsViewModel.initLimit = 0;
             MyPointsViewModel.AcquiredTotal.Clear();
+            MyPointsViewModel.initLimit = 0;
             NotificationsHolder.Shared.Notifications.Clear();
             NewsViewModel.NewsComplete.Clear();
             SessionManager.Instance.EndTrackSession();

@@ -119,6 +119,7 @@ namespace TalbeNex.ViewModels
 
                 //Limpiar todo el catalogo de premios canjeados
                 ViewModels.MyPrizesViewModel.PrizesComplete.Clear();
+                ViewModels.MyPrizesViewModel.initLimit = 0;
             }
             else
             {

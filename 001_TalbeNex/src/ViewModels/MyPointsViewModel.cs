@@ -13,7 +13,7 @@ namespace TalbeNex.ViewModels
     public class MyPointsViewModel : BaseViewModel
     {
         int SHIFT = 20;
-        static int initLimit = 0;
+        public static int initLimit = 0;
         readonly IMovementsService movementsService;
 
         private bool noInfo;

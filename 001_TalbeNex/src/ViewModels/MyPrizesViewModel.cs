@@ -64,7 +64,7 @@ namespace TalbeNex.ViewModels
         /// </summary>
         public static List<PrizeExchange> PrizesComplete { get; set; } = new List<PrizeExchange>();
 
-        private static int initLimit = 0;
+        public static int initLimit = 0;
 
         // shift de registros por cada consulta
         private int shift = 20;

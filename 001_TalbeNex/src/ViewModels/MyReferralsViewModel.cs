@@ -32,7 +32,7 @@ namespace TalbeNex.ViewModels
         /// </summary>
         public static List<ReferralInfo> ReferralComplete { get; set; } = new List<ReferralInfo>();
 
-        private static int initLimit = 0;
+        public static int initLimit = 0;
         private int _itemTreshold = -1;
         private bool noInfo = false;
         private bool isRefreshing = false;
