@@ -1,0 +1,156 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using Headless;
+using TalbeNex.CustomControl;
+using TalbeNex.ViewModels;
+using TalbeNex.Views;
+using Xamarin.Forms;
+using Xunit;
+
+namespace TalbeNex.Tests
+{
+    /// <summary>
+    /// My points, my prizes, my referrals and my account, opened from the flyout.
+    /// </summary>
+    public class MyAccountJobTests : AppDriver
+    {
+        /// <summary>
+        /// Taps the flyout item with this text and returns the view model of the page it shows.
+        /// </summary>
+        static async Task<T> Flyout<T>(string text)
+        {
+            await HeadlessHost.Run(async () =>
+                ((IMenuItemController)((Shell)HeadlessHost.App.MainPage).Items.First(i => i.Title == text)).Activate());
+            return (T)Page.BindingContext;
+        }
+
+        /// <summary>
+        /// Scrolls to the list's end: its remaining-items command runs while the threshold is on.
+        /// </summary>
+        static Task Scroll() => HeadlessHost.Run(async () =>
+        {
+            var list = Find<CollectionView>();
+            if (list.RemainingItemsThreshold >= 0)
+                list.RemainingItemsThresholdReachedCommand.Execute(null);
+        });
+
+        static Task PullToRefresh() => HeadlessHost.Run(async () => Find<RefreshView>().IsRefreshing = true);
+
+        [Fact]
+        public async Task MyPointsShowsTheHeaderAndTheMovementsPageByPageWithoutKinds7And37()
+        {
+            await LogIn("10000001", "Clave123");
+            var vm = await Flyout<MyPointsViewModel>("Mis puntos");
+            Assert.Contains("12,500", All<Label>(root: (Element)Find<CollectionView>().Header).Select(l => l.Text));
+            // 20 newest movements, 4 of kind 7 or 37 among them.
+            Assert.Equal(16, vm.AcquiredPoints.Count);
+            Assert.Equal("Puntos acumulados: 800", vm.AcquiredPoints[0].Movement);
+            await Scroll();
+            Assert.Equal(19, vm.AcquiredPoints.Count);
+            Assert.Equal("Nueva Tarjeta", vm.AcquiredPoints[18].Description);
+            Assert.DoesNotContain(vm.AcquiredPoints, t => t.Description == "Canje de Premios" || t.Note == "Suscripción push");
+            await Scroll();
+            Assert.Equal(19, vm.AcquiredPoints.Count);
+            await PullToRefresh();
+            Assert.Equal(16, vm.AcquiredPoints.Count);
+        }
+
+        [Fact]
+        public async Task MyPrizesShowsTheRedemptionsPageByPageWithCodeAndTrackingInAnExpandableRow()
+        {
+            await LogIn("10000001", "Clave123");
+            var vm = await Flyout<MyPrizesViewModel>("Mis redenciones");
+            Assert.Equal(20, vm.Prizes.Count);
+            Assert.Equal(new[] { "EX-7003", "EX-7002" }, vm.Prizes.Take(2).Select(p => p.Code));
+            Assert.Equal("Sin Especificar", vm.Prizes[0].TrackingSend.SendingCompany);
+            Assert.Equal("SP-88311", vm.Prizes[1].TrackingSend.TrackingNumber);
+            await Scroll();
+            Assert.Equal("EX-7218", Assert.Single(vm.Prizes.Skip(20)).Code);
+
+            var row = HeadlessHost.Invoke(() =>
+            {
+                var view = (View)Find<CollectionView>().ItemTemplate.CreateContent();
+                view.BindingContext = vm.Prizes[1];
+                return view;
+            });
+            var details = Find<ContentPresenter>(root: row);
+            Assert.NotNull(Text("EX-7002", details));
+            Assert.False(details.IsVisible);
+            await Tap(All<ContentView>(v => v.GestureRecognizers.Count > 0, row).Single());
+            Assert.True(vm.Prizes[1].IsExpanded);
+            Assert.True(details.IsVisible);
+        }
+
+        [Fact]
+        public async Task MyReferralsShowsStatusCampaignAndDatePageByPage()
+        {
+            await LogIn("10000001", "Clave123");
+            var vm = await Flyout<MyReferralsViewModel>("Mis referidos");
+            Assert.Equal(20, vm.ReferralList.Count);
+            var first = vm.ReferralList[0];
+            Assert.Equal(("Ana Torres", "Efectivo", "C3", new DateTime(2025, 1, 5)), (first.Name, first.Status, first.Code, first.Date));
+            await Scroll();
+            Assert.Equal(23, vm.ReferralList.Count);
+            Assert.Equal(("Isabel Aguilar", "Pendiente"), (vm.ReferralList[22].Name, vm.ReferralList[22].Status));
+        }
+
+        [Fact]
+        public async Task MyAccountShowsTheCustomersDataReadOnly()
+        {
+            await LogIn("10000001", "Clave123");
+            await Flyout<MyAccountViewModel>("Mi cuenta");
+            Assert.IsType<MyAccountPeru>(Page);
+            var entries = All<CustomEntry>();
+            // The mobile entry stays empty: FormatMobile takes 10 or more digits, María's has 9.
+            Assert.Equal(new[] { "María", "Rojas", "12 / 04 / 1985", "maria.rojas@example.com" },
+                entries.Select(e => e.Text).Where(t => t != ""));
+            Assert.DoesNotContain(entries, e => e.IsEnabled);
+        }
+
+        [Fact]
+        public async Task EmptyListsShowTheirNoneText()
+        {
+            await LogIn("10000003", "Clave789");
+            Assert.Empty((await Flyout<MyPrizesViewModel>("Mis redenciones")).Prizes);
+            Assert.True(Text("Aún no has adquirido incentivos").IsVisible);
+            Assert.Empty((await Flyout<MyReferralsViewModel>("Mis referidos")).ReferralList);
+            Assert.True(Text("Aún no tienes puntos por referidos").IsVisible);
+        }
+
+        [Fact]
+        public async Task AfterLogOutTheNextCustomersListsStartAtTheirFirstPage()
+        {
+            await LogIn("10000001", "Clave123");
+            foreach (var item in new[] { "Mis puntos", "Mis redenciones", "Mis referidos" })
+            {
+                await Flyout<object>(item);
+                await Scroll();
+            }
+            await Flyout<object>("Cerrar sesión");
+            await LogIn("10000002", "Clave456");
+            Assert.Equal(2, (await Flyout<MyPointsViewModel>("Mis puntos")).AcquiredPoints.Count);
+            Assert.Equal("EX-7004", (await Flyout<MyPrizesViewModel>("Mis redenciones")).Prizes.Single().Code);
+            Assert.Equal("Carla Ríos", (await Flyout<MyReferralsViewModel>("Mis referidos")).ReferralList.Single().Name);
+        }
+
+        [Fact]
+        public async Task AfterARedemptionMyPrizesStartsAtItsFirstPage()
+        {
+            await LogIn("10000001", "Clave123");
+            var wishes = (WishListModalViewModel)Page.BindingContext;
+            await HeadlessHost.Run(async () => wishes.AddToCardCommand.Execute(wishes.WishList.First(p => p.CanReedem)));
+            await HeadlessHost.Run(async () => wishes.CloseCommand.Execute(null));
+            await Flyout<object>("Mis redenciones");
+            await Scroll();
+            // The cart's tab, as tapping it does.
+            await HeadlessHost.Run(() => Shell.Current.GoToAsync("//PrizeCartPage"));
+            await TapButton("Siguiente");
+            await TapButton("REDIMIR");
+            await TapButton("VER MIS REDENCIONES");
+            var vm = Assert.IsType<MyPrizesViewModel>(Page.BindingContext);
+            Assert.Equal(20, vm.Prizes.Count);
+            Assert.Equal("EX-7003", vm.Prizes[1].Code);
+        }
+    }
+}
