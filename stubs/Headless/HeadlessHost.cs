@@ -158,6 +158,10 @@ namespace Headless
         {
             if (App == null)
                 return;
+            // A platform shows a new MainPage in a new root: the modals shown over the old one go with it.
+            if (lastMain != null && App.MainPage != lastMain)
+                while (App.MainPage?.Navigation.ModalStack.Count > 0)
+                    App.MainPage.Navigation.PopModalAsync(false);
             var modals = App.MainPage?.Navigation.ModalStack ?? new List<Page>();
             var chain = new List<Page>();
             for (var page = App.MainPage is Shell || modals.Count == 0 ? App.MainPage : modals[modals.Count - 1]; page != null; page = Inner(page))

@@ -156,7 +156,7 @@ namespace TalbeNex.ViewModels
                     }
                     if (LocalSave.Get("PlayerID") != "" && LocalSave.Get("SendedPlayerID" + NumberClientHolder) == "")
                     {
-                        loginService.SendPlayerID(NumberClientHolder, LocalSave.Get("PlayerId"));
+                        loginService.SendPlayerID(NumberClientHolder, LocalSave.Get("PlayerID"));
                     }
                     await NotificationsHolder.Shared.SearchNotifications();
                     await DynamicFieldsHolder.Shared.SearchDynamicFields();
@@ -202,7 +202,7 @@ namespace TalbeNex.ViewModels
                 var message = $"Existe una nueva versión, actualiza tu aplicación desde la tienda {logo}";
                 ConfirmModalPage modal = new ConfirmModalPage
                 {
-                    Title = title,
+                    TitleConfirm = title,
                     Body = message,
                     CancelText = "Cerrar",
                     ConfirmText = "Actualizar",
