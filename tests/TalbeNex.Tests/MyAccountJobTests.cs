@@ -43,8 +43,8 @@ namespace TalbeNex.Tests
             await LogIn("10000001", "Clave123");
             var vm = await Flyout<MyPointsViewModel>("Mis puntos");
             Assert.Contains("12,500", All<Label>(root: (Element)Find<CollectionView>().Header).Select(l => l.Text));
-            // 20 newest movements, 4 of kind 7 or 37 among them.
-            Assert.Equal(16, vm.AcquiredPoints.Count);
+            // 20 newest movements, 5 of kind 7 or 37 among them (the login's push subscription too).
+            Assert.Equal(15, vm.AcquiredPoints.Count);
             Assert.Equal("Puntos acumulados: 800", vm.AcquiredPoints[0].Movement);
             await Scroll();
             Assert.Equal(19, vm.AcquiredPoints.Count);
@@ -53,7 +53,7 @@ namespace TalbeNex.Tests
             await Scroll();
             Assert.Equal(19, vm.AcquiredPoints.Count);
             await PullToRefresh();
-            Assert.Equal(16, vm.AcquiredPoints.Count);
+            Assert.Equal(15, vm.AcquiredPoints.Count);
         }
 
         [Fact]
