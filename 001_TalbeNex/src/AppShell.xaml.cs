@@ -241,6 +241,9 @@ namespace TalbeNex
                     MyPointsViewModel.AcquiredTotal.Clear();
                     NotificationsHolder.Shared.Notifications.Clear();
                     NewsViewModel.NewsComplete.Clear();
+                    // With the holder cleared above, dropping the category also empties the list.
+                    PrizesViewModel.Current.PrizeCategorySelected = null;
+                    MyWishListViewModel.Changed = true;
                     SessionManager.Instance.EndTrackSession();
                     var navigation = Shell.Current.Navigation;
                     // Removes every page between the root and the top of the stack, always taking
@@ -376,6 +379,8 @@ namespace TalbeNex
             MyPointsViewModel.AcquiredTotal.Clear();
             NotificationsHolder.Shared.Notifications.Clear();
             NewsViewModel.NewsComplete.Clear();
+            PrizesViewModel.Current.PrizeCategorySelected = null;
+            MyWishListViewModel.Changed = true;
             SessionManager.Instance.EndTrackSession();
             Application.Current.MainPage = new NavigationPage(new LoginPage());
         }

@@ -143,6 +143,14 @@ namespace TalbeNex.ViewModels
                     return;
                 await Shell.Current.GoToAsync("PrizesPage");
             });
+            // The text runs PrizesViewModel's search over the shared prize list that PrizesPage
+            // shows; Init first loads that list once, as the page does.
+            this.SearchCommand = new Command<string>(text =>
+            {
+                PrizesViewModel.Current.SearchText = text;
+                PrizesViewModel.Current.Init();
+                PrizesViewModel.Current.SearchCommand.Execute(text);
+            });
 
             GetPrizes();
             Cart.Current.FillKart();
@@ -349,8 +357,9 @@ namespace TalbeNex.ViewModels
         }
 
         /// <summary>
-        /// For a prize already in the wish list, a failed server update rewrites its local row; for
-        /// a new prize, it is stored locally only after the server accepts the whole list.
+        /// For a prize already in the wish list, a failed server update rewrites its local row; a
+        /// new prize is stored locally first so it is part of the request, and removed again when
+        /// the server rejects the update.
         /// </summary>
         private async Task AddToWishListEvent(PrizeRO prize)
         {
@@ -366,12 +375,15 @@ namespace TalbeNex.ViewModels
             else
             {
 
-
+                this.localDB.AddPrizeToWishList(prize);
                 if (await UpdateWishlist())
                 {
-                    this.localDB.AddPrizeToWishList(prize);
                     UserDialogs.Instance.Toast("Incentivo agregado a tu lista de deseos");
                     MyWishListViewModel.Changed = true;
+                }
+                else
+                {
+                    this.localDB.RemovePrizeToWishList(prize);
                 }
             }
 

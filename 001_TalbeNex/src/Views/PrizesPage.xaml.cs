@@ -41,7 +41,7 @@ namespace TalbeNex.Views
             if (ShowSearch)
             {
                 SearchEntry.Focus();
-                ShowSearchBar();
+                ((PrizesViewModel)BindingContext).VisibleSearchBar = true;
                 ShowSearch = false;
             }
         }
