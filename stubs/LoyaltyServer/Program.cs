@@ -28,7 +28,7 @@ async Task<IResult> Answer(HttpRequest req, Func<XElement, XElement> handle)
         : Results.Content(Soap.Envelope(reply), "text/xml; charset=utf-8");
 }
 
-app.MapPost("/webservices/interfaces", (HttpRequest req) => Answer(req, soap.Interfaces));
+app.MapPost("/webservices/interfaces", (HttpRequest req) => Answer(req, op => soap.Interfaces(op, $"{req.Scheme}://{req.Host}")));
 app.MapPost("/apis/core/2_6/AlliancesWS.php", (HttpRequest req) => Answer(req, op => soap.Alliances(op, $"{req.Scheme}://{req.Host}")));
 
 // The pages the alliances LoginWS points to.

@@ -32,6 +32,8 @@ class Soap
 
     readonly Data d;
     readonly Dictionary<XName, Func<XElement, object>> ops;
+    /// <summary>Scheme and host of the request being answered: the image server of pathImageAbsolute.</summary>
+    string baseUrl;
 
     public Soap(Data data)
     {
@@ -63,10 +65,11 @@ class Soap
     /// Customer area and terminal: XxxRequest is answered by XxxResponse in the same namespace, with
     /// answerCode first (0, or the code of a Fail). Terminal data goes in the second namespace.
     /// </summary>
-    public XElement Interfaces(XElement op)
+    public XElement Interfaces(XElement op, string baseUrl)
     {
         if (!ops.TryGetValue(op.Name, out var handle))
             return null;
+        this.baseUrl = baseUrl;
         XNamespace ns = op.Name.Namespace;
         var reply = new XElement(ns + Regex.Replace(op.Name.LocalName, "Request$", "Response"));
         if (ns == T1)
@@ -291,7 +294,7 @@ class Soap
             category == null ? null : CategoryXml(category), C("prizeCode", p.Code),
             C("flags", C("enabled", p.Enabled), C("mixedPayment", false), C("onlyMoneyToPay", false),
                 C("outstandingPrize", p.Outstanding), C("seasonal", p.Seasonal)),
-            C("pathImage", p.Image), C("issueDate", p.Issued), C("foreignId", p.Id), C("idCatalog", p.Catalog),
+            C("pathImage", p.Image), C("pathImageAbsolute", $"{baseUrl}/{p.Image}"), C("issueDate", p.Issued), C("foreignId", p.Id), C("idCatalog", p.Catalog),
             C("minimunPointsEP", 0), C("shippingCostLocal", 0), C("shippingCostForeign", 0), C("suggestedRetailPrice", 0),
             C("currencyId", 1), C("currencySymbol", "S/"), C("countSee", p.Seen.Count),
             C("countRedention", d.Redemptions().Where(r => r.Prize == p.Id).Sum(r => r.Quantity)),
