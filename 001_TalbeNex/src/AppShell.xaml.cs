@@ -244,6 +244,9 @@ namespace TalbeNex
                     MyPointsViewModel.initLimit = 0;
                     NotificationsHolder.Shared.Notifications.Clear();
                     NewsViewModel.NewsComplete.Clear();
+                    // With the holder cleared above, dropping the category also empties the list.
+                    PrizesViewModel.Current.PrizeCategorySelected = null;
+                    MyWishListViewModel.Changed = true;
                     SessionManager.Instance.EndTrackSession();
                     var navigation = Shell.Current.Navigation;
                     // Removes every page between the root and the top of the stack, always taking
@@ -382,6 +385,8 @@ namespace TalbeNex
             MyPointsViewModel.initLimit = 0;
             NotificationsHolder.Shared.Notifications.Clear();
             NewsViewModel.NewsComplete.Clear();
+            PrizesViewModel.Current.PrizeCategorySelected = null;
+            MyWishListViewModel.Changed = true;
             SessionManager.Instance.EndTrackSession();
             Application.Current.MainPage = new NavigationPage(new LoginPage());
         }
