@@ -37,6 +37,27 @@ namespace TalbeNex.Tests
 
         protected static Page Page => HeadlessHost.CurrentPage;
 
+        protected static AppShell Shell => (AppShell)HeadlessHost.App.MainPage;
+
+        protected static string Location => HeadlessHost.Invoke(() => Shell.CurrentState.Location.ToString());
+
+        /// <summary>
+        /// A tap on a flyout row, as the flyout's renderer reports it.
+        /// </summary>
+        protected static Task Flyout(string title) => HeadlessHost.Run(async () => ((IShellController)Shell).OnFlyoutItemSelected(
+            ((IShellController)Shell).GenerateFlyoutGrouping().SelectMany(g => g).OfType<BaseShellItem>().First(i => i.Title == title)));
+
+        /// <summary>
+        /// An item of a CollectionView as its renderer realises it: the template with the item as context.
+        /// </summary>
+        protected static View Realise(ItemsView list, object item) => HeadlessHost.Invoke(() =>
+        {
+            var view = (View)list.ItemTemplate.CreateContent();
+            view.BindingContext = item;
+            list.AddLogicalChild(view);
+            return view;
+        });
+
         /// <summary>
         /// Every element of the shown page (or of the given root) of type T that matches.
         /// </summary>

@@ -23,20 +23,12 @@ namespace TalbeNex.Tests
     /// </summary>
     public class CartJobTests : AppDriver
     {
-        static string Location => HeadlessHost.Invoke(() => Shell.Current.CurrentState.Location.ToString());
-
         static List<(long, int)> CartLines => HeadlessHost.Invoke(() => Cart.Current.Items.Select(i => (i.Prize.Id, i.Quantity)).ToList());
 
         /// <summary>
         /// A CollectionView's item as its template shows it (no renderer realises items here).
         /// </summary>
-        static View Item<T>(CollectionView list, Func<T, bool> match) => HeadlessHost.Invoke(() =>
-        {
-            var view = (View)list.ItemTemplate.CreateContent();
-            view.Parent = list;
-            view.BindingContext = ((IEnumerable<T>)list.ItemsSource).Single(match);
-            return view;
-        });
+        static View Item<T>(CollectionView list, Func<T, bool> match) => Realise(list, HeadlessHost.Invoke(() => ((IEnumerable<T>)list.ItemsSource).Single(match)));
 
         /// <summary>
         /// Logs María in and taps "Agregar a carrito" on the reminder's prize, leaving the reminder open.
@@ -52,7 +44,7 @@ namespace TalbeNex.Tests
         /// </summary>
         static async Task AddFromDetail()
         {
-            await HeadlessHost.Run(() => Shell.Current.GoToAsync("//PrizesCatalogPage"));
+            await HeadlessHost.Run(() => Shell.GoToAsync("//PrizesCatalogPage"));
             var offers = Item<ClassificationPrize>(Find<CollectionView>(c => c.ItemsSource is IEnumerable<ClassificationPrize>), s => s.Name == "Ofertas");
             await Tap(Find<CachedImage>(null, Item<PrizeRO>(Find<CollectionView>(null, offers), p => p.Id == 102)));
             await TapButton("AGREGAR CARRITO DE COMPRAS");

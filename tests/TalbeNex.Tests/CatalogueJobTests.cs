@@ -17,26 +17,11 @@ namespace TalbeNex.Tests
     /// </summary>
     public class CatalogueJobTests : AppDriver
     {
-        static AppShell Shell => (AppShell)HeadlessHost.App.MainPage;
-
-        static string Location => HeadlessHost.Invoke(() => Shell.CurrentState.Location.ToString());
-
         static PrizesCatalogPage CatalogPage => HeadlessHost.Invoke(() => (PrizesCatalogPage)((IShellContentController)Shell.catalogTab).Page);
 
         static PrizesCatalogViewModel Catalogue => (PrizesCatalogViewModel)CatalogPage.BindingContext;
 
         static PrizesViewModel AllPrizes => PrizesViewModel.Current;
-
-        /// <summary>
-        /// An item of a CollectionView as its renderer realises it: the template with the item as context.
-        /// </summary>
-        static View Realise(ItemsView list, object item) => HeadlessHost.Invoke(() =>
-        {
-            var view = (View)list.ItemTemplate.CreateContent();
-            view.BindingContext = item;
-            list.AddLogicalChild(view);
-            return view;
-        });
 
         /// <summary>
         /// The catalogue tile of a prize, in the first section that shows it.
@@ -48,12 +33,6 @@ namespace TalbeNex.Tests
         }
 
         static Task TapOption(string label, Element root = null) => Tap(Find<StackLayout>(s => s.Children.OfType<Label>().Any(l => l.Text == label), root));
-
-        /// <summary>
-        /// A flyout item, taken from the groups the flyout renderer shows.
-        /// </summary>
-        static Task TapMenu(string text) => HeadlessHost.Run(async () =>
-            ((IMenuItemController)((IShellController)Shell).GenerateFlyoutGrouping().SelectMany(g => g).First(e => ((BaseShellItem)e).Title == text)).Activate());
 
         static Task Check(string option) => HeadlessHost.Run(async () => Find<RadioButton>(r => r.Content as string == option).IsChecked = true);
 
@@ -99,7 +78,7 @@ namespace TalbeNex.Tests
         public async Task HomeIsTheBaseOfTheFlyoutRoutes()
         {
             await LogIn("10000002", "Clave456");
-            await TapMenu("Mis puntos");
+            await Flyout("Mis puntos");
             Assert.Equal("//HomePage/MyPointsPage", Location);
             await GoBack();
             Assert.IsType<HomePage>(Page);
@@ -225,7 +204,7 @@ namespace TalbeNex.Tests
             await HeadlessHost.Run(() => Shell.GoToAsync("//PrizesCatalogPage"));
             await TapVerTodos();
             await PickCategory("Hogar");
-            await TapMenu("Cerrar sesión");
+            await Flyout("Cerrar sesión");
 
             await LogIn("10000001", "Clave123");
             await CloseReminder();

@@ -18,10 +18,9 @@ namespace TalbeNex.Tests
         /// <summary>
         /// Taps the flyout item with this text and returns the view model of the page it shows.
         /// </summary>
-        static async Task<T> Flyout<T>(string text)
+        static async Task<T> Open<T>(string text)
         {
-            await HeadlessHost.Run(async () =>
-                ((IMenuItemController)((Shell)HeadlessHost.App.MainPage).Items.First(i => i.Title == text)).Activate());
+            await Flyout(text);
             return (T)Page.BindingContext;
         }
 
@@ -41,7 +40,7 @@ namespace TalbeNex.Tests
         public async Task MyPointsShowsTheHeaderAndTheMovementsPageByPageWithoutKinds7And37()
         {
             await LogIn("10000001", "Clave123");
-            var vm = await Flyout<MyPointsViewModel>("Mis puntos");
+            var vm = await Open<MyPointsViewModel>("Mis puntos");
             Assert.Contains("12,500", All<Label>(root: (Element)Find<CollectionView>().Header).Select(l => l.Text));
             // 20 newest movements, 5 of kind 7 or 37 among them (the login's push subscription too).
             Assert.Equal(15, vm.AcquiredPoints.Count);
@@ -60,7 +59,7 @@ namespace TalbeNex.Tests
         public async Task MyPrizesShowsTheRedemptionsPageByPageWithCodeAndTrackingInAnExpandableRow()
         {
             await LogIn("10000001", "Clave123");
-            var vm = await Flyout<MyPrizesViewModel>("Mis redenciones");
+            var vm = await Open<MyPrizesViewModel>("Mis redenciones");
             Assert.Equal(20, vm.Prizes.Count);
             Assert.Equal(new[] { "EX-7003", "EX-7002" }, vm.Prizes.Take(2).Select(p => p.Code));
             Assert.Equal("Sin Especificar", vm.Prizes[0].TrackingSend.SendingCompany);
@@ -86,7 +85,7 @@ namespace TalbeNex.Tests
         public async Task MyReferralsShowsStatusCampaignAndDatePageByPage()
         {
             await LogIn("10000001", "Clave123");
-            var vm = await Flyout<MyReferralsViewModel>("Mis referidos");
+            var vm = await Open<MyReferralsViewModel>("Mis referidos");
             Assert.Equal(20, vm.ReferralList.Count);
             var first = vm.ReferralList[0];
             Assert.Equal(("Ana Torres", "Efectivo", "C3", new DateTime(2025, 1, 5)), (first.Name, first.Status, first.Code, first.Date));
@@ -99,7 +98,7 @@ namespace TalbeNex.Tests
         public async Task MyAccountShowsTheCustomersDataReadOnly()
         {
             await LogIn("10000001", "Clave123");
-            await Flyout<MyAccountViewModel>("Mi cuenta");
+            await Open<MyAccountViewModel>("Mi cuenta");
             Assert.IsType<MyAccountPeru>(Page);
             var entries = All<CustomEntry>();
             // The mobile entry stays empty: FormatMobile takes 10 or more digits, María's has 9.
@@ -112,9 +111,9 @@ namespace TalbeNex.Tests
         public async Task EmptyListsShowTheirNoneText()
         {
             await LogIn("10000003", "Clave789");
-            Assert.Empty((await Flyout<MyPrizesViewModel>("Mis redenciones")).Prizes);
+            Assert.Empty((await Open<MyPrizesViewModel>("Mis redenciones")).Prizes);
             Assert.True(Text("Aún no has adquirido incentivos").IsVisible);
-            Assert.Empty((await Flyout<MyReferralsViewModel>("Mis referidos")).ReferralList);
+            Assert.Empty((await Open<MyReferralsViewModel>("Mis referidos")).ReferralList);
             Assert.True(Text("Aún no tienes puntos por referidos").IsVisible);
         }
 
@@ -124,14 +123,14 @@ namespace TalbeNex.Tests
             await LogIn("10000001", "Clave123");
             foreach (var item in new[] { "Mis puntos", "Mis redenciones", "Mis referidos" })
             {
-                await Flyout<object>(item);
+                await Open<object>(item);
                 await Scroll();
             }
-            await Flyout<object>("Cerrar sesión");
+            await Open<object>("Cerrar sesión");
             await LogIn("10000002", "Clave456");
-            Assert.Equal(2, (await Flyout<MyPointsViewModel>("Mis puntos")).AcquiredPoints.Count);
-            Assert.Equal("EX-7004", (await Flyout<MyPrizesViewModel>("Mis redenciones")).Prizes.Single().Code);
-            Assert.Equal("Carla Ríos", (await Flyout<MyReferralsViewModel>("Mis referidos")).ReferralList.Single().Name);
+            Assert.Equal(2, (await Open<MyPointsViewModel>("Mis puntos")).AcquiredPoints.Count);
+            Assert.Equal("EX-7004", (await Open<MyPrizesViewModel>("Mis redenciones")).Prizes.Single().Code);
+            Assert.Equal("Carla Ríos", (await Open<MyReferralsViewModel>("Mis referidos")).ReferralList.Single().Name);
         }
 
         [Fact]
@@ -141,10 +140,10 @@ namespace TalbeNex.Tests
             var wishes = (WishListModalViewModel)Page.BindingContext;
             await HeadlessHost.Run(async () => wishes.AddToCardCommand.Execute(wishes.WishList.First(p => p.CanReedem)));
             await HeadlessHost.Run(async () => wishes.CloseCommand.Execute(null));
-            await Flyout<object>("Mis redenciones");
+            await Open<object>("Mis redenciones");
             await Scroll();
             // The cart's tab, as tapping it does.
-            await HeadlessHost.Run(() => Shell.Current.GoToAsync("//PrizeCartPage"));
+            await HeadlessHost.Run(() => Shell.GoToAsync("//PrizeCartPage"));
             await TapButton("Siguiente");
             await TapButton("REDIMIR");
             await TapButton("VER MIS REDENCIONES");

@@ -13,35 +13,16 @@ namespace TalbeNex.Tests
 {
     public class NewsAndNotificationsJobTests : AppDriver
     {
-        static AppShell Shell => (AppShell)HeadlessHost.App.MainPage;
-
-        static string Location => HeadlessHost.Invoke(() => Shell.CurrentState.Location.ToString());
-
         /// <summary>
         /// The number on the header bell of the shown page.
         /// </summary>
         static string Badge => HeadlessHost.Invoke(() => Find<Label>(l => l.Parent is Frame f && f.GestureRecognizers.Count > 0).Text);
 
         /// <summary>
-        /// A tap on a flyout row, as the flyout's renderer reports it.
-        /// </summary>
-        static Task Flyout(string title) => HeadlessHost.Run(async () => ((IShellController)Shell).OnFlyoutItemSelected(
-            ((IShellController)Shell).GenerateFlyoutGrouping().SelectMany(g => g).OfType<BaseShellItem>().First(i => i.Title == title)));
-
-        /// <summary>
         /// A tap on a row of the page's CollectionView: the row is realised from its template under the
         /// list, as a renderer does, and its tap gesture is sent.
         /// </summary>
-        static Task TapRow(object item) => HeadlessHost.Run(async () =>
-        {
-            var list = Find<CollectionView>();
-            var row = (View)list.ItemTemplate.CreateContent();
-            row.BindingContext = item;
-            list.AddLogicalChild(row);
-            var tapped = Find<View>(v => v.GestureRecognizers.Count > 0, row);
-            foreach (var tap in tapped.GestureRecognizers.OfType<TapGestureRecognizer>())
-                tap.SendTapped(tapped);
-        });
+        static Task TapRow(object item) => Tap(Find<View>(v => v.GestureRecognizers.Count > 0, Realise(Find<CollectionView>(), item)));
 
         static Task Push(Dictionary<string, object> data) => HeadlessHost.Run(async () => OneSignal.Current.DeliverNotification(data));
 

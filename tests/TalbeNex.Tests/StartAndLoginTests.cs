@@ -19,11 +19,6 @@ namespace TalbeNex.Tests
 {
     public class StartAndLoginTests : AppDriver
     {
-        static AppShell Shell => Assert.IsType<AppShell>(HeadlessHost.App.MainPage);
-
-        static Task TapFlyoutItem(string title) => HeadlessHost.Run(async () =>
-            ((IShellController)Shell).OnFlyoutItemSelected(Shell.Items.First(i => i.Title == title)));
-
         /// <summary>
         /// The stand-in's store versions equal the app's: no update prompt over the login page.
         /// </summary>
@@ -43,7 +38,7 @@ namespace TalbeNex.Tests
                 await TapButton("Cerrar");
             }
             await LogIn("10000001", "Clave123");
-            Assert.StartsWith("//PrizesCatalogPage", HeadlessHost.Invoke(() => Shell.CurrentState.Location.ToString()));
+            Assert.StartsWith("//PrizesCatalogPage", Location);
             Assert.Equal("María", Text("María", (Element)Shell.FlyoutHeader).Text);
         }
 
@@ -107,7 +102,7 @@ namespace TalbeNex.Tests
             // María's affordable wished prizes come up first; she closes them to reach the flyout.
             var wishes = Assert.IsType<WishListModalPage>(Page);
             await HeadlessHost.Run(async () => Find<ImageButton>(root: wishes).Command.Execute(null));
-            await TapFlyoutItem("Cerrar sesión");
+            await Flyout("Cerrar sesión");
             Assert.IsType<LoginPage>(Page);
             Assert.Null(CustomerProfile.Instance.Name);
             Assert.Empty(NotificationsHolder.Shared.Notifications);
