@@ -36,7 +36,7 @@ namespace TalbeNex.Tests
 
         static Task Check(string option) => HeadlessHost.Run(async () => Find<RadioButton>(r => r.Content as string == option).IsChecked = true);
 
-        static Task CloseReminder() => HeadlessHost.Run(async () => ((IButtonController)Find<ImageButton>()).SendClicked());
+        static Task CloseReminder() => Tap(Find<ImageButton>());
 
         static Task TapVerTodos()
         {

@@ -58,8 +58,7 @@ namespace TalbeNex.Tests
         {
             await LogIn("10000002", "Clave456");
             Assert.Equal("1", Badge);
-            await HeadlessHost.Run(async () =>
-                ((IButtonController)Find<ImageButton>(b => b.Command == ((BaseViewModel)Page.BindingContext).NotificationsCommand)).SendClicked());
+            await Tap(Find<ImageButton>(b => b.Command == ((BaseViewModel)Page.BindingContext).NotificationsCommand));
             var vm = (NotificationViewModel)Assert.IsType<NotificationPage>(Page).BindingContext;
             Assert.Equal(new long[] { 8102, 8101 }, vm.NotificationList.Select(n => n.Id));
 

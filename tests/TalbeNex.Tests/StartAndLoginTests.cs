@@ -101,7 +101,7 @@ namespace TalbeNex.Tests
             await LogIn("10000001", "Clave123");
             // María's affordable wished prizes come up first; she closes them to reach the flyout.
             var wishes = Assert.IsType<WishListModalPage>(Page);
-            await HeadlessHost.Run(async () => Find<ImageButton>(root: wishes).Command.Execute(null));
+            await Tap(Find<ImageButton>(root: wishes));
             await Flyout("Cerrar sesión");
             Assert.IsType<LoginPage>(Page);
             Assert.Null(CustomerProfile.Instance.Name);
