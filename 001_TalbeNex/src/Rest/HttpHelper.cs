@@ -31,7 +31,7 @@ namespace TalbeNex.Rest
                 return JsonConvert.DeserializeObject<T>("{\"success\":false}");
             }
 
-            HttpClient httpClient = new HttpClient();
+            using HttpClient httpClient = new HttpClient();
 
             UriBuilder uriBuilder = new UriBuilder(Config.Shared.CMS_URL);
             // Aggregate throws on an empty sequence, so the query is only built when there is at
@@ -47,7 +47,7 @@ namespace TalbeNex.Rest
             httpClient.DefaultRequestHeaders.Add("Service-Name", serviceName);
             httpClient.DefaultRequestHeaders.Add("Platform-Consumer", "2");
 
-            HttpResponseMessage httpResponse = await httpClient.GetAsync(uriBuilder.Uri);
+            using HttpResponseMessage httpResponse = await httpClient.GetAsync(uriBuilder.Uri);
 
             var contentString = await httpResponse.Content.ReadAsStringAsync();
 
@@ -87,6 +87,10 @@ namespace TalbeNex.Rest
             }
             catch (WebException e)
             {
+                // No response at all (timeout, DNS failure, dropped connection): an object with
+                // every field unset, so callers see a failure instead of an exception.
+                if (e.Response == null)
+                    return JsonConvert.DeserializeObject<T>("{}");
                 responseStream = e.Response.GetResponseStream();
             }
 

@@ -20,14 +20,14 @@ namespace TalbeNex.Utility
             MemoryStream memorystream = new MemoryStream();
             byte[] EncyrptedValue;
 
-            Aes aes = Aes.Create();
+            using Aes aes = Aes.Create();
             aes.Mode = CipherMode.CBC;
             aes.Key = Encoding.UTF8.GetBytes(keyString);
 			aes.IV = Encoding.UTF8.GetBytes(ivString);
 
-            ICryptoTransform encryptor = aes.CreateEncryptor();
+            using ICryptoTransform encryptor = aes.CreateEncryptor();
 
-            CryptoStream cryptoStream = new CryptoStream(memorystream, encryptor, CryptoStreamMode.Write);
+            using CryptoStream cryptoStream = new CryptoStream(memorystream, encryptor, CryptoStreamMode.Write);
 
 			// ASCII replaces every non-ASCII character with '?', so such text does not survive a
 			// round trip.
