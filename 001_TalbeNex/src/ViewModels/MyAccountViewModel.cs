@@ -66,6 +66,12 @@ namespace TalbeNex.ViewModels
             }
             IsBusy = true;
             WSClient.CustomerArea.Response.GetCustomerRP customer = await profileService.GetCustomer();
+            if (customer.Customer == null)
+            {
+                IsBusy = false;
+                await Application.Current.MainPage.Navigation.PushModalAsync(new ErrorPage("Error", customer.Message, "Cerrar"));
+                return;
+            }
             customer.Customer.MailContactData = Email;
             WSClient.CustomerArea.Response.ModifyCustomerRP response = await profileService.ModifyEmailContactInfo(customer.Customer);
             if (response.AnswerCode != 0)
@@ -84,7 +90,7 @@ namespace TalbeNex.ViewModels
             bool validEmail = Email != null && Email.Trim() != "";
             if(validEmail)
             {
-                var regex = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
+                var regex = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
                 var match = regex.Match(email);
                 validEmail &= match.Success;
             }         

@@ -50,7 +50,7 @@ namespace TalbeNex.ViewModels
             IsBusy = false;
 
             // On failure both values keep their old state, so UrlTerms may still be null when
-            // Terms runs.
+            // Terms runs; Terms then opens nothing.
             if (response.Success)
             {
                 Body = response.AvisoPrivacidad;
@@ -58,6 +58,7 @@ namespace TalbeNex.ViewModels
             }
         }
         private async void Terms() {
+            if (string.IsNullOrEmpty(UrlTerms)) return;
             await Browser.OpenAsync(UrlTerms, BrowserLaunchMode.SystemPreferred);
         }
     }
