@@ -44,9 +44,9 @@ namespace TalbeNex.Services
                 {
                     SessionID = backOfficeToken.SessionID
                 };
-                await log.Send();
+                var loginRP = await log.Send();
 
-                return backOfficeToken.SessionID;
+                return loginRP.AnswerCode == 0 ? backOfficeToken.SessionID : string.Empty;
             }
 
             return string.Empty;

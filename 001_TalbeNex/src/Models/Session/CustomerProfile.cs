@@ -184,8 +184,8 @@ namespace TalbeNex.Models.Session
         }
 
         /// <summary>
-        /// Resets only the displayed fields; Id, Level, ReferredPoints and RedeemProdutcs keep
-        /// their values.
+        /// Resets the displayed fields and the level; Id, ReferredPoints and RedeemProdutcs keep
+        /// their values until the next customer's are set.
         /// </summary>
         public void CleanCustomer()
         {
@@ -194,6 +194,7 @@ namespace TalbeNex.Models.Session
             Points = 0;
             ExpirationPoints = 0;
             ExpirationCampaign = null;
+            Level = null;
         }
     }
 }
