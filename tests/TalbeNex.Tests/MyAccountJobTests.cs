@@ -3,8 +3,10 @@ using System.Linq;
 using System.Threading.Tasks;
 using Headless;
 using TalbeNex.CustomControl;
+using TalbeNex.Utility;
 using TalbeNex.ViewModels;
 using TalbeNex.Views;
+using WSClient.CustomerArea.Request;
 using Xamarin.Forms;
 using Xunit;
 
@@ -150,6 +152,33 @@ namespace TalbeNex.Tests
             var vm = Assert.IsType<MyPrizesViewModel>(Page.BindingContext);
             Assert.Equal(20, vm.Prizes.Count);
             Assert.Equal("EX-7003", vm.Prizes[1].Code);
+        }
+
+        [Fact]
+        public async Task AnEmailWithALongerTopLevelDomainIsSaved()
+        {
+            await LogIn("10000001", "Clave123");
+            var vm = await Open<MyAccountViewModel>("Mi cuenta");
+            await HeadlessHost.Run(async () =>
+            {
+                vm.Email = "maria.rojas@example.info";
+                vm.UpdateCommand.Execute(null);
+            });
+            Assert.IsType<SuccessfulPage>(Page);
+            var customer = await new GetCustomerRQ { Session = LocalSave.Get("Session") }.Send();
+            Assert.Equal("maria.rojas@example.info", customer.Customer.MailContactData);
+        }
+
+        [Fact]
+        public async Task SavingTheEmailWithTheServerDownShowsAnError()
+        {
+            await LogIn("10000001", "Clave123");
+            var vm = await Open<MyAccountViewModel>("Mi cuenta");
+            Server.Dispose();
+            await HeadlessHost.Run(async () => vm.UpdateCommand.Execute(null));
+            Assert.Empty(HeadlessHost.Unhandled);
+            Assert.IsType<ErrorPage>(Page);
+            Assert.False(vm.IsBusy);
         }
     }
 }

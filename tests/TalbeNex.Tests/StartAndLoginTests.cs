@@ -9,6 +9,7 @@ using TalbeNex.CustomControl;
 using TalbeNex.Models;
 using TalbeNex.Models.Session;
 using TalbeNex.Utility;
+using TalbeNex.ViewModels;
 using TalbeNex.Views;
 using WSClient.CustomerArea.Request;
 using Xamarin.Essentials;
@@ -131,6 +132,36 @@ namespace TalbeNex.Tests
             {
                 SessionManager.Instance.SessionLength = length;
             }
+        }
+
+        [Fact]
+        public async Task WithTheServerDownLogInShowsAnErrorAndTheLoginPageStaysUsable()
+        {
+            Server.Dispose();
+            await LogIn("10000001", "Clave123");
+            Assert.Empty(HeadlessHost.Unhandled);
+            Assert.IsType<ErrorPage>(Page);
+            await TapButton("Cerrar");
+            Assert.IsType<LoginPage>(Page);
+            Assert.True(Find<OkayButton>(b => b.Text == "Ingresar").IsEnabled);
+        }
+
+        [Fact]
+        public async Task TermsOnThePrivacyNoticeOpenTheTermsOrNothingWhenThePolicyFailed()
+        {
+            await LogIn("10000003", "Clave789");
+            await Flyout("Mi cuenta");
+            var account = (MyAccountViewModel)Page.BindingContext;
+            await HeadlessHost.Run(async () => account.PrivacyCommand.Execute(null));
+            Assert.IsType<PrivacyPage>(Page);
+            await TapButton("Términos y Condiciones");
+            Assert.Equal(new[] { Server.Url + "/alliances/terms" }, Browser.Opened);
+            await Tap(Find<ImageButton>());
+            Server.Dispose();
+            await HeadlessHost.Run(async () => account.PrivacyCommand.Execute(null));
+            await TapButton("Términos y Condiciones");
+            Assert.Empty(HeadlessHost.Unhandled);
+            Assert.Single(Browser.Opened);
         }
     }
 
