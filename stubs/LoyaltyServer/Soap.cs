@@ -590,7 +590,7 @@ class Soap
                 D("creditsCharged", 0), D("creditsUsed", 0), D("creditsGiftCharged", 0), D("creditsGiftUsed", 0),
                 D("rechargesCard", charges), D("usesCard", uses), D("balance_points", c.Points), D("balance_credits", 0),
                 D("balance_gift_credits", 0), D("total_money_in_sale", 0), D("paid_money_in_sale", 0), D("pointsChargedCount", charges),
-                D("pointsUsedCount", uses), D("creditsUsedCount", 0), D("creditsGiftUsedCount", 0), D("expiredPoints", 0), D("pointsToMoney", 0)),
+                D("pointsUsedCount", uses), D("creditsUsedCount", 0), D("creditsGiftUsedCount", 0), D("pointsToExpire", c.PointsToExpire), D("expiredPoints", 0), D("pointsToMoney", 0)),
             D("personalInfo", D("identityCard", c.IdentityCard), D("name", c.Name), D("surname", c.Surname), D("gender", c.Gender),
                 D("birthdate", c.Birthdate), D("notes", c.Notes ?? ""), D("userName", c.UserName),
                 D("privacy", D("flags", 0), D("usedForPromotions", c.UsedForPromotions), D("usedForStatistics", c.UsedForStatistics),

@@ -1,4 +1,6 @@
 using System;
+using System.Globalization;
+using System.Security;
 using System.Xml.Linq;
 using System.Linq;
 using WSClient.Terminal.Response;
@@ -19,8 +21,8 @@ namespace WSClient.Terminal.Request
 
         protected override String Body()
 		{
-			// Card and SessionID are inserted into the XML as raw text with no escaping, so a
-			// value holding '<' or '&' yields a malformed envelope.
+			// Card and SessionID go through SecurityElement.Escape, so a value holding '<' or '&'
+			// is sent as entities and cannot break the envelope.
 			var body = String.Format(@"<soapenv:Envelope xmlns:soapenv='http://schemas.xmlsoap.org/soap/envelope/' xmlns:fid='{0}'>
                            <soapenv:Header/>
                            <soapenv:Body>
@@ -30,7 +32,7 @@ namespace WSClient.Terminal.Request
                                  <fid:foreignId>{3}</fid:foreignId>
                               </fid:GetInfoRequest>
                            </soapenv:Body>
-                        </soapenv:Envelope>", Shared.TERMINAL_AREA_NS, this.SessionID, this.Card, this.ForeignId);
+                        </soapenv:Envelope>", Shared.TERMINAL_AREA_NS, SecurityElement.Escape(this.SessionID), SecurityElement.Escape(this.Card), this.ForeignId);
 
 			return body;
 		}
@@ -74,13 +76,13 @@ namespace WSClient.Terminal.Request
 							 CustomerAreaStatus = Int32.Parse(res.Element(ns + "customer_area_status").Value),
 							 TotalExchangedPrizes = Int32.Parse(res.Element(ns + "totalExchangedPrizes").Value),
 
-							 TotalManualDischargedPoints = Convert.ToDouble(res.Element(ns + "totalManualDischargedPoints").Value),
-							 TotalDischargedPointsInSale = Convert.ToDouble(res.Element(ns + "totalDischargedPointsInSale").Value),
-							 TotalDischargedPointsInExchanged = Convert.ToDouble(res.Element(ns + "totalDischargedPointsInExchanged").Value),
-							 TotalDischargedPointsInTransfer = Convert.ToDouble(res.Element(ns + "totalDischargedPointsInTransfer").Value),
+							 TotalManualDischargedPoints = Convert.ToDouble(res.Element(ns + "totalManualDischargedPoints").Value, CultureInfo.InvariantCulture),
+							 TotalDischargedPointsInSale = Convert.ToDouble(res.Element(ns + "totalDischargedPointsInSale").Value, CultureInfo.InvariantCulture),
+							 TotalDischargedPointsInExchanged = Convert.ToDouble(res.Element(ns + "totalDischargedPointsInExchanged").Value, CultureInfo.InvariantCulture),
+							 TotalDischargedPointsInTransfer = Convert.ToDouble(res.Element(ns + "totalDischargedPointsInTransfer").Value, CultureInfo.InvariantCulture),
 							 IssuedDate = res.Element(ns + "issuedDate").Value,
-							 TotalMoneyInSale = Convert.ToDouble(res.Element(ns + "totalMoneyInSale").Value),
-							 PaidMoneyInSale = Convert.ToDouble(res.Element(ns + "paidMoneyInSale").Value),
+							 TotalMoneyInSale = Convert.ToDouble(res.Element(ns + "totalMoneyInSale").Value, CultureInfo.InvariantCulture),
+							 PaidMoneyInSale = Convert.ToDouble(res.Element(ns + "paidMoneyInSale").Value, CultureInfo.InvariantCulture),
 
 							 Registration_shop_id = long.Parse(res.Element(ns + "registration_shop_id").Value),
 							 Registration_net_id = long.Parse(res.Element(ns + "registration_net_id").Value),
@@ -98,27 +100,27 @@ namespace WSClient.Terminal.Request
 									Category = Int32.Parse(res2.Element(ns + "category").Value),
 									Status = short.Parse(res2.Element(ns + "status").Value),
 									CardType = short.Parse(res2.Element(ns + "cardType").Value),
-									PointsCharged = Convert.ToDouble(res2.Element(ns + "pointsCharged").Value),
-									PointsUsed = Convert.ToDouble(res2.Element(ns + "pointsUsed").Value),
-									CreditsCharged = Convert.ToDouble(res2.Element(ns + "creditsCharged").Value),
-									CreditsUsed = Convert.ToDouble(res2.Element(ns + "creditsUsed").Value),
-									CreditsGiftCharged = Convert.ToDouble(res2.Element(ns + "creditsGiftCharged").Value),
-									CreditsGiftUsed = Convert.ToDouble(res2.Element(ns + "creditsGiftUsed").Value),
-									RechargesCard = Convert.ToDouble(res2.Element(ns + "rechargesCard").Value),
+									PointsCharged = Convert.ToDouble(res2.Element(ns + "pointsCharged").Value, CultureInfo.InvariantCulture),
+									PointsUsed = Convert.ToDouble(res2.Element(ns + "pointsUsed").Value, CultureInfo.InvariantCulture),
+									CreditsCharged = Convert.ToDouble(res2.Element(ns + "creditsCharged").Value, CultureInfo.InvariantCulture),
+									CreditsUsed = Convert.ToDouble(res2.Element(ns + "creditsUsed").Value, CultureInfo.InvariantCulture),
+									CreditsGiftCharged = Convert.ToDouble(res2.Element(ns + "creditsGiftCharged").Value, CultureInfo.InvariantCulture),
+									CreditsGiftUsed = Convert.ToDouble(res2.Element(ns + "creditsGiftUsed").Value, CultureInfo.InvariantCulture),
+									RechargesCard = Convert.ToDouble(res2.Element(ns + "rechargesCard").Value, CultureInfo.InvariantCulture),
 									UsesCard = Int16.Parse(res2.Element(ns + "usesCard").Value),
 
-									Balance_points = Convert.ToDouble(res2.Element(ns + "balance_points").Value),
-									Balance_credits = Convert.ToDouble(res2.Element(ns + "balance_credits").Value),
-									Balance_gift_credits = Convert.ToDouble(res2.Element(ns + "balance_gift_credits").Value),
-									Total_money_in_sale = Convert.ToDouble(res2.Element(ns + "total_money_in_sale").Value),
-									Paid_money_in_sale = Convert.ToDouble(res2.Element(ns + "paid_money_in_sale").Value),
+									Balance_points = Convert.ToDouble(res2.Element(ns + "balance_points").Value, CultureInfo.InvariantCulture),
+									Balance_credits = Convert.ToDouble(res2.Element(ns + "balance_credits").Value, CultureInfo.InvariantCulture),
+									Balance_gift_credits = Convert.ToDouble(res2.Element(ns + "balance_gift_credits").Value, CultureInfo.InvariantCulture),
+									Total_money_in_sale = Convert.ToDouble(res2.Element(ns + "total_money_in_sale").Value, CultureInfo.InvariantCulture),
+									Paid_money_in_sale = Convert.ToDouble(res2.Element(ns + "paid_money_in_sale").Value, CultureInfo.InvariantCulture),
 									PointsChargedCount = Int32.Parse(res2.Element(ns + "pointsChargedCount").Value),
 									PointsUsedCount = Int32.Parse(res2.Element(ns + "pointsUsedCount").Value),
 									creditsUsedCount = Int32.Parse(res2.Element(ns + "creditsUsedCount").Value),
 									creditsGiftUsedCount = Int32.Parse(res2.Element(ns + "creditsGiftUsedCount").Value),
-									PointsToExpire = Convert.ToDouble(res2.Element(ns + "expiredPoints").Value),
-									ExpiredPoints = Convert.ToDouble(res2.Element(ns + "expiredPoints").Value),
-									PointsToMoney = Convert.ToDouble(res2.Element(ns + "pointsToMoney").Value),
+									PointsToExpire = Convert.ToDouble(res2.Element(ns + "pointsToExpire").Value, CultureInfo.InvariantCulture),
+									ExpiredPoints = Convert.ToDouble(res2.Element(ns + "expiredPoints").Value, CultureInfo.InvariantCulture),
+									PointsToMoney = Convert.ToDouble(res2.Element(ns + "pointsToMoney").Value, CultureInfo.InvariantCulture),
 									}).First(),
 
 							PersonalInfo = (from res2 in res.Descendants()

@@ -3,6 +3,7 @@ using WSClient.Model;
 using WSClient.Terminal.Response;
 
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Security;
 using System.Xml.Linq;
@@ -55,8 +56,8 @@ namespace WSClient.Terminal.Request
 
         /// <summary>
         /// Any missing required element or unparsable number throws, so there is never a
-        /// half-filled result. Numbers are parsed under the current culture, so decimal separators
-        /// depend on the device locale. Boolean flags are true only for the exact text "true"; any
+        /// half-filled result. Decimals are parsed with the invariant culture, so the decimal point
+        /// does not depend on the device locale. Boolean flags are true only for the exact text "true"; any
         /// other text, including "True" or "1", becomes false.
         /// </summary>
         protected override SearchCustomerByIdentityCardRP HandleResonde(string responseString)
@@ -115,27 +116,27 @@ namespace WSClient.Terminal.Request
                                                                         Category = Int32.Parse(x2.Element(ns + "category").Value),
                                                                         Status = Int16.Parse(x2.Element(ns + "status").Value),
                                                                         CardType = Int16.Parse(x2.Element(ns + "cardType").Value),
-                                                                        PointsCharged = Convert.ToDouble(x2.Element(ns + "pointsCharged").Value),
-                                                                        PointsUsed = Convert.ToDouble(x2.Element(ns + "pointsUsed").Value),
-                                                                        CreditsCharged = Convert.ToDouble(x2.Element(ns + "creditsCharged").Value),
-                                                                        CreditsUsed = Convert.ToDouble(x2.Element(ns + "creditsUsed").Value),
-                                                                        CreditsGiftCharged = Convert.ToDouble(x2.Element(ns + "creditsGiftCharged").Value),
-                                                                        CreditsGiftUsed = Convert.ToDouble(x2.Element(ns + "creditsGiftUsed").Value),
+                                                                        PointsCharged = Convert.ToDouble(x2.Element(ns + "pointsCharged").Value, CultureInfo.InvariantCulture),
+                                                                        PointsUsed = Convert.ToDouble(x2.Element(ns + "pointsUsed").Value, CultureInfo.InvariantCulture),
+                                                                        CreditsCharged = Convert.ToDouble(x2.Element(ns + "creditsCharged").Value, CultureInfo.InvariantCulture),
+                                                                        CreditsUsed = Convert.ToDouble(x2.Element(ns + "creditsUsed").Value, CultureInfo.InvariantCulture),
+                                                                        CreditsGiftCharged = Convert.ToDouble(x2.Element(ns + "creditsGiftCharged").Value, CultureInfo.InvariantCulture),
+                                                                        CreditsGiftUsed = Convert.ToDouble(x2.Element(ns + "creditsGiftUsed").Value, CultureInfo.InvariantCulture),
 
-                                                                        RechargesCard = Convert.ToDouble(x2.Element(ns + "rechargesCard").Value),
+                                                                        RechargesCard = Convert.ToDouble(x2.Element(ns + "rechargesCard").Value, CultureInfo.InvariantCulture),
                                                                         UsesCard = Int16.Parse(x2.Element(ns + "usesCard").Value),
-                                                                        Balance_points = Convert.ToDouble(x2.Element(ns + "balance_points").Value),
-                                                                        Balance_credits = Convert.ToDouble(x2.Element(ns + "balance_credits").Value),
-                                                                        Balance_gift_credits = Convert.ToDouble(x2.Element(ns + "balance_gift_credits").Value),
-                                                                        Total_money_in_sale = Convert.ToDouble(x2.Element(ns + "total_money_in_sale").Value),
-                                                                        Paid_money_in_sale = Convert.ToDouble(x2.Element(ns + "paid_money_in_sale").Value),
+                                                                        Balance_points = Convert.ToDouble(x2.Element(ns + "balance_points").Value, CultureInfo.InvariantCulture),
+                                                                        Balance_credits = Convert.ToDouble(x2.Element(ns + "balance_credits").Value, CultureInfo.InvariantCulture),
+                                                                        Balance_gift_credits = Convert.ToDouble(x2.Element(ns + "balance_gift_credits").Value, CultureInfo.InvariantCulture),
+                                                                        Total_money_in_sale = Convert.ToDouble(x2.Element(ns + "total_money_in_sale").Value, CultureInfo.InvariantCulture),
+                                                                        Paid_money_in_sale = Convert.ToDouble(x2.Element(ns + "paid_money_in_sale").Value, CultureInfo.InvariantCulture),
                                                                         PointsChargedCount = Int32.Parse(x2.Element(ns + "pointsChargedCount").Value),
                                                                         PointsUsedCount = Int32.Parse(x2.Element(ns + "pointsUsedCount").Value),
                                                                         creditsUsedCount = Int32.Parse(x2.Element(ns + "creditsUsedCount").Value),
                                                                         creditsGiftUsedCount = Int32.Parse(x2.Element(ns + "creditsGiftUsedCount").Value),
-                                                                        PointsToExpire = Convert.ToDouble(x2.Element(ns + "pointsToExpire").Value),
-                                                                        ExpiredPoints = Convert.ToDouble(x2.Element(ns + "expiredPoints").Value),
-                                                                        PointsToMoney = Convert.ToDouble(x2.Element(ns + "pointsToMoney").Value),
+                                                                        PointsToExpire = Convert.ToDouble(x2.Element(ns + "pointsToExpire").Value, CultureInfo.InvariantCulture),
+                                                                        ExpiredPoints = Convert.ToDouble(x2.Element(ns + "expiredPoints").Value, CultureInfo.InvariantCulture),
+                                                                        PointsToMoney = Convert.ToDouble(x2.Element(ns + "pointsToMoney").Value, CultureInfo.InvariantCulture),
                                                                     }
                                                                ).First(),
                                                             PersonalInfo =
