@@ -3,6 +3,7 @@ using System.Linq;
 using System.Xml.Linq;
 using Newtonsoft.Json.Linq;
 using WSClient.BackOffice.Response;
+using WSClient.Extensions;
 using WSClient.Model;
 
 namespace WSClient.BackOffice.Request
@@ -22,8 +23,8 @@ namespace WSClient.BackOffice.Request
         public GetShopsRQ() : base() { }
 
         /// <summary>
-        /// Bool filters are written with bool.ToString, which gives "True" or "False" with a
-        /// capital letter.
+        /// Bool filters are written with ToLowerString, which gives the XML Schema "true" or
+        /// "false".
         /// </summary>
         protected override string Body()
         {
@@ -35,8 +36,8 @@ namespace WSClient.BackOffice.Request
                                  " + (CategoryId.HasValue ? string.Format("<fid:categoryId>{0}</fid:categoryId>", CategoryId.Value) : "") + @"
                                  " + (NetId.HasValue ? string.Format("<fid:netId>{0}</fid:netId>", NetId.Value) : "") + @"
                                  " + (ShopGroupId.HasValue ? string.Format("<fid:shopGroupId>{0}</fid:shopGroupId>", ShopGroupId.Value) : "") + @"
-                                 " + (Enabled.HasValue ? string.Format("<fid:enabled>{0}</fid:enabled>", Enabled.Value) : "") + @"
-                                 " + (Visible.HasValue ? string.Format("<fid:visible>{0}</fid:visible>", Visible.Value) : "") + @"
+                                 " + (Enabled.HasValue ? string.Format("<fid:enabled>{0}</fid:enabled>", Enabled.Value.ToLowerString()) : "") + @"
+                                 " + (Visible.HasValue ? string.Format("<fid:visible>{0}</fid:visible>", Visible.Value.ToLowerString()) : "") + @"
                                  " + (Pagination != null ? Pagination.toXMLString() : "") + @"
                               </fid:GetShopsRequest>
                            </soapenv:Body>

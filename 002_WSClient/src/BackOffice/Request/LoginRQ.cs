@@ -58,7 +58,7 @@ namespace WSClient.BackOffice.Request
                                        {
                                            Id = int.Parse(x1.Element(ns2 + "id").Value),
                                            Username = x1.Element(ns2 + "username").Value,
-                                           Name = x1.Elements().First().Name.Namespace.ToString(),
+                                           Name = x1.Element(ns2 + "name").Value,
                                            Surname = x1.Element(ns2 + "surname").Value,
                                            Language = short.Parse(x1.Element(ns2 + "language").Value),
                                            Flags = x1.Descendants(ns + "flags").Select(x2 => new Flag

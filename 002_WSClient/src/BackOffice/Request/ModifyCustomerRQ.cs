@@ -101,13 +101,13 @@ namespace WSClient.BackOffice.Request
                             </fid1:customerDynamicFields>";
             }
 
-            // Active is written with the default bool formatting, "True" or "False", unlike the
-            // privacy flags, which go through ToLowerString.
+            // Active goes through ToLowerString, "true" or "false", like the privacy flags, as XML
+            // Schema booleans.
             foreach (var field in Customer.PersonalInfo.InterestArea)
             {
                 customerXml += $@"<fid1:interestAreas>
                                 <fid1:id>{field.Id}</fid1:id>
-                                <fid1:active>{field.Active}</fid1:active>
+                                <fid1:active>{field.Active.ToLowerString()}</fid1:active>
                             </fid1:interestAreas>";
             }
 
