@@ -142,7 +142,7 @@ namespace WSClient.Common
 
         public static string CleanInvalidXmlChars(string text)
         {
-            string re = @"[^\x1C\x09\x0A\x0D\x20-\uD7FF\uE000-\uFFFD\uD800-\uDFFF]";
+            string re = @"[\uD800-\uDBFF](?![\uDC00-\uDFFF])|(?<![\uD800-\uDBFF])[\uDC00-\uDFFF]|[^\x09\x0A\x0D\x20-\uD7FF\uE000-\uFFFD\uD800-\uDFFF]";
             return Regex.Replace(text, re, "");
         }
     }
