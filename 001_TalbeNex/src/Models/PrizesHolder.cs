@@ -58,9 +58,10 @@ namespace TalbeNex.Models
                 return false;
 
             // Pages of 100: requests start at 0, 100, 200, ... until the offset reaches the
-            // server's total. recordsTotal starts at int.MaxValue so the loop runs at least once.
+            // server's total. The first page is always requested; recordsTotal stays 0 until a
+            // page succeeds.
             int SHIFT = 100;
-            int recordsTotal = int.MaxValue;
+            int recordsTotal = 0;
             int initLimit = 0;
 
             Dictionary<long, List<IPickerObjectSelected>> subCategoryList = new Dictionary<long, List<IPickerObjectSelected>>();
@@ -68,8 +69,7 @@ namespace TalbeNex.Models
             {
                 GetPrizesByCustomerRP response = await prizesService.GetPrizesByCustomer(initLimit, SHIFT);
                 // The offset advances before the success check, so a failed page is skipped rather
-                // than retried; while no page has succeeded, recordsTotal stays at int.MaxValue
-                // and the loop keeps requesting.
+                // than retried; when the first page fails, recordsTotal is still 0 and the loop ends.
                 initLimit += SHIFT;
                 if (!response.Success)
                     continue;
