@@ -179,14 +179,14 @@ namespace TalbeNex.ViewModels
             // Season and most-redeemed sections are started here without being awaited, so they
             // can finish and insert into ListContent after the offers and featured sections.
             await ClassifyPrize();
-            // Prizes are fetched only when the shared holder is empty; Ready is set only on that
-            // branch, so when the holder was already filled Ready stays false for this instance.
+            // Prizes are fetched only when the shared holder is empty; Ready is set either way, so
+            // an instance made after the holder was filled takes taps too.
             if (PrizesHolder.Shared.Prizes.Count == 0)
             {
                 await PrizesHolder.Shared.SearchPrizes();
                 PrizesHolder.Shared.SetWistList(WishHolder.Shared.GetWishList());
-                Ready = true;
             }
+            Ready = true;
 
             ListCategory.Add(new PrizeCategoryRO { Description = "Todos", Id = 0 }); ;
 
