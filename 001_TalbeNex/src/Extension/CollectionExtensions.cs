@@ -16,9 +16,9 @@ namespace TalbeNex.Extension
 
             for (int i = 0; i < sortableList.Count; i++)
             {
-                // IndexOf finds the first equal item, so duplicate values can land on the wrong
-                // copy; each pass is linear, giving quadratic cost.
-                collection.Move(collection.IndexOf(sortableList[i]), i);
+                // The search starts at i, past the items already placed, so an equal copy placed
+                // earlier is not moved again; each pass is linear, giving quadratic cost.
+                collection.Move(new List<T>(collection).IndexOf(sortableList[i], i), i);
             }
         }
     }
