@@ -1,4 +1,7 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Threading.Tasks;
 using Headless;
 using TalbeNex.CustomControl;
@@ -233,6 +236,75 @@ namespace TalbeNex.Tests
             await CloseReminder();
             Assert.Equal("//PrizeCartPage", Location);
             Assert.IsType<PrizeCartPage>(Page);
+        }
+
+        /// <summary>
+        /// A prize service that answers the categories but no page of prizes, as when the connection
+        /// drops after the first answer. It refuses a sixth page so a load that never ends fails.
+        /// </summary>
+        sealed class NoPrizePages : Services.IPrizesService
+        {
+            public int Pages;
+
+            public Task<WSClient.CustomerArea.Response.GetPrizesCategoriesRP> GetPrizesCategories() =>
+                Task.FromResult(new WSClient.CustomerArea.Response.GetPrizesCategoriesRP { CategoryList = new List<WSClient.Model.PrizeCategory>() });
+
+            public Task<WSClient.CustomerArea.Response.GetPrizesByCustomerRP> GetPrizesByCustomer(int initLimit, int shift) =>
+                ++Pages > 5 ? throw new InvalidOperationException("Page " + Pages + " requested")
+                    : Task.FromResult(new WSClient.CustomerArea.Response.GetPrizesByCustomerRP { Success = false });
+
+            public Task<WSClient.CustomerArea.Response.PrizeSeenRP> PrizeSeen(long prizeId, string prizeCode, long catalogId) => throw new NotSupportedException();
+
+            public Task<WSClient.CustomerArea.Response.WishlistRP> UpdateWishlist(string customerId, List<WSClient.Model.Prize> prizes) => throw new NotSupportedException();
+
+            public Task<WSClient.ExternalTransfers.Response.GetCatalogsRP> GetGiftCard() => throw new NotSupportedException();
+
+            public Task<WSClient.CustomerArea.Response.ExchangeExternalTransferRP> Disperse(int catalogId, double points) => throw new NotSupportedException();
+        }
+
+        [Fact]
+        public async Task PrizeLoadEndsWhenNoPageOfPrizesArrives()
+        {
+            var field = typeof(PrizesHolder).GetField("prizesService", BindingFlags.NonPublic | BindingFlags.Instance);
+            var service = field.GetValue(PrizesHolder.Shared);
+            var failing = new NoPrizePages();
+            try
+            {
+                field.SetValue(PrizesHolder.Shared, failing);
+                HeadlessHost.Invoke(() => PrizesHolder.Shared.Clear());
+                await HeadlessHost.Run(() => PrizesHolder.Shared.SearchPrizes());
+                Assert.Equal(1, failing.Pages);
+                Assert.Empty(PrizesHolder.Shared.Prizes);
+            }
+            finally
+            {
+                field.SetValue(PrizesHolder.Shared, service);
+            }
+        }
+
+        /// <summary>
+        /// The app starts again in the same process, whose prize lists are still filled, and the new
+        /// catalogue takes the user's taps.
+        /// </summary>
+        [Fact]
+        public async Task CatalogueMadeAfterThePrizesWereLoadedTakesTaps()
+        {
+            await LogIn("10000002", "Clave456");
+            HeadlessHost.Start();
+            await LogIn("10000002", "Clave456");
+            await TapOption("Buscar");
+            Assert.True(Assert.IsType<PrizesPage>(Page).BindingContext == AllPrizes && AllPrizes.VisibleSearchBar);
+            await GoBack();
+            await TapVerTodos();
+            Assert.Equal("//PrizesCatalogPage/PrizesPage", Location);
+        }
+
+        [Fact]
+        public void SortPlacesEqualValuesTogether()
+        {
+            var values = new System.Collections.ObjectModel.ObservableCollection<int> { 3, 1, 2, 1 };
+            Extension.CollectionExtensions.Sort(values, (a, b) => a.CompareTo(b));
+            Assert.Equal(new[] { 1, 1, 2, 3 }, values);
         }
     }
 }
