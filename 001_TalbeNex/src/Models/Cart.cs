@@ -103,7 +103,8 @@ namespace TalbeNex.Models
             SaveInfo();
         }
 
-        public bool CanCheckout { get; set; }
+        private bool _canCheckout;
+        public bool CanCheckout { get => _canCheckout; set { _canCheckout = value; OnPropertyChanged(nameof(CanCheckout)); } }
 
         /// <summary>
         /// Saved per customer id, so the profile must be loaded first or the cart is filed under
