@@ -21,7 +21,7 @@ namespace TalbeNex.Models
 
         /// <summary>
         /// Fetches all levels under a parent in pages of SHIFT rows until the reported total is
-        /// covered; an error ends the loop and returns what was collected so far.
+        /// covered; an error returns an empty list, which GetGeoLevels does not serve from its cache.
         /// </summary>
         public async Task<List<GeoLevel>> SearchGeoLevels(long Father, int levelID)
         {
@@ -44,7 +44,7 @@ namespace TalbeNex.Models
 
                 GetGeoLevelsRP response = await request.Send();
                 if (response.AnswerCode != 0)
-                    break;
+                    return new List<GeoLevel>();
 
                 // With 250 records the offsets 0, 100 and 200 are requested, then the loop stops
                 // at 300.
@@ -61,9 +61,9 @@ namespace TalbeNex.Models
         public async Task<List<GeoLevel>> GetGeoLevels(long fatherId, int levelId)
         {
 
-            // The key joins level and parent with no separator, so level 1 with parent 23 and
-            // level 12 with parent 3 share the key GEO_LEVEL-123.
-            string K = $"{CacheKeyGeoLevel2}-{levelId}{fatherId}";
+            // The key separates level and parent, so level 1 with parent 23 (GEO_LEVEL-1-23) and
+            // level 12 with parent 3 (GEO_LEVEL-12-3) are kept apart.
+            string K = $"{CacheKeyGeoLevel2}-{levelId}-{fatherId}";
             if (!(Barrel.Current.IsExpired(K)))
             {
                 // An empty cached list counts as a miss and is fetched again.
@@ -73,7 +73,8 @@ namespace TalbeNex.Models
                 }
             }
             List<GeoLevel> response = await Instance.SearchGeoLevels(fatherId, levelId);
-            // Whatever was fetched, even an empty or partial list, is cached for seven days.
+            // Whatever was fetched is cached for seven days; an empty list (none, or an error) is
+            // fetched again on the next call.
             Barrel.Current.Add(key: K, data: response, expireIn: System.TimeSpan.FromDays(7));
             return response;
         }
