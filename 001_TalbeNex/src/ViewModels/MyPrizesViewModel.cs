@@ -44,7 +44,7 @@ namespace TalbeNex.ViewModels
             }
         }
 
-        private int _itemTreshold = -1;
+        private static int _itemTreshold = -1;
         public int ItemTreshold
         {
             get { return _itemTreshold; }
@@ -59,8 +59,8 @@ namespace TalbeNex.ViewModels
 
         #region variables
         /// <summary>
-        /// Static, so the fetched prizes and the paging offset survive new instances of this view
-        /// model; Init only calls the service when this list is empty.
+        /// Static, so the fetched prizes, the paging offset and the threshold survive new instances
+        /// of this view model; Init only calls the service when this list is empty.
         /// </summary>
         public static List<PrizeExchange> PrizesComplete { get; set; } = new List<PrizeExchange>();
 
