@@ -37,11 +37,11 @@ namespace TalbeNex.ViewModels
             // Level-1 geographic areas for the customer's country, used to look up the state name.
             List<GeoLevel> geoLevels = await GeoLevels.Instance.GetGeoLevels((int)customer.Country, 1);
 
-            // Only the number label is conditional; when AddressNumber is empty the exterior label
-            // is sent with no value.
+            // The street number goes under the exterior label; when AddressNumber is empty that
+            // label is sent with no value.
             ShippingInformation address = new ShippingInformation()
             {
-                Address1 = $"CALLE: {customer.Address} | No.EXTERIOR: {(!string.IsNullOrEmpty(customer.AddressNumber) ? "| No.INTERIOR: " + customer.AddressNumber : string.Empty)}",
+                Address1 = $"CALLE: {customer.Address} | No.EXTERIOR: {customer.AddressNumber}",
                 Address2 = "",
                 // OJO pidieron que se mandara en Address 2 un espacio vacio: ""
                 Address3 = $"ESTADO: {geoLevels.Find(it => it.Id == customer.GeoLevel1)?.Name}",
