@@ -34,6 +34,7 @@ namespace TalbeNex.Services
             var request = new WSClient.CustomerArea.Request.GetExchangePrizesRQ()
             {
                 Session = LocalSave.Get("Session"),
+                Pagination = new WSClient.Model.Pagination() { InitLimit = initLimit, RowCount = shift },
             };
             return await request.Send();
         }
