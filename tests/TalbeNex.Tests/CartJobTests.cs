@@ -151,7 +151,7 @@ namespace TalbeNex.Tests
         public async Task GeoLevelsComeFromTheCacheUnlessExpiredOrEmpty()
         {
             await LogIn("10000002", "Clave456");
-            const string key = "GEO_LEVEL-1604";
+            const string key = "GEO_LEVEL-1-604";
             var kept = new List<GeoLevel> { new GeoLevel { Id = 15, Name = "Lima (guardado)" } };
             Barrel.Current.Add(key, kept, TimeSpan.FromDays(1));
             Assert.Equal("Lima (guardado)", (await GeoLevels.Instance.GetGeoLevels(604, 1)).Single().Name);
@@ -160,6 +160,40 @@ namespace TalbeNex.Tests
             Barrel.Current.Add(key, new List<GeoLevel>(), TimeSpan.FromDays(1));
             Assert.Equal(3, (await GeoLevels.Instance.GetGeoLevels(604, 1)).Count);
             Assert.Equal(new[] { "Arequipa", "Cusco", "Lima" }, Barrel.Current.Get<List<GeoLevel>>(key).Select(g => g.Name));
+        }
+
+        /// <summary>
+        /// A view bound to the cart's checkout availability follows the cart as it fills and empties.
+        /// </summary>
+        [Fact]
+        public async Task CheckoutAvailabilityFollowsTheCart()
+        {
+            await LogIn("10000001", "Clave123");
+            var next = HeadlessHost.Invoke(() =>
+            {
+                var button = new Button { BindingContext = Cart.Current };
+                button.SetBinding(VisualElement.IsEnabledProperty, nameof(Cart.CanCheckout));
+                return button;
+            });
+            Assert.False(HeadlessHost.Invoke(() => next.IsEnabled));
+            await Tap(Find<OkayButton>(b => b.Text == "Agregar a carrito", Item<PrizeRO>(Find<CollectionView>(), p => p.Id == 110)));
+            Assert.True(HeadlessHost.Invoke(() => next.IsEnabled));
+            await Tap(Find<ImageButton>());
+            await Tap(Find<Button>(b => b.Text == "Eliminar", Item<PrizeCart>(Find<CollectionView>(), l => l.Prize.Id == 110)));
+            Assert.Empty(CartLines);
+            Assert.False(HeadlessHost.Invoke(() => next.IsEnabled));
+        }
+
+        /// <summary>
+        /// Lima's provinces (level 2 under 15) and level 21 under 5, which has no places, are kept
+        /// apart in the cache.
+        /// </summary>
+        [Fact]
+        public async Task GeoLevelsOfDifferentLevelsAndParentsAreKeptApart()
+        {
+            await LogIn("10000002", "Clave456");
+            Assert.Equal(new[] { "Huarochirí", "Lima" }, (await GeoLevels.Instance.GetGeoLevels(15, 2)).Select(g => g.Name));
+            Assert.Empty(await GeoLevels.Instance.GetGeoLevels(5, 21));
         }
     }
 }

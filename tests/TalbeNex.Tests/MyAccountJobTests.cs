@@ -151,5 +151,18 @@ namespace TalbeNex.Tests
             Assert.Equal(20, vm.Prizes.Count);
             Assert.Equal("EX-7003", vm.Prizes[1].Code);
         }
+
+        [Fact]
+        public async Task MyPrizesOpenedAgainStillLoadsItsNextPage()
+        {
+            await LogIn("10000001", "Clave123");
+            var first = await Open<MyPrizesViewModel>("Mis redenciones");
+            await Open<object>("Mis puntos");
+            var vm = await Open<MyPrizesViewModel>("Mis redenciones");
+            Assert.NotSame(first, vm);
+            Assert.Equal(20, vm.Prizes.Count);
+            await Scroll();
+            Assert.Equal("EX-7218", Assert.Single(vm.Prizes.Skip(20)).Code);
+        }
     }
 }
