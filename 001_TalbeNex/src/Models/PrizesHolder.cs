@@ -44,13 +44,13 @@ namespace TalbeNex.Models
         }
 
         /// <summary>
-        /// Fills Prizes and PrizeCategories. Returns true without any request once categories
+        /// Fills Prizes and PrizeCategories. Returns true without any request once prizes
         /// exist, so a second load needs Clear first. Reads PrizeCategoriesGallery, so
         /// SearchCategories must run before it or every prize is filtered out.
         /// </summary>
         public async Task<bool> SearchPrizes()
         {
-            if (PrizeCategories.Count > 0)
+            if (Prizes.Count > 0)
                 return true;
 
             GetPrizesCategoriesRP responseCategories = await prizesService.GetPrizesCategories();
@@ -318,7 +318,7 @@ namespace TalbeNex.Models
 
         /// <summary>
         /// Empties every list so the next Search calls reload; SearchPrizes otherwise returns early
-        /// on existing categories.
+        /// on existing prizes.
         /// </summary>
         public void Clear()
         {
