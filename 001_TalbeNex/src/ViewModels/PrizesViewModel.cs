@@ -218,14 +218,14 @@ namespace TalbeNex.ViewModels
                  (StaticFilter.PrizeType == "offers" ? it.HasPromotion : true) &&
                  (StaticFilter.PrizeType == "season" ? it.Seasson : true)
                 );
-            // With both orders set, points decide first and the name only breaks ties; this branch
-            // compares Points while the single-key branch compares PointsTotal.
+            // With both orders set, points decide first and the name only breaks ties; both this
+            // branch and the single-key branch compare PointsTotal.
             if (StaticFilter.Order != null && StaticFilter.OrderPoints != null)
             {
                 filterList.Sort((a, b) =>
                 {
 
-                    var res = (StaticFilter.OrderPoints == "asc") ? a.Points.CompareTo(b.Points) : b.Points.CompareTo(a.Points);
+                    var res = (StaticFilter.OrderPoints == "asc") ? a.PointsTotal.CompareTo(b.PointsTotal) : b.PointsTotal.CompareTo(a.PointsTotal);
                     if (res == 0)
                     {
                         return (StaticFilter.Order == "asc") ? a.Name.CompareTo(b.Name) : b.Name.CompareTo(a.Name);
