@@ -52,9 +52,9 @@ namespace TalbeNex.Models
                     return itemInCart.MaxAvailable;
 
                 // Units affordable with the remaining balance, truncated; e.g. 2,500 available at
-                // 1,000 points each gives 2. A PointsTotal of 0 divides to infinity or NaN before
-                // the cast.
-                long max = (long) (AvailablePoints / PointsTotal);
+                // 1,000 points each gives 2. A free prize (PointsTotal 0) is not limited by the
+                // balance.
+                long max = PointsTotal > 0 ? (long) (AvailablePoints / PointsTotal) : long.MaxValue;
                 
                 // The smallest of balance, stock and per-prize limit wins; a zero Stock or
                 // MaxExchange blocks redeeming.
