@@ -70,14 +70,14 @@ namespace TalbeNex.ViewModels
         }
 
         /// <summary>
-        /// Writes the backing fields directly, so no PropertyChanged is raised and bound pickers
-        /// keep showing their old values.
+        /// Goes through the properties, so PropertyChanged is raised and bound pickers show the
+        /// cleared values.
         /// </summary>
         private void Clean()
         {
-            typePrize = null;
-            order = null;
-            orderPoints = null;
+            TypePrize = null;
+            Order = null;
+            OrderPoints = null;
 
             PrizesViewModel.StaticFilter.PrizeType = null;
             PrizesViewModel.StaticFilter.Order = null;
