@@ -44,13 +44,13 @@ namespace TalbeNex.Models
         }
 
         /// <summary>
-        /// Fills Prizes and PrizeCategories. Returns true without any request once categories
+        /// Fills Prizes and PrizeCategories. Returns true without any request once prizes
         /// exist, so a second load needs Clear first. Reads PrizeCategoriesGallery, so
         /// SearchCategories must run before it or every prize is filtered out.
         /// </summary>
         public async Task<bool> SearchPrizes()
         {
-            if (PrizeCategories.Count > 0)
+            if (Prizes.Count > 0)
                 return true;
 
             GetPrizesCategoriesRP responseCategories = await prizesService.GetPrizesCategories();
@@ -58,9 +58,10 @@ namespace TalbeNex.Models
                 return false;
 
             // Pages of 100: requests start at 0, 100, 200, ... until the offset reaches the
-            // server's total. recordsTotal starts at int.MaxValue so the loop runs at least once.
+            // server's total. The first page is always requested; recordsTotal stays 0 until a
+            // page succeeds.
             int SHIFT = 100;
-            int recordsTotal = int.MaxValue;
+            int recordsTotal = 0;
             int initLimit = 0;
 
             Dictionary<long, List<IPickerObjectSelected>> subCategoryList = new Dictionary<long, List<IPickerObjectSelected>>();
@@ -68,8 +69,7 @@ namespace TalbeNex.Models
             {
                 GetPrizesByCustomerRP response = await prizesService.GetPrizesByCustomer(initLimit, SHIFT);
                 // The offset advances before the success check, so a failed page is skipped rather
-                // than retried; while no page has succeeded, recordsTotal stays at int.MaxValue
-                // and the loop keeps requesting.
+                // than retried; when the first page fails, recordsTotal is still 0 and the loop ends.
                 initLimit += SHIFT;
                 if (!response.Success)
                     continue;
@@ -318,7 +318,7 @@ namespace TalbeNex.Models
 
         /// <summary>
         /// Empties every list so the next Search calls reload; SearchPrizes otherwise returns early
-        /// on existing categories.
+        /// on existing prizes.
         /// </summary>
         public void Clear()
         {
