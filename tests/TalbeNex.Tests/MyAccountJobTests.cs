@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Headless;
@@ -150,6 +151,53 @@ namespace TalbeNex.Tests
             var vm = Assert.IsType<MyPrizesViewModel>(Page.BindingContext);
             Assert.Equal(20, vm.Prizes.Count);
             Assert.Equal("EX-7003", vm.Prizes[1].Code);
+        }
+
+        [Fact]
+        public async Task ReopenedPointsAndReferralsLoadTheirRemainingPagesOnScroll()
+        {
+            await LogIn("10000001", "Clave123");
+            var first = await Open<MyPointsViewModel>("Mis puntos");
+            await Open<MyReferralsViewModel>("Mis referidos");
+            var points = await Open<MyPointsViewModel>("Mis puntos");
+            Assert.NotSame(first, points);
+            Assert.Equal(15, points.AcquiredPoints.Count);
+            await Scroll();
+            Assert.Equal(19, points.AcquiredPoints.Count);
+            var referrals = await Open<MyReferralsViewModel>("Mis referidos");
+            Assert.Equal(20, referrals.ReferralList.Count);
+            await Scroll();
+            Assert.Equal(23, referrals.ReferralList.Count);
+        }
+    }
+
+    /// <summary>
+    /// My referrals when the server sends a status that the app does not map.
+    /// </summary>
+    public class ReferralStatusTests : AppDriver
+    {
+        public ReferralStatusTests() : base(DataWithCarlasStatus(892))
+        {
+        }
+
+        static string DataWithCarlasStatus(long status)
+        {
+            string file = Path.Combine(Directory.CreateTempSubdirectory("talbenex").FullName, "data.json");
+            File.WriteAllText(file, File.ReadAllText(Path.Combine(LoyaltyServerProcess.Root, "stubs", "LoyaltyServer", "data.json"))
+                .Replace("\"name\": \"Carla\", \"surname\": \"Ríos\", \"status\": 891", $"\"name\": \"Carla\", \"surname\": \"Ríos\", \"status\": {status}"));
+            return file;
+        }
+
+        [Fact]
+        public async Task AReferralWithAnUnknownStatusIsListedWithoutOne()
+        {
+            await LogIn("10000002", "Clave456");
+            await Flyout("Mis referidos");
+            var vm = (MyReferralsViewModel)Page.BindingContext;
+            var carla = Assert.Single(vm.ReferralList);
+            Assert.Equal(("Carla Ríos", null, "C3"), (carla.Name, carla.Status, carla.Code));
+            Assert.False(vm.ShowNoInfo || vm.IsBusy);
+            Assert.Empty(HeadlessHost.Unhandled);
         }
     }
 }

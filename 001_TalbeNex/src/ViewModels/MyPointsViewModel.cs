@@ -19,7 +19,8 @@ namespace TalbeNex.ViewModels
         private bool noInfo;
         private bool isRefreshing;
 
-        int _itemTreshold = -1;
+        // Static like the offset and the cache, so a new instance keeps loading the pages left.
+        static int _itemTreshold = -1;
         public ICommand ReloadCommand { get; }
         public ICommand ItemTresholdReachedCommand { get; }
         public int ItemTreshold
@@ -92,6 +93,8 @@ namespace TalbeNex.ViewModels
 
         async void Reload()
         {
+            // A load still running would append its page after the reset and move the offset again.
+            if (IsBusy) { IsRefreshing = false; return; }
             IsBusy = true;
             // The offset and cache are static and shared, so both must restart before the first
             // page is fetched again.

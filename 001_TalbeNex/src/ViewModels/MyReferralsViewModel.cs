@@ -33,13 +33,14 @@ namespace TalbeNex.ViewModels
         public static List<ReferralInfo> ReferralComplete { get; set; } = new List<ReferralInfo>();
 
         public static int initLimit = 0;
-        private int _itemTreshold = -1;
+        // Static like initLimit, so a new instance keeps loading the pages left.
+        private static int _itemTreshold = -1;
         private bool noInfo = false;
         private bool isRefreshing = false;
         private int shift = 20;
         /// <summary>
         /// Maps the status field's numeric value to its display text; a value not listed here
-        /// throws KeyNotFoundException.
+        /// leaves the status empty.
         /// </summary>
         private readonly Dictionary<long, string> StatusName = new Dictionary<long, string>
         {
@@ -167,8 +168,8 @@ namespace TalbeNex.ViewModels
                 CustomerLoginDynamicFields campaignDynamicValue = item.DynamicFields.Find(it => it.Id == Config.Shared.StatusReferredDynamicId.ToString());
                 if(campaignDynamicValue != null)
                 {
-                    // long.Parse throws on a non-numeric value.
-                    infor.Status = StatusName[long.Parse(campaignDynamicValue.Value)];
+                    // A non-numeric or unlisted value leaves the status empty.
+                    infor.Status = long.TryParse(campaignDynamicValue.Value, out long status) && StatusName.TryGetValue(status, out string name) ? name : null;
                 }
 
                 CustomerLoginDynamicFields codeDynamicValue = item.DynamicFields.Find(it => it.Id == Config.Shared.CampaignDynamicId.ToString());
@@ -196,6 +197,8 @@ namespace TalbeNex.ViewModels
         async void Reload()
         {
 
+            // A load still running would append its page after the reset and move the offset again.
+            if (IsBusy) { IsRefreshing = false; return; }
             IsBusy = true;
 
             //Limpiar la lista completa y volver a buscar la primera página
