@@ -169,6 +169,20 @@ namespace TalbeNex.Tests
             await Scroll();
             Assert.Equal(23, referrals.ReferralList.Count);
         }
+
+        [Fact]
+        public async Task APageLeftReleasesItsLoadingIndicator()
+        {
+            await LogIn("10000001", "Clave123");
+            await Open<MyPointsViewModel>("Mis puntos");
+            var indicator = HeadlessHost.Invoke(() => new WeakReference(Find<CustomActivityIndicator>()));
+            await Open<MyReferralsViewModel>("Mis referidos");
+            await Task.Delay(100);
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            GC.Collect();
+            Assert.False(indicator.IsAlive);
+        }
     }
 
     /// <summary>

@@ -16,12 +16,14 @@ namespace TalbeNex.CustomControl
 
 
         /// <summary>
-        /// IsRunning only starts or stops the stopwatch; the timer and redraws run regardless of
-        /// its value.
+        /// IsRunning starts or stops the stopwatch, and the timer and redraws run only while it is
+        /// true.
         /// </summary>
         public static BindableProperty IsRunningProperty = BindableProperty.Create(propertyName: nameof(ActivityIndicator.IsRunning), returnType: typeof(bool), declaringType: typeof(ActivityIndicator), defaultValue: null, defaultBindingMode: BindingMode.TwoWay, propertyChanged: IsRunningPropertyChanged);
         private Stopwatch stopwatch = new Stopwatch();
         private SKCanvasView canvas;
+        // True from a timer's start until the tick that finds IsRunning false and ends it.
+        private bool ticking = true;
 
         public CustomActivityIndicator()
         {
@@ -35,8 +37,8 @@ namespace TalbeNex.CustomControl
 
             indicatorContent.Content = canvas;
 
-            // Returning true from the callback keeps this 16 ms timer repeating for the life of
-            // the control, giving roughly sixty redraws a second.
+            // Returning true from the callback keeps this 16 ms timer repeating while IsRunning is
+            // true, giving roughly sixty redraws a second.
             Device.StartTimer(TimeSpan.FromMilliseconds(16), OnTimerClik);
 
         }
@@ -54,6 +56,11 @@ namespace TalbeNex.CustomControl
             {
                 control.stopwatch.Start();
 
+                if (!control.ticking)
+                {
+                    control.ticking = true;
+                    Device.StartTimer(TimeSpan.FromMilliseconds(16), control.OnTimerClik);
+                }
             }
             else
             {
@@ -83,7 +90,7 @@ namespace TalbeNex.CustomControl
             // Only requests a repaint; the drawing itself happens in OnCanvasViewPaintSurface.
             canvas.InvalidateSurface();
 
-            return true;
+            return ticking = IsRunning;
         }
 
 
