@@ -116,5 +116,18 @@ namespace TalbeNex.Tests
             Assert.IsType<ContactPage>(Page);
             Assert.Single(All<Templates.Contact.Peru>());
         }
+
+        [Fact]
+        public async Task NewsOpenedWhileTheServerIsDownShowsNoneFound()
+        {
+            await LogIn("10000002", "Clave456");
+            Server.Dispose();
+            await HeadlessHost.Run(async () =>
+                ((IShellItemController)Shell.tabBar).ProposeSection(Shell.tabBar.Items.First(s => s.CurrentItem.Route == "NewsPage")));
+            var vm = (NewsViewModel)Assert.IsType<NewsPage>(Page).BindingContext;
+            Assert.Empty(HeadlessHost.Unhandled);
+            Assert.True(vm.NoNewsFound);
+            Assert.False(vm.IsBusy);
+        }
     }
 }

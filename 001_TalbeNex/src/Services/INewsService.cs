@@ -11,6 +11,6 @@ namespace TalbeNex.Services
     public interface INewsService
     {
         Task<GetNewsRP> GetNewsRQ(int initLimit, int rowCount);
-        void ReadNewsRQ(long id);
+        Task ReadNewsRQ(long id);
     }
 }

@@ -35,7 +35,7 @@ namespace TalbeNex.Services
         }
 
         //WSClient.CustomerArea.Request.ReadNewsRQ, WSClient.CustomerArea.Response.ReadNewsRP.SP_MOB_E_CUST_READ_NEWS
-        public async void ReadNewsRQ(long id)
+        public async Task ReadNewsRQ(long id)
         {
             var request = new WSClient.CustomerArea.Request.ReadNewsRQ()
             {

@@ -128,7 +128,9 @@ namespace TalbeNex.ViewModels
             while (count > initLimit)
             {
                 GetNewsRP response = await newsService.GetNewsRQ(initLimit, rowCount);
-                // Assumes a total is always returned; a null RecordsTotal throws.
+                // A failed page carries no pagination or news, so the load ends with the pages so
+                // far. A successful one is assumed to return a total; a null RecordsTotal throws.
+                if (!response.Success) break;
                 count = response.Pagination.RecordsTotal.Value;
                 initLimit += rowCount;
                 var listNews = new List<New>();
@@ -214,6 +216,8 @@ namespace TalbeNex.ViewModels
         /// selects it and the list is then refilled unfiltered.
         /// </summary>
         public async void RefreshList() {
+            // A load still running shares the offset and the cache, so it is left to finish.
+            if (IsBusy) { IsRefreshing = false; return; }
             IsBusy = true;
 
             initLimit = 0;
@@ -238,7 +242,7 @@ namespace TalbeNex.ViewModels
         {
             // Marking as read is fire and forget; navigation does not wait for it or check its
             // result.
-            newsService.ReadNewsRQ(t.Id);
+            _ = newsService.ReadNewsRQ(t.Id);
 
             New newNews = TrainigList.Where(it => it.Id == t.Id).First();
             int index = TrainigList.IndexOf(newNews);
