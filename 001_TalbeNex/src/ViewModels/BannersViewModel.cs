@@ -40,7 +40,8 @@ namespace TalbeNex.ViewModels
             var list = LocalSave.Get("Banners");
 
 
-            var banners = JsonConvert.DeserializeObject<List<BannerItem>>(list);
+            // With none stored the text is empty and deserializes to null: no banners.
+            var banners = JsonConvert.DeserializeObject<List<BannerItem>>(list) ?? new List<BannerItem>();
 
             foreach (var d in banners)
             {
