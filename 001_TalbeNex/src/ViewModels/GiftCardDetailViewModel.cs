@@ -16,7 +16,7 @@ namespace TalbeNex.ViewModels
     /// Reads the selected prize from local storage and its gift card from the local database at
     /// construction.
     /// </summary>
-    public class GiftCardDetailViewModel : BaseViewModel
+    public class GiftCardDetailViewModel : BaseViewModel, ConfirmModalProtocol
     {
         private readonly LocalDataBase localDB;
         private readonly IPrizesService prizesService;
@@ -69,7 +69,7 @@ namespace TalbeNex.ViewModels
 
         /// <summary>
         /// Only stores the amount and asks for confirmation through the modal page; the transfer
-        /// itself happens in ConfirmDispersion.
+        /// itself happens in ConfirmDispersion, which the modal's confirm calls back.
         /// </summary>
         async void Disperse(double points)
         {
@@ -85,7 +85,14 @@ namespace TalbeNex.ViewModels
             // query.
             string parameters = "title=" + title + "&body=" + body + "&confirm=" + confirm + "&cancel=" + cancel;
             await Shell.Current.GoToAsync(nameof(ConfirmModalPage) + "?" + parameters);
+            ((ConfirmModalPage)Shell.Current.CurrentPage).Interface = this;
         }
+
+        public void ModalConfirmEvent() => ConfirmDispersion(this, EventArgs.Empty);
+
+        public void ModalCancelEvent() => CancelDispersion(this, EventArgs.Empty);
+
+        public void ModalCloseEvent() => CancelDispersion(this, EventArgs.Empty);
 
         async void ConfirmDispersion(object sender, EventArgs e)
         {
@@ -107,8 +114,8 @@ namespace TalbeNex.ViewModels
             {
                 var title = "Error";
                 var cancel = "Cerrar";
-                // The server message goes into the query unencoded.
-                string parameters = "title=" + title + "&body=" + response.Message + "&cancel=" + cancel;
+                // The server message is encoded, so its '&', '=' or '?' stay in the body.
+                string parameters = "title=" + title + "&body=" + Uri.EscapeDataString(response.Message ?? "") + "&cancel=" + cancel;
                 await Shell.Current.GoToAsync(nameof(ConfirmModalPage) + "?" + parameters);
 
             }
