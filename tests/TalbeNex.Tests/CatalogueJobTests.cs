@@ -234,5 +234,16 @@ namespace TalbeNex.Tests
             Assert.Equal("//PrizeCartPage", Location);
             Assert.IsType<PrizeCartPage>(Page);
         }
+
+        [Fact]
+        public async Task PrizeDetailShowsTheCategoryIconsSecondBand()
+        {
+            await LogIn("10000002", "Clave456");
+            await Tap(Find<FFImageLoading.Forms.CachedImage>(root: Tile(103)));
+            var icon = Find<AtlasImage>(root: Assert.IsType<PrizeDetailPage>(Page));
+            var image = HeadlessHost.Invoke(() => (Image)icon.Content);
+            // Two 30-high bands: band 1 is in the frame when the image is moved up by one band.
+            Assert.Equal((30, 60, -30), (icon.HeightRequest, image.HeightRequest, image.TranslationY));
+        }
     }
 }

@@ -86,9 +86,9 @@ namespace TalbeNex.CustomControl
         private static void CurrentImagePropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
             var control = (AtlasImage)bindable;
-            // Offset is index times band height, e.g. 2 × 40 = 80. ImageHeight is read at change
-            // time, so set it before CurrentImage.
-            control.Image.TranslationY = (short)newValue * control.ImageHeight;
+            // Offset is index times band height, upwards, e.g. 2 × 40 = -80. ImageHeight is read at
+            // change time, so set it before CurrentImage.
+            control.Image.TranslationY = -(short)newValue * control.ImageHeight;
         }
 
         /// <summary>
