@@ -5,8 +5,8 @@ using Xamarin.Forms;
 namespace TalbeNex.Converters
 {
     /// <summary>
-    /// Convert throws on null or non-bool input. ConvertBack returns the value without inverting
-    /// it, so a two-way binding does not round-trip.
+    /// Convert throws on null or non-bool input. ConvertBack inverts it back, so a two-way binding
+    /// round-trips.
     /// </summary>
     public class InverseBoolConverter : IValueConverter
     {
@@ -16,7 +16,7 @@ namespace TalbeNex.Converters
         }
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return value;
+            return !(bool)value;
         }
     }
 }

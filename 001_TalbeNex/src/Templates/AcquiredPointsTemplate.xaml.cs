@@ -41,7 +41,8 @@ namespace TalbeNex.Templates
 
         private static void PointsPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            ((AcquiredPointsTemplate)bindable).points.Text = string.Format("{0:#,##0} puntos", (string)newValue);
+            // The pattern applies to a number only, so numeric text is parsed first.
+            ((AcquiredPointsTemplate)bindable).points.Text = string.Format("{0:#,##0} puntos", double.TryParse((string)newValue, out double points) ? (object)points : newValue);
         }
 
         public static BindableProperty ShowExpanderProperty = BindableProperty.Create(propertyName: nameof(ShowExpander), returnType: typeof(bool), declaringType: typeof(AcquiredPointsTemplate), defaultValue: false, propertyChanged: ShowExpanderPropertyChanged);
