@@ -306,5 +306,16 @@ namespace TalbeNex.Tests
             Extension.CollectionExtensions.Sort(values, (a, b) => a.CompareTo(b));
             Assert.Equal(new[] { 1, 1, 2, 3 }, values);
         }
+
+        [Fact]
+        public async Task PrizeDetailShowsTheCategoryIconsSecondBand()
+        {
+            await LogIn("10000002", "Clave456");
+            await Tap(Find<FFImageLoading.Forms.CachedImage>(root: Tile(103)));
+            var icon = Find<AtlasImage>(root: Assert.IsType<PrizeDetailPage>(Page));
+            var image = HeadlessHost.Invoke(() => (Image)icon.Content);
+            // Two 30-high bands: band 1 is in the frame when the image is moved up by one band.
+            Assert.Equal((30, 60, -30), (icon.HeightRequest, image.HeightRequest, image.TranslationY));
+        }
     }
 }

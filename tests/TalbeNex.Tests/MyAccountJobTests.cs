@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Headless;
@@ -182,16 +183,70 @@ namespace TalbeNex.Tests
         }
 
         [Fact]
-        public async Task MyPrizesOpenedAgainStillLoadsItsNextPage()
+        public async Task ReopenedPointsPrizesAndReferralsLoadTheirRemainingPagesOnScroll()
         {
             await LogIn("10000001", "Clave123");
-            var first = await Open<MyPrizesViewModel>("Mis redenciones");
-            await Open<object>("Mis puntos");
-            var vm = await Open<MyPrizesViewModel>("Mis redenciones");
-            Assert.NotSame(first, vm);
-            Assert.Equal(20, vm.Prizes.Count);
+            var first = await Open<MyPointsViewModel>("Mis puntos");
+            var firstPrizes = await Open<MyPrizesViewModel>("Mis redenciones");
+            await Open<MyReferralsViewModel>("Mis referidos");
+            var points = await Open<MyPointsViewModel>("Mis puntos");
+            Assert.NotSame(first, points);
+            Assert.Equal(15, points.AcquiredPoints.Count);
             await Scroll();
-            Assert.Equal("EX-7218", Assert.Single(vm.Prizes.Skip(20)).Code);
+            Assert.Equal(19, points.AcquiredPoints.Count);
+            var prizes = await Open<MyPrizesViewModel>("Mis redenciones");
+            Assert.NotSame(firstPrizes, prizes);
+            Assert.Equal(20, prizes.Prizes.Count);
+            await Scroll();
+            Assert.Equal("EX-7218", Assert.Single(prizes.Prizes.Skip(20)).Code);
+            var referrals = await Open<MyReferralsViewModel>("Mis referidos");
+            Assert.Equal(20, referrals.ReferralList.Count);
+            await Scroll();
+            Assert.Equal(23, referrals.ReferralList.Count);
+        }
+
+        [Fact]
+        public async Task APageLeftReleasesItsLoadingIndicator()
+        {
+            await LogIn("10000001", "Clave123");
+            await Open<MyPointsViewModel>("Mis puntos");
+            var indicator = HeadlessHost.Invoke(() => new WeakReference(Find<CustomActivityIndicator>()));
+            await Open<MyReferralsViewModel>("Mis referidos");
+            await Task.Delay(100);
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            GC.Collect();
+            Assert.False(indicator.IsAlive);
+        }
+    }
+
+    /// <summary>
+    /// My referrals when the server sends a status that the app does not map.
+    /// </summary>
+    public class ReferralStatusTests : AppDriver
+    {
+        public ReferralStatusTests() : base(DataWithCarlasStatus(892))
+        {
+        }
+
+        static string DataWithCarlasStatus(long status)
+        {
+            string file = Path.Combine(Directory.CreateTempSubdirectory("talbenex").FullName, "data.json");
+            File.WriteAllText(file, File.ReadAllText(Path.Combine(LoyaltyServerProcess.Root, "stubs", "LoyaltyServer", "data.json"))
+                .Replace("\"name\": \"Carla\", \"surname\": \"Ríos\", \"status\": 891", $"\"name\": \"Carla\", \"surname\": \"Ríos\", \"status\": {status}"));
+            return file;
+        }
+
+        [Fact]
+        public async Task AReferralWithAnUnknownStatusIsListedWithoutOne()
+        {
+            await LogIn("10000002", "Clave456");
+            await Flyout("Mis referidos");
+            var vm = (MyReferralsViewModel)Page.BindingContext;
+            var carla = Assert.Single(vm.ReferralList);
+            Assert.Equal(("Carla Ríos", null, "C3"), (carla.Name, carla.Status, carla.Code));
+            Assert.False(vm.ShowNoInfo || vm.IsBusy);
+            Assert.Empty(HeadlessHost.Unhandled);
         }
     }
 }
