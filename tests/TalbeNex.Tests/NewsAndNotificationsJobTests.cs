@@ -129,5 +129,13 @@ namespace TalbeNex.Tests
             Assert.True(vm.NoNewsFound);
             Assert.False(vm.IsBusy);
         }
+
+        [Fact]
+        public async Task BannersOpenEmptyWhenNoneAreStored()
+        {
+            await LogIn("10000002", "Clave456");
+            await HeadlessHost.Run(() => Shell.GoToAsync(nameof(BannersPage)));
+            Assert.Empty(((BannersViewModel)Assert.IsType<BannersPage>(Page).BindingContext).BannerList);
+        }
     }
 }
