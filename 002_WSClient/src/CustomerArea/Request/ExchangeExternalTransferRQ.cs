@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Security;
 using System.Xml.Linq;
@@ -22,8 +23,8 @@ namespace WSClient.CustomerArea.Request
         /// <returns>SOAP Envelope con información según los parámetros para el WS ExchangeExternalTransfer</returns>
         protected override string Body()
         {
-            // Points is written with the current culture's formatting, so a comma decimal
-            // separator would appear in the XML under such cultures. Session and Notes are
+            // Points is written with the invariant culture, so the decimal separator is always
+            // a point. Session and Notes are
             // escaped; the numbers are not.
             return $@"<soapenv:Envelope xmlns:soapenv='http://schemas.xmlsoap.org/soap/envelope/' xmlns:fid='{Settings.Shared.CUSTOMER_AREA_NS}'>
                         <soapenv:Header/> 
@@ -33,7 +34,7 @@ namespace WSClient.CustomerArea.Request
                                 <fid:notes>{SecurityElement.Escape(Notes)}</fid:notes>
                                 <fid:exchangeableTransferExterna>
                                     <fid:catalogId>{CatalogId}</fid:catalogId>
-                                    <fid:points>{Points}</fid:points>
+                                    <fid:points>{Points.ToString(CultureInfo.InvariantCulture)}</fid:points>
                                  </fid:exchangeableTransferExterna>
                             </fid:ExchangeExternalTransferRequest>
                         </soapenv:Body>

@@ -115,7 +115,7 @@ namespace WSClient.CustomerArea.Request
                        GeoLevel5 = Utilities.Savelong(x1.Element(ns + "geoLevel5")?.Value),
                        BalancePoints = Utilities.ConvertDouble(x1.Element(ns + "balance_points")?.Value),
                        Balance_credits = Utilities.ConvertDouble(x1.Element(ns + "balance_credits")?.Value),
-                       Balance_status_points = Utilities.ConvertDouble(x1.Element(ns + "balance_gift_credits")?.Value),
+                       Balance_status_points = Utilities.ConvertDouble(x1.Element(ns + "balance_status_points")?.Value),
                        PointsToExpire = Utilities.ConvertDouble(x1.Element(ns + "pointsToExpire")?.Value),
                        ExpiredPoints = Utilities.ConvertDouble(x1.Element(ns + "expiredPoints")?.Value),
                        TotalManualDischargedPoints = Utilities.ConvertDouble(x1.Element(ns + "totalManualDischargedPoints")?.Value),
@@ -125,8 +125,8 @@ namespace WSClient.CustomerArea.Request
                    }).First()
               }).First();
 
-            // Balance_status_points is filled from the "balance_gift_credits" element, not from an
-            // element of its own name.
+            // Balance_status_points is filled from the "balance_status_points" element, not from
+            // "balance_gift_credits".
             return GetCustomerRP;
 
         }

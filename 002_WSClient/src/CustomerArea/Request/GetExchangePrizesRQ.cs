@@ -143,7 +143,7 @@ namespace WSClient.CustomerArea.Request
 						TrackingSend = x2.Descendants(ns + "trackingSend").Select(x3 => new TrackingSend()
 						{
 							ShippingDate = Common.Utilities.ParseDate(x3.Element(ns + "shippingDate").Value),
-							ShippingDocumentNbr = x3.Element(ns + "shippingDate").Value,
+							ShippingDocumentNbr = x3.Element(ns + "shippingDocumentNbr")?.Value,
 							SendingCompany = x3.Element(ns + "sendingCompany").Value,
 							TrackingNumber = x3.Element(ns + "trackingNumber").Value
 						}).FirstOrDefault(),

@@ -59,9 +59,9 @@ namespace WSClient.CustomerArea.Request
                    .Select(x1 => new CustomerMLNInfo
                    {
                        Id = long.Parse(x1.Element($"{ns}id").Value),
-                       CampaignId = long.Parse(x1.Element($"{ns}campaign")?.Value),
+                       CampaignId = long.Parse(x1.Element($"{ns}campaign")?.Value ?? "0"),
                        Card = x1.Element($"{ns}card")?.Value,
-                       Status = short.Parse(x1.Element($"{ns}status")?.Value),
+                       Status = short.Parse(x1.Element($"{ns}status")?.Value ?? "0"),
                        GarrotorCode = x1.Element($"{ns}garrotorCode")?.Value,
                        Name = x1.Element($"{ns}name")?.Value,
                        Surname = x1.Element($"{ns}surname")?.Value,

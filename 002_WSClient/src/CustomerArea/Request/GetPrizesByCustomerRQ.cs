@@ -5,6 +5,7 @@ using System.Xml;
 using System.Xml.Linq;
 using WSClient.CustomerArea.Response;
 using WSClient.Common;
+using WSClient.Extensions;
 using WSClient.Model;
 
 namespace WSClient.CustomerArea.Request
@@ -42,7 +43,7 @@ namespace WSClient.CustomerArea.Request
                                  {(CategoryId.HasValue ? $"<fid:categoryId>{CategoryId.Value}</fid:categoryId>" : "")}
                                  {(PrizeEnabled.HasValue ? "<fid:prizeEnabled>" + (PrizeEnabled.Value ? "true" : "false") + "</fid:prizeEnabled>" : "")}
                                  {(PrizeCode != null ? "<fid:prizeCode>" + PrizeCode + "</fid:prizeCode>" : "")}
-                                 {(UseBalanceCustomer.HasValue ? $"<fid:useBalanceCustomer>{UseBalanceCustomer.Value}</fid:useBalanceCustomer>" : "")}
+                                 {(UseBalanceCustomer.HasValue ? $"<fid:useBalanceCustomer>{UseBalanceCustomer.Value.ToLowerString()}</fid:useBalanceCustomer>" : "")}
                                  {(Pagination != null ? Pagination.toXMLString() : "")}
                               </fid:GetPrizesByCustomerRequest>
                            </soapenv:Body>
@@ -98,7 +99,7 @@ namespace WSClient.CustomerArea.Request
                                         .Select(x3 => new PrizeCategoryFlag
                                         {
                                             Enabled = x3.Element(ns + "enabled").Value == "true",
-                                            OutstandingPrizeCategory = x3.Element(ns + "enabled").Value == "true"
+                                            OutstandingPrizeCategory = x3.Element(ns + "outstandingPrizeCategory")?.Value == "true"
                                         }).First()
                                     }).FirstOrDefault(),
                                     PrizeCode = x1.Element(ns + "prizeCode").Value,

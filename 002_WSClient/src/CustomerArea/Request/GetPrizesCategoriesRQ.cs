@@ -56,7 +56,7 @@ namespace WSClient.CustomerArea.Request
                         .Select(x2 => new PrizeCategoryFlag
                         {
                             Enabled = x2.Element(ns + "enabled").Value == "true",
-                            OutstandingPrizeCategory = x2.Element(ns + "enabled").Value == "true"
+                            OutstandingPrizeCategory = x2.Element(ns + "outstandingPrizeCategory")?.Value == "true"
                         }).First()
                     }).ToList()
                 }).First();

@@ -111,12 +111,12 @@ namespace WSClient.CustomerArea.Request
                                          Flags = (from xCategoryFlags in xCategory.Descendants().Where(y => y.Name.LocalName == "flags")
                                                   select new PrizeCategoryFlag()
                                                   {
-                                                     // Both flags are taken from the same "enabled"
-                                                     // element, so OutstandingPrizeCategory always equals
-                                                     // Enabled. First throws when a category has no flags
+                                                     // Each flag is taken from its own element; a missing
+                                                     // outstandingPrizeCategory reads as false. First throws
+                                                     // when a category has no flags
                                                      // element.
                                                      Enabled = xCategoryFlags.Element(parentNS + "enabled").Value == "true",
-                                                     OutstandingPrizeCategory = xCategoryFlags.Element(parentNS + "enabled").Value == "true"
+                                                     OutstandingPrizeCategory = xCategoryFlags.Element(parentNS + "outstandingPrizeCategory")?.Value == "true"
                                                   }).First()
                                       }).FirstOrDefault(),
                           Flags = (from xFlags in x.Elements().Where(y => y.Name.LocalName == "flags")

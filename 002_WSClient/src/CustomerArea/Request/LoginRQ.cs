@@ -168,7 +168,7 @@ namespace WSClient.CustomerArea.Request
                                    GeoLevel5 = Utilities.Savelong(x1.Element(ns + "geoLevel5")?.Value),
                                    BalancePoints = Utilities.ConvertDouble(x1.Element(ns + "balance_points")?.Value),
                                    Balance_credits = Utilities.ConvertDouble(x1.Element(ns + "balance_credits")?.Value),
-                                   Balance_status_points = Utilities.ConvertDouble(x1.Element(ns + "balance_gift_credits")?.Value),
+                                   Balance_status_points = Utilities.ConvertDouble(x1.Element(ns + "balance_status_points")?.Value),
                                    PointsToExpire = Utilities.ConvertDouble(x1.Element(ns + "pointsToExpire")?.Value),
                                    ExpiredPoints = Utilities.ConvertDouble(x1.Element(ns + "expiredPoints")?.Value),
                                    Customer_area_status = short.Parse(x1.Element(ns + "customer_area_status")?.Value),

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Security;
 using System.Xml.Linq;
@@ -42,8 +43,8 @@ namespace WSClient.CustomerArea.Request
         protected override string Body()
         {
             // Country, GeoLat, GeoLong and the geoLevel values are interpolated without XmlText.
-            // They are formatted with the current culture, so a latitude of 40.5 becomes "40,5"
-            // under a comma-decimal culture.
+            // GeoLat and GeoLong are formatted with the invariant culture, so a latitude of 40.5
+            // stays "40.5" under a comma-decimal culture.
             var body = $@"<soapenv:Envelope xmlns:soapenv='http://schemas.xmlsoap.org/soap/envelope/' xmlns:fid='{Shared.CUSTOMER_AREA_NS}'>
                         <soapenv:Header/> 
                         <soapenv:Body>  
@@ -70,8 +71,8 @@ namespace WSClient.CustomerArea.Request
                                     {(Customer.AddressNumber != null ? $"<fid:addressNumber>{XmlText(Customer.AddressNumber)}</fid:addressNumber>" : "")}                       
                                     {(Customer.AddressPrefix != null ? $"<fid:addressPrefix>{XmlText(Customer.AddressPrefix)}</fid:addressPrefix>" : "")}                        
                                     {(Customer.Zip != null ? $"<fid:zip>{XmlText(Customer.Zip)}</fid:zip>" : "")}                         
-                                    {(Customer.GeoLat != null ? $"<fid:geo_lat>{ Customer.GeoLat}</fid:geo_lat>" : "")}                          
-                                    {(Customer.GeoLong != null ? $"<fid:geo_long>{ Customer.GeoLong}</fid:geo_long>" : "")}
+                                    {(Customer.GeoLat != null ? $"<fid:geo_lat>{ Customer.GeoLat.Value.ToString(CultureInfo.InvariantCulture)}</fid:geo_lat>" : "")}                          
+                                    {(Customer.GeoLong != null ? $"<fid:geo_long>{ Customer.GeoLong.Value.ToString(CultureInfo.InvariantCulture)}</fid:geo_long>" : "")}
                                     {(Customer.Country != null ? $"<fid:country>{Customer.Country}</fid:country>" : "")}
 
                                     {(Customer.GeoLevel1 != null ? $"<fid:geoLevel1>{Customer.GeoLevel1}</fid:geoLevel1>" : "")}
@@ -169,7 +170,7 @@ namespace WSClient.CustomerArea.Request
                         GeoLevel5 = Utilities.Savelong(x1.Element(ns + "geoLevel5")?.Value),
                         BalancePoints = Utilities.ConvertDouble(x1.Element(ns + "balance_points")?.Value),
                         Balance_credits = Utilities.ConvertDouble(x1.Element(ns + "balance_credits")?.Value),
-                        Balance_status_points = Utilities.ConvertDouble(x1.Element(ns + "balance_gift_credits")?.Value),
+                        Balance_status_points = Utilities.ConvertDouble(x1.Element(ns + "balance_status_points")?.Value),
                         PointsToExpire = Utilities.ConvertDouble(x1.Element(ns + "pointsToExpire")?.Value),
                         ExpiredPoints = Utilities.ConvertDouble(x1.Element(ns + "expiredPoints")?.Value),
                         TotalManualDischargedPoints = Utilities.ConvertDouble(x1.Element(ns + "totalManualDischargedPoints")?.Value),

@@ -111,13 +111,13 @@ namespace WSClient.CustomerArea.Request
                                    </fid:customerDynamicFields>";
             }
 
-            // Active is written with its default ToString, not through ToLowerString like the
+            // Active is written through ToLowerString, like the
             // privacy flags.
             foreach (var custIA in Customer_PersonalInfo.InterestArea)
             {
                 body += $@"<fid:interestAreas>
                                       <fid:id>{custIA.Id}</fid:id>
-                                      <fid:active>{custIA.Active}</fid:active>
+                                      <fid:active>{custIA.Active.ToLowerString()}</fid:active>
                                    </fid:interestAreas>";
             }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Security;
 using System.Xml.Linq;
@@ -68,7 +69,7 @@ namespace WSClient.CustomerArea.Request
         protected override string Body()
         {
             // totalMoney and price use "#0.000", so 12.5 becomes "12.500" and 0 becomes "0.000".
-            // The decimal separator follows the current culture. A null TotalMoney gives an empty
+            // The decimal separator is always a point (invariant culture). A null TotalMoney gives an empty
             // element, and nodeId is likewise always written.
             var body = $@"<soapenv:Envelope xmlns:soapenv='http://schemas.xmlsoap.org/soap/envelope/' xmlns:fid='{Shared.CUSTOMER_AREA_NS}'>
                            <soapenv:Header/>
@@ -80,9 +81,9 @@ namespace WSClient.CustomerArea.Request
                              {(Email != null ? $"<fid:email>{XmlText(Email)}</fid:email>" : "")}
                              {(IdentityCard != null ? $"<fid:identityCard>{XmlText(IdentityCard)}</fid:identityCard>" : "")}
                              <fid:nodeId>{NodeId}</fid:nodeId>
-                             {(DischargedCredits != null ? $"<fid:dischargedCredits>{DischargedCredits.Value}</fid:dischargedCredits>" : "")}
+                             {(DischargedCredits != null ? $"<fid:dischargedCredits>{DischargedCredits.Value.ToString(CultureInfo.InvariantCulture)}</fid:dischargedCredits>" : "")}
                              {(DischargedPoints != null ? $"<fid:dischargedPoints>{DischargedPoints.Value}</fid:dischargedPoints>" : "")}
-                             <fid:totalMoney>{TotalMoney:#0.000}</fid:totalMoney>
+                             <fid:totalMoney>{TotalMoney?.ToString("#0.000", CultureInfo.InvariantCulture)}</fid:totalMoney>
                              <!--<fid:ticketID>{TicketID}</fid:ticketID>-->
                              <!--<fid:voucherID>{VoucherID}</fid:voucherID>-->
                              <!--<fid:operatorForeignId>{OperatorForeignId}</fid:operatorForeignId>-->
@@ -96,21 +97,21 @@ namespace WSClient.CustomerArea.Request
 
                                  <fid:foreignID>{ForeignId}</fid:foreignID>";
 
-            // ProductList must be non-null. An empty list sends no productList elements, and each
+            // A null or empty ProductList sends no productList elements, and each
             // product becomes one productList entry in list order.
-            foreach(SaleProduct sp in ProductList)
+            foreach(SaleProduct sp in ProductList ?? new List<SaleProduct>())
             {
                 body += $@"<fid:productList>
                                                     <fid:code>{XmlText(sp.Code)}</fid:code>
-                                                    <fid:price>{sp.Price:#0.000}</fid:price>
-                                                    <fid:amount>{sp.Amount}</fid:amount>
+                                                    <fid:price>{sp.Price.ToString("#0.000", CultureInfo.InvariantCulture)}</fid:price>
+                                                    <fid:amount>{sp.Amount.ToString(CultureInfo.InvariantCulture)}</fid:amount>
                                                     <fid:saleTicketId>{(sp.SaleTicketId != null ? $"{sp.SaleTicketId.Value}" : "")}</fid:saleTicketId>
                                                  </fid:productList>";
             }
 
             // LocalTime is sent without an offset or milliseconds, in the form
             // yyyy-MM-ddTHH:mm:ss. Null gives an empty element.
-            body += $@"<fid:localTime>{(LocalTime != null ? LocalTime.Value.ToString("yyyy-MM-dd'T'HH:mm:ss") : "")}</fid:localTime>
+            body += $@"<fid:localTime>{(LocalTime != null ? LocalTime.Value.ToString("yyyy-MM-dd'T'HH:mm:ss", CultureInfo.InvariantCulture) : "")}</fid:localTime>
                                  <fid:notes>{XmlText(Notes)}</fid:notes>
                                  </fid:OfflineSaleByCardRequest>
                            </soapenv:Body>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Security;
 using System.Xml.Linq;
@@ -76,24 +77,24 @@ namespace WSClient.CustomerArea.Request
                                                     XmlText(Email),
                                                     IdentityCard != null ? XmlText(IdentityCard) : "",
                                                     NodeId,
-                                                    DischargedCredits.HasValue ? DischargedCredits.Value.ToString() : "",
+                                                    DischargedCredits.HasValue ? DischargedCredits.Value.ToString(CultureInfo.InvariantCulture) : "",
                                                     DischargedPoints.HasValue ? DischargedPoints.Value.ToString() : "",
-                                                    String.Format("{0:#,0.000}", TotalMoney),
+                                                    String.Format(CultureInfo.InvariantCulture, "{0:0.000}", TotalMoney),
                                                     TicketID.HasValue ? TicketID.Value.ToString() : "",
                                                     VoucherID.HasValue ? VoucherID.Value.ToString() : "",
                                                     OperatorForeignId.HasValue ? OperatorForeignId.Value.ToString() : "",
                                                     ForeignId.HasValue ? ForeignId.Value.ToString() : ""
                                                     );
 
-            // ProductList must be non-null; an empty list sends no productList elements.
-            foreach (SaleProduct product in this.ProductList)
+            // A null or empty ProductList sends no productList elements.
+            foreach (SaleProduct product in this.ProductList ?? new List<SaleProduct>())
             {
                 // Each product repeats as its own productList element, with price and amount kept
-                // to three decimal places in the same culture-dependent form.
+                // to three decimal places, with a point and no group separators.
                 body += @"<fid:productList>
                                 <fid:code>" + XmlText(product.Code) + @"</fid:code>
-                                <fid:price>" + String.Format("{0:#,0.000}", product.Price) + @"</fid:price>
-                                <fid:amount>" + String.Format("{0:#,0.000}", product.Amount) + @"</fid:amount>
+                                <fid:price>" + String.Format(CultureInfo.InvariantCulture, "{0:0.000}", product.Price) + @"</fid:price>
+                                <fid:amount>" + String.Format(CultureInfo.InvariantCulture, "{0:0.000}", product.Amount) + @"</fid:amount>
                                 <fid:saleTicketId>" + (product.SaleTicketId.HasValue ? String.Format("{0}", product.SaleTicketId.Value) : "") + @"</fid:saleTicketId>
                              </fid:productList>";
             }
