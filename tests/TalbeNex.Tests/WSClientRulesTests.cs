@@ -98,18 +98,18 @@ namespace TalbeNex.Tests
                 string modify = Body(new ModifyCustomerRQ { Customer = new Customer { Privacy = new CustomerLoginPrivacy(), GeoLat = 40.5, GeoLong = -3.25 } });
                 Assert.Contains("<fid:geo_lat>40.5</fid:geo_lat>", modify);
                 Assert.Contains("<fid:geo_long>-3.25</fid:geo_long>", modify);
-                var products = new List<SaleProduct> { new SaleProduct { Code = "A", Price = 1500.25, Amount = 1.5 } };
+                var products = new List<SaleProduct> { new SaleProduct { Code = "A", Price = 1500.25, Amount = 1000.5 } };
                 string offline = Body(new OfflineSaleByCardRQ { TotalMoney = 1234.5, DischargedCredits = 2.5, ProductList = products, LocalTime = new DateTime(2026, 1, 2, 3, 4, 5) });
                 Assert.Contains("<fid:totalMoney>1234.500</fid:totalMoney>", offline);
                 Assert.Contains("<fid:dischargedCredits>2.5</fid:dischargedCredits>", offline);
                 Assert.Contains("<fid:price>1500.250</fid:price>", offline);
-                Assert.Contains("<fid:amount>1.5</fid:amount>", offline);
+                Assert.Contains("<fid:amount>1000.5</fid:amount>", offline);
                 Assert.Contains("<fid:localTime>2026-01-02T03:04:05</fid:localTime>", offline);
                 string sale = Body(new SaleByCardRQ { TotalMoney = 1234.5, DischargedCredits = 2.5, ProductList = products });
                 Assert.Contains("<fid:totalMoney>1234.500</fid:totalMoney>", sale);
                 Assert.Contains("<fid:dischargedCredits>2.5</fid:dischargedCredits>", sale);
                 Assert.Contains("<fid:price>1500.250</fid:price>", sale);
-                Assert.Contains("<fid:amount>1.500</fid:amount>", sale);
+                Assert.Contains("<fid:amount>1000.500</fid:amount>", sale);
             }
             finally
             {
