@@ -1,10 +1,10 @@
 using System;
-using System.Globalization;
 using System.Linq;
 using System.Security;
 using System.Xml.Linq;
 using Newtonsoft.Json.Linq;
 using WSClient.BackOffice.Response;
+using WSClient.Common;
 using WSClient.Model;
 
 namespace WSClient.BackOffice.Request
@@ -89,8 +89,8 @@ namespace WSClient.BackOffice.Request
                                      GeoLevel4 = long.Parse(resp.Element(ns2 + "geoLevel4").Value),
                                      GeoLevel5 = long.Parse(resp.Element(ns2 + "geoLevel5").Value),
                                      Address = resp.Element(ns2 + "address").Value,
-                                     GeoLat = Convert.ToDouble(resp.Element(ns2 + "geoLat").Value, CultureInfo.InvariantCulture),
-                                     GeoLong = Convert.ToDouble(resp.Element(ns2 + "geoLong").Value, CultureInfo.InvariantCulture),
+                                     GeoLat = Utilities.ConvertDouble(resp.Element(ns2 + "geoLat").Value),
+                                     GeoLong = Utilities.ConvertDouble(resp.Element(ns2 + "geoLong").Value),
                                      ContactName = resp.Element(ns2 + "contactName").Value,
                                      LocalCurrency = int.Parse(resp.Element(ns2 + "localCurrency").Value),
                                      AddressNumber = resp.Element(ns2 + "addressNumber").Value,

@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.Security;
 using System.Xml.Linq;
 using System.Linq;
@@ -76,13 +75,13 @@ namespace WSClient.Terminal.Request
 							 CustomerAreaStatus = Int32.Parse(res.Element(ns + "customer_area_status").Value),
 							 TotalExchangedPrizes = Int32.Parse(res.Element(ns + "totalExchangedPrizes").Value),
 
-							 TotalManualDischargedPoints = Convert.ToDouble(res.Element(ns + "totalManualDischargedPoints").Value, CultureInfo.InvariantCulture),
-							 TotalDischargedPointsInSale = Convert.ToDouble(res.Element(ns + "totalDischargedPointsInSale").Value, CultureInfo.InvariantCulture),
-							 TotalDischargedPointsInExchanged = Convert.ToDouble(res.Element(ns + "totalDischargedPointsInExchanged").Value, CultureInfo.InvariantCulture),
-							 TotalDischargedPointsInTransfer = Convert.ToDouble(res.Element(ns + "totalDischargedPointsInTransfer").Value, CultureInfo.InvariantCulture),
+							 TotalManualDischargedPoints = Utilities.ConvertDouble(res.Element(ns + "totalManualDischargedPoints").Value),
+							 TotalDischargedPointsInSale = Utilities.ConvertDouble(res.Element(ns + "totalDischargedPointsInSale").Value),
+							 TotalDischargedPointsInExchanged = Utilities.ConvertDouble(res.Element(ns + "totalDischargedPointsInExchanged").Value),
+							 TotalDischargedPointsInTransfer = Utilities.ConvertDouble(res.Element(ns + "totalDischargedPointsInTransfer").Value),
 							 IssuedDate = res.Element(ns + "issuedDate").Value,
-							 TotalMoneyInSale = Convert.ToDouble(res.Element(ns + "totalMoneyInSale").Value, CultureInfo.InvariantCulture),
-							 PaidMoneyInSale = Convert.ToDouble(res.Element(ns + "paidMoneyInSale").Value, CultureInfo.InvariantCulture),
+							 TotalMoneyInSale = Utilities.ConvertDouble(res.Element(ns + "totalMoneyInSale").Value),
+							 PaidMoneyInSale = Utilities.ConvertDouble(res.Element(ns + "paidMoneyInSale").Value),
 
 							 Registration_shop_id = long.Parse(res.Element(ns + "registration_shop_id").Value),
 							 Registration_net_id = long.Parse(res.Element(ns + "registration_net_id").Value),
@@ -100,27 +99,27 @@ namespace WSClient.Terminal.Request
 									Category = Int32.Parse(res2.Element(ns + "category").Value),
 									Status = short.Parse(res2.Element(ns + "status").Value),
 									CardType = short.Parse(res2.Element(ns + "cardType").Value),
-									PointsCharged = Convert.ToDouble(res2.Element(ns + "pointsCharged").Value, CultureInfo.InvariantCulture),
-									PointsUsed = Convert.ToDouble(res2.Element(ns + "pointsUsed").Value, CultureInfo.InvariantCulture),
-									CreditsCharged = Convert.ToDouble(res2.Element(ns + "creditsCharged").Value, CultureInfo.InvariantCulture),
-									CreditsUsed = Convert.ToDouble(res2.Element(ns + "creditsUsed").Value, CultureInfo.InvariantCulture),
-									CreditsGiftCharged = Convert.ToDouble(res2.Element(ns + "creditsGiftCharged").Value, CultureInfo.InvariantCulture),
-									CreditsGiftUsed = Convert.ToDouble(res2.Element(ns + "creditsGiftUsed").Value, CultureInfo.InvariantCulture),
-									RechargesCard = Convert.ToDouble(res2.Element(ns + "rechargesCard").Value, CultureInfo.InvariantCulture),
+									PointsCharged = Utilities.ConvertDouble(res2.Element(ns + "pointsCharged").Value),
+									PointsUsed = Utilities.ConvertDouble(res2.Element(ns + "pointsUsed").Value),
+									CreditsCharged = Utilities.ConvertDouble(res2.Element(ns + "creditsCharged").Value),
+									CreditsUsed = Utilities.ConvertDouble(res2.Element(ns + "creditsUsed").Value),
+									CreditsGiftCharged = Utilities.ConvertDouble(res2.Element(ns + "creditsGiftCharged").Value),
+									CreditsGiftUsed = Utilities.ConvertDouble(res2.Element(ns + "creditsGiftUsed").Value),
+									RechargesCard = Utilities.ConvertDouble(res2.Element(ns + "rechargesCard").Value),
 									UsesCard = Int16.Parse(res2.Element(ns + "usesCard").Value),
 
-									Balance_points = Convert.ToDouble(res2.Element(ns + "balance_points").Value, CultureInfo.InvariantCulture),
-									Balance_credits = Convert.ToDouble(res2.Element(ns + "balance_credits").Value, CultureInfo.InvariantCulture),
-									Balance_gift_credits = Convert.ToDouble(res2.Element(ns + "balance_gift_credits").Value, CultureInfo.InvariantCulture),
-									Total_money_in_sale = Convert.ToDouble(res2.Element(ns + "total_money_in_sale").Value, CultureInfo.InvariantCulture),
-									Paid_money_in_sale = Convert.ToDouble(res2.Element(ns + "paid_money_in_sale").Value, CultureInfo.InvariantCulture),
+									Balance_points = Utilities.ConvertDouble(res2.Element(ns + "balance_points").Value),
+									Balance_credits = Utilities.ConvertDouble(res2.Element(ns + "balance_credits").Value),
+									Balance_gift_credits = Utilities.ConvertDouble(res2.Element(ns + "balance_gift_credits").Value),
+									Total_money_in_sale = Utilities.ConvertDouble(res2.Element(ns + "total_money_in_sale").Value),
+									Paid_money_in_sale = Utilities.ConvertDouble(res2.Element(ns + "paid_money_in_sale").Value),
 									PointsChargedCount = Int32.Parse(res2.Element(ns + "pointsChargedCount").Value),
 									PointsUsedCount = Int32.Parse(res2.Element(ns + "pointsUsedCount").Value),
 									creditsUsedCount = Int32.Parse(res2.Element(ns + "creditsUsedCount").Value),
 									creditsGiftUsedCount = Int32.Parse(res2.Element(ns + "creditsGiftUsedCount").Value),
-									PointsToExpire = Convert.ToDouble(res2.Element(ns + "pointsToExpire").Value, CultureInfo.InvariantCulture),
-									ExpiredPoints = Convert.ToDouble(res2.Element(ns + "expiredPoints").Value, CultureInfo.InvariantCulture),
-									PointsToMoney = Convert.ToDouble(res2.Element(ns + "pointsToMoney").Value, CultureInfo.InvariantCulture),
+									PointsToExpire = Utilities.ConvertDouble(res2.Element(ns + "pointsToExpire").Value),
+									ExpiredPoints = Utilities.ConvertDouble(res2.Element(ns + "expiredPoints").Value),
+									PointsToMoney = Utilities.ConvertDouble(res2.Element(ns + "pointsToMoney").Value),
 									}).First(),
 
 							PersonalInfo = (from res2 in res.Descendants()

@@ -3,7 +3,6 @@ using WSClient.Model;
 using WSClient.Terminal.Response;
 
 using System;
-using System.Globalization;
 using System.Linq;
 using System.Security;
 using System.Xml.Linq;
@@ -56,7 +55,7 @@ namespace WSClient.Terminal.Request
 
         /// <summary>
         /// Any missing required element or unparsable number throws, so there is never a
-        /// half-filled result. Decimals are parsed with the invariant culture, so the decimal point
+        /// half-filled result. Decimals are parsed by Utilities.ConvertDouble, so the decimal point
         /// does not depend on the device locale. Boolean flags are true only for the exact text "true"; any
         /// other text, including "True" or "1", becomes false.
         /// </summary>
@@ -116,27 +115,27 @@ namespace WSClient.Terminal.Request
                                                                         Category = Int32.Parse(x2.Element(ns + "category").Value),
                                                                         Status = Int16.Parse(x2.Element(ns + "status").Value),
                                                                         CardType = Int16.Parse(x2.Element(ns + "cardType").Value),
-                                                                        PointsCharged = Convert.ToDouble(x2.Element(ns + "pointsCharged").Value, CultureInfo.InvariantCulture),
-                                                                        PointsUsed = Convert.ToDouble(x2.Element(ns + "pointsUsed").Value, CultureInfo.InvariantCulture),
-                                                                        CreditsCharged = Convert.ToDouble(x2.Element(ns + "creditsCharged").Value, CultureInfo.InvariantCulture),
-                                                                        CreditsUsed = Convert.ToDouble(x2.Element(ns + "creditsUsed").Value, CultureInfo.InvariantCulture),
-                                                                        CreditsGiftCharged = Convert.ToDouble(x2.Element(ns + "creditsGiftCharged").Value, CultureInfo.InvariantCulture),
-                                                                        CreditsGiftUsed = Convert.ToDouble(x2.Element(ns + "creditsGiftUsed").Value, CultureInfo.InvariantCulture),
+                                                                        PointsCharged = Utilities.ConvertDouble(x2.Element(ns + "pointsCharged").Value),
+                                                                        PointsUsed = Utilities.ConvertDouble(x2.Element(ns + "pointsUsed").Value),
+                                                                        CreditsCharged = Utilities.ConvertDouble(x2.Element(ns + "creditsCharged").Value),
+                                                                        CreditsUsed = Utilities.ConvertDouble(x2.Element(ns + "creditsUsed").Value),
+                                                                        CreditsGiftCharged = Utilities.ConvertDouble(x2.Element(ns + "creditsGiftCharged").Value),
+                                                                        CreditsGiftUsed = Utilities.ConvertDouble(x2.Element(ns + "creditsGiftUsed").Value),
 
-                                                                        RechargesCard = Convert.ToDouble(x2.Element(ns + "rechargesCard").Value, CultureInfo.InvariantCulture),
+                                                                        RechargesCard = Utilities.ConvertDouble(x2.Element(ns + "rechargesCard").Value),
                                                                         UsesCard = Int16.Parse(x2.Element(ns + "usesCard").Value),
-                                                                        Balance_points = Convert.ToDouble(x2.Element(ns + "balance_points").Value, CultureInfo.InvariantCulture),
-                                                                        Balance_credits = Convert.ToDouble(x2.Element(ns + "balance_credits").Value, CultureInfo.InvariantCulture),
-                                                                        Balance_gift_credits = Convert.ToDouble(x2.Element(ns + "balance_gift_credits").Value, CultureInfo.InvariantCulture),
-                                                                        Total_money_in_sale = Convert.ToDouble(x2.Element(ns + "total_money_in_sale").Value, CultureInfo.InvariantCulture),
-                                                                        Paid_money_in_sale = Convert.ToDouble(x2.Element(ns + "paid_money_in_sale").Value, CultureInfo.InvariantCulture),
+                                                                        Balance_points = Utilities.ConvertDouble(x2.Element(ns + "balance_points").Value),
+                                                                        Balance_credits = Utilities.ConvertDouble(x2.Element(ns + "balance_credits").Value),
+                                                                        Balance_gift_credits = Utilities.ConvertDouble(x2.Element(ns + "balance_gift_credits").Value),
+                                                                        Total_money_in_sale = Utilities.ConvertDouble(x2.Element(ns + "total_money_in_sale").Value),
+                                                                        Paid_money_in_sale = Utilities.ConvertDouble(x2.Element(ns + "paid_money_in_sale").Value),
                                                                         PointsChargedCount = Int32.Parse(x2.Element(ns + "pointsChargedCount").Value),
                                                                         PointsUsedCount = Int32.Parse(x2.Element(ns + "pointsUsedCount").Value),
                                                                         creditsUsedCount = Int32.Parse(x2.Element(ns + "creditsUsedCount").Value),
                                                                         creditsGiftUsedCount = Int32.Parse(x2.Element(ns + "creditsGiftUsedCount").Value),
-                                                                        PointsToExpire = Convert.ToDouble(x2.Element(ns + "pointsToExpire").Value, CultureInfo.InvariantCulture),
-                                                                        ExpiredPoints = Convert.ToDouble(x2.Element(ns + "expiredPoints").Value, CultureInfo.InvariantCulture),
-                                                                        PointsToMoney = Convert.ToDouble(x2.Element(ns + "pointsToMoney").Value, CultureInfo.InvariantCulture),
+                                                                        PointsToExpire = Utilities.ConvertDouble(x2.Element(ns + "pointsToExpire").Value),
+                                                                        ExpiredPoints = Utilities.ConvertDouble(x2.Element(ns + "expiredPoints").Value),
+                                                                        PointsToMoney = Utilities.ConvertDouble(x2.Element(ns + "pointsToMoney").Value),
                                                                     }
                                                                ).First(),
                                                             PersonalInfo =

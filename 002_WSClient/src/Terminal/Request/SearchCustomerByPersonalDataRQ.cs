@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.Linq;
 using System.Net.Http;
 using System.Security;
@@ -113,26 +112,26 @@ namespace WSClient.Terminal.Request {
                                                                                           Category = int.Parse(x2.Element(TERMINAL_NS2 + "category").Value),
                                                                                           Status = short.Parse(x2.Element(TERMINAL_NS2 + "status").Value),
                                                                                           CardType = short.Parse(x2.Element(TERMINAL_NS2 + "cardType").Value),
-                                                                                          PointsCharged = Convert.ToDouble(x2.Element(TERMINAL_NS2 + "pointsCharged").Value, CultureInfo.InvariantCulture),
-                                                                                          PointsUsed = Convert.ToDouble(x2.Element(TERMINAL_NS2 + "pointsUsed").Value, CultureInfo.InvariantCulture),
-                                                                                          CreditsCharged = Convert.ToDouble(x2.Element(TERMINAL_NS2 + "creditsCharged").Value, CultureInfo.InvariantCulture),
-                                                                                          CreditsUsed = Convert.ToDouble(x2.Element(TERMINAL_NS2 + "creditsUsed").Value, CultureInfo.InvariantCulture),
-                                                                                          CreditsGiftCharged = Convert.ToDouble(x2.Element(TERMINAL_NS2 + "creditsGiftCharged").Value, CultureInfo.InvariantCulture),
-                                                                                          CreditsGiftUsed = Convert.ToDouble(x2.Element(TERMINAL_NS2 + "creditsGiftUsed").Value, CultureInfo.InvariantCulture),
-                                                                                          RechargesCard =Convert.ToDouble(x2.Element(TERMINAL_NS2 + "rechargesCard").Value, CultureInfo.InvariantCulture),
+                                                                                          PointsCharged = Utilities.ConvertDouble(x2.Element(TERMINAL_NS2 + "pointsCharged").Value),
+                                                                                          PointsUsed = Utilities.ConvertDouble(x2.Element(TERMINAL_NS2 + "pointsUsed").Value),
+                                                                                          CreditsCharged = Utilities.ConvertDouble(x2.Element(TERMINAL_NS2 + "creditsCharged").Value),
+                                                                                          CreditsUsed = Utilities.ConvertDouble(x2.Element(TERMINAL_NS2 + "creditsUsed").Value),
+                                                                                          CreditsGiftCharged = Utilities.ConvertDouble(x2.Element(TERMINAL_NS2 + "creditsGiftCharged").Value),
+                                                                                          CreditsGiftUsed = Utilities.ConvertDouble(x2.Element(TERMINAL_NS2 + "creditsGiftUsed").Value),
+                                                                                          RechargesCard =Utilities.ConvertDouble(x2.Element(TERMINAL_NS2 + "rechargesCard").Value),
                                                                                           UsesCard = short.Parse(x2.Element(TERMINAL_NS2 + "usesCard").Value),
-                                                                                          Balance_points = Convert.ToDouble(x2.Element(TERMINAL_NS2 + "balance_points").Value, CultureInfo.InvariantCulture),
-                                                                                          Balance_credits = Convert.ToDouble(x2.Element(TERMINAL_NS2 + "balance_credits").Value, CultureInfo.InvariantCulture),
-                                                                                          Balance_gift_credits = Convert.ToDouble(x2.Element(TERMINAL_NS2 + "balance_gift_credits").Value, CultureInfo.InvariantCulture),
-                                                                                          Total_money_in_sale = Convert.ToDouble(x2.Element(TERMINAL_NS2 + "total_money_in_sale").Value, CultureInfo.InvariantCulture),
-                                                                                          Paid_money_in_sale = Convert.ToDouble(x2.Element(TERMINAL_NS2 + "paid_money_in_sale").Value, CultureInfo.InvariantCulture),
+                                                                                          Balance_points = Utilities.ConvertDouble(x2.Element(TERMINAL_NS2 + "balance_points").Value),
+                                                                                          Balance_credits = Utilities.ConvertDouble(x2.Element(TERMINAL_NS2 + "balance_credits").Value),
+                                                                                          Balance_gift_credits = Utilities.ConvertDouble(x2.Element(TERMINAL_NS2 + "balance_gift_credits").Value),
+                                                                                          Total_money_in_sale = Utilities.ConvertDouble(x2.Element(TERMINAL_NS2 + "total_money_in_sale").Value),
+                                                                                          Paid_money_in_sale = Utilities.ConvertDouble(x2.Element(TERMINAL_NS2 + "paid_money_in_sale").Value),
                                                                                           PointsChargedCount = int.Parse(x2.Element(TERMINAL_NS2 + "pointsChargedCount").Value),
                                                                                           PointsUsedCount = int.Parse(x2.Element(TERMINAL_NS2 + "pointsUsedCount").Value),
                                                                                           creditsUsedCount = int.Parse(x2.Element(TERMINAL_NS2 + "creditsUsedCount").Value),
                                                                                           creditsGiftUsedCount = int.Parse(x2.Element(TERMINAL_NS2 + "creditsGiftUsedCount").Value),
-                                                                                          PointsToExpire = Convert.ToDouble(x2.Element(TERMINAL_NS2 + "pointsToExpire").Value, CultureInfo.InvariantCulture),
-                                                                                          ExpiredPoints = Convert.ToDouble(x2.Element(TERMINAL_NS2 + "expiredPoints").Value, CultureInfo.InvariantCulture),
-                                                                                          PointsToMoney = Convert.ToDouble(x2.Element(TERMINAL_NS2 + "pointsToMoney").Value, CultureInfo.InvariantCulture)
+                                                                                          PointsToExpire = Utilities.ConvertDouble(x2.Element(TERMINAL_NS2 + "pointsToExpire").Value),
+                                                                                          ExpiredPoints = Utilities.ConvertDouble(x2.Element(TERMINAL_NS2 + "expiredPoints").Value),
+                                                                                          PointsToMoney = Utilities.ConvertDouble(x2.Element(TERMINAL_NS2 + "pointsToMoney").Value)
                                                                                       }).First(),
 
                                                                         PersonalInfo = (from x2 in x1.Descendants()
