@@ -19,6 +19,14 @@ namespace TalbeNex.Tests
         public string Url { get; }
         public static string Root { get; } = FindRoot();
 
+        /// <summary>A copy of the stand-in's data.json with one text replaced, for the server's --data.</summary>
+        public static string DataWith(string text, string replacement)
+        {
+            string file = Path.Combine(Directory.CreateTempSubdirectory("talbenex").FullName, "data.json");
+            File.WriteAllText(file, File.ReadAllText(Path.Combine(Root, "stubs", "LoyaltyServer", "data.json")).Replace(text, replacement));
+            return file;
+        }
+
         public LoyaltyServerProcess(string dataFile = null)
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);

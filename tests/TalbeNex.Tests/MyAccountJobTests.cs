@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Headless;
@@ -225,16 +224,8 @@ namespace TalbeNex.Tests
     /// </summary>
     public class ReferralStatusTests : AppDriver
     {
-        public ReferralStatusTests() : base(DataWithCarlasStatus(892))
+        public ReferralStatusTests() : base(LoyaltyServerProcess.DataWith("\"name\": \"Carla\", \"surname\": \"Ríos\", \"status\": 891", "\"name\": \"Carla\", \"surname\": \"Ríos\", \"status\": 892"))
         {
-        }
-
-        static string DataWithCarlasStatus(long status)
-        {
-            string file = Path.Combine(Directory.CreateTempSubdirectory("talbenex").FullName, "data.json");
-            File.WriteAllText(file, File.ReadAllText(Path.Combine(LoyaltyServerProcess.Root, "stubs", "LoyaltyServer", "data.json"))
-                .Replace("\"name\": \"Carla\", \"surname\": \"Ríos\", \"status\": 891", $"\"name\": \"Carla\", \"surname\": \"Ríos\", \"status\": {status}"));
-            return file;
         }
 
         [Fact]

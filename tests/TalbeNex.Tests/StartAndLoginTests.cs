@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Headless;
@@ -167,16 +166,8 @@ namespace TalbeNex.Tests
 
     public class UpdatePromptTests : AppDriver
     {
-        public UpdatePromptTests() : base(DataWithStoreVersions("2.0.0;2.0.0"))
+        public UpdatePromptTests() : base(LoyaltyServerProcess.DataWith("\"surname\": \"1.0.0;1.0.0\"", "\"surname\": \"2.0.0;2.0.0\""))
         {
-        }
-
-        static string DataWithStoreVersions(string versions)
-        {
-            string file = Path.Combine(Directory.CreateTempSubdirectory("talbenex").FullName, "data.json");
-            File.WriteAllText(file, File.ReadAllText(Path.Combine(LoyaltyServerProcess.Root, "stubs", "LoyaltyServer", "data.json"))
-                .Replace("\"surname\": \"1.0.0;1.0.0\"", $"\"surname\": \"{versions}\""));
-            return file;
         }
 
         [Fact]
