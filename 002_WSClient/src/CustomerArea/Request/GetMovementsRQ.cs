@@ -38,7 +38,7 @@ namespace WSClient.CustomerArea.Request
       /// </summary>
       protected override string Body()
       {
-         string m = $@"<soapenv:Envelope xmlns:soapenv='http://schemas.xmlsoap.org/soap/envelope/' xmlns:fid='{Settings.Shared.CUSTOMER_AREA_NS}'>
+         string body = $@"<soapenv:Envelope xmlns:soapenv='http://schemas.xmlsoap.org/soap/envelope/' xmlns:fid='{Settings.Shared.CUSTOMER_AREA_NS}'>
                         <soapenv:Header/>
                         <soapenv:Body>
                             <fid:GetMovementsRequest>
@@ -48,11 +48,11 @@ namespace WSClient.CustomerArea.Request
 
          foreach (int kind in Kinds)
          {
-            m += $"<fid:kind>{kind}</fid:kind>";
+            body += $"<fid:kind>{kind}</fid:kind>";
          }
 
          // Optional filters appear only when set, and they follow the kind elements in this order.
-         m += $@"{(ShopId != null ? $"<fid:shopId>{ShopId.Value}</fid:shopId>" : "")}
+         body += $@"{(ShopId != null ? $"<fid:shopId>{ShopId.Value}</fid:shopId>" : "")}
                                 {(ForeignId != null ? $"<fid:foreignId>{ForeignId.Value}</fid:foreignId>" : "")}
                                 {(NetId != null ? $"<fid:netId>{NetId.Value}</fid:netId>" : "")}
                                 {(Pagination != null ? Pagination.toXMLString() : "")}
@@ -60,7 +60,7 @@ namespace WSClient.CustomerArea.Request
                         </soapenv:Body>
                     </soapenv:Envelope>";
 
-         return m;
+         return body;
       }
 
       protected override GetMovementsRP HandleResonde(string responseString)
