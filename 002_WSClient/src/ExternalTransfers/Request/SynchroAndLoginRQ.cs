@@ -62,25 +62,25 @@ namespace WSClient.ExternalTransfers.Request
                      AnswerCode = Int32.Parse(aux.Element(xmlns+  "answerCode").Value),
                      SessionID = aux.Element(xmlns + "sessionID").Value,
                      Operator = (
-                     from aux1 in aux.Descendants()
-                     where aux1.Name.LocalName == "operator"
+                     from op in aux.Descendants()
+                     where op.Name.LocalName == "operator"
                      select new Model.Operator()
                      {
                          // Each operator child is required here; a missing one throws, and id and
                          // language must parse as Int32 and Int16.
-                         Id = Int32.Parse(aux1.Element(xmlns2 + "id").Value),                         
-                         Username = aux1.Element(xmlns2 + "username").Value,
-                         Name = aux1.Element(xmlns2 + "name").Value,
-                         Surname = aux1.Element(xmlns2 + "surname").Value,
-                         Language = Int16.Parse(aux1.Element(xmlns2 + "language").Value),
+                         Id = Int32.Parse(op.Element(xmlns2 + "id").Value),                         
+                         Username = op.Element(xmlns2 + "username").Value,
+                         Name = op.Element(xmlns2 + "name").Value,
+                         Surname = op.Element(xmlns2 + "surname").Value,
+                         Language = Int16.Parse(op.Element(xmlns2 + "language").Value),
                          Flags =
-                         (  from aux2 in aux1.Descendants(xmlns + "flags")                          
+                         (  from flag in op.Descendants(xmlns + "flags")                          
                             select new Model.Flag()
                             {
                                 // IsEnabled is true only for the exact lowercase text "true";
                                 // "True" or "1" give false.
-                                Flags = Int16.Parse(aux2.Element(xmlns2 + "flags").Value),
-                                IsEnabled = aux2.Element(xmlns2 + "isEnabled").Value == "true"
+                                Flags = Int16.Parse(flag.Element(xmlns2 + "flags").Value),
+                                IsEnabled = flag.Element(xmlns2 + "isEnabled").Value == "true"
                             }).ToList()
                      }).First()
                  }).First();
