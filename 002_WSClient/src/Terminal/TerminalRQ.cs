@@ -31,15 +31,15 @@ namespace WSClient.Terminal
 		/// </summary>
 		public new async Task<T> Send()
 		{
-			T t = await base.Send ();
+			T response = await base.Send ();
 			// 998 is treated as an expired session: log in again, keep the new SessionID and retry
 			// once. A second 998 is returned as is.
-			if (t.AnswerCode == 998) 
+			if (response.AnswerCode == 998) 
 			{
 				this.SessionID = (await new SynchroAndLoginRQ().Send()).SessionID;
-				t =  await base.Send ();
+				response =  await base.Send ();
 			}
-			return t;
+			return response;
 		}
 	}
 }
