@@ -38,14 +38,14 @@ namespace WSClient
 					toReturn.Success = false;
 					return toReturn;
 				}
-				string str;
+				string responseString;
 				// A body that fails to load as XML and any transport or HTTP error both end here
 				// and come back as 1111.
 				try 
 				{                    
                     XmlDocument soapEnvelopeXml = new XmlDocument ();
 					soapEnvelopeXml.LoadXml (Body ());
-					str = this.CallWebService (soapEnvelopeXml);
+					responseString = this.CallWebService (soapEnvelopeXml);
 				}
 				catch 
 				{
@@ -56,15 +56,15 @@ namespace WSClient
 				}
 				// A plain text test for the whole success code between the answerCode tags. For
 				// success code 0 it looks for "answerCode>0<", so 50 is not taken for 0.
-				if (!str.Contains (string.Format ("answerCode>{0}<", this.SuccessCode ()))) 
+				if (!responseString.Contains (string.Format ("answerCode>{0}<", this.SuccessCode ()))) 
 				{
 					// A reply without the success code is not handed to HandleResonde; only its
 					// answer code is read.
 					T toReturn = new T ();
-					toReturn.ParseAnswerCode (str);
+					toReturn.ParseAnswerCode (responseString);
 					return toReturn;
 				}
-				return HandleResonde(str);
+				return HandleResonde(responseString);
 			});
 			task.Start ();
 			return task;
