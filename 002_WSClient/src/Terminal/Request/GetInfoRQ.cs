@@ -22,7 +22,7 @@ namespace WSClient.Terminal.Request
 		{
 			// Card and SessionID go through SecurityElement.Escape, so a value holding '<' or '&'
 			// is sent as entities and cannot break the envelope.
-			var body = String.Format(@"<soapenv:Envelope xmlns:soapenv='http://schemas.xmlsoap.org/soap/envelope/' xmlns:fid='{0}'>
+			return String.Format(@"<soapenv:Envelope xmlns:soapenv='http://schemas.xmlsoap.org/soap/envelope/' xmlns:fid='{0}'>
                            <soapenv:Header/>
                            <soapenv:Body>
                               <fid:GetInfoRequest>
@@ -32,8 +32,6 @@ namespace WSClient.Terminal.Request
                               </fid:GetInfoRequest>
                            </soapenv:Body>
                         </soapenv:Envelope>", Shared.TERMINAL_AREA_NS, SecurityElement.Escape(this.SessionID), SecurityElement.Escape(this.Card), this.ForeignId);
-
-			return body;
 		}
 
 		/// <summary>
