@@ -32,7 +32,7 @@ namespace WSClient.CustomerArea.Request
 			// Placeholders {0} to {4} fill the template in order. Any literal brace added to it
 			// must be doubled, or String.Format throws FormatException. A null Pagination fills
 			// {4} with an empty string.
-			string bodyString = String.Format(@"<soapenv:Envelope xmlns:soapenv='http://schemas.xmlsoap.org/soap/envelope/' xmlns:fid='{0}'>
+			return String.Format(@"<soapenv:Envelope xmlns:soapenv='http://schemas.xmlsoap.org/soap/envelope/' xmlns:fid='{0}'>
                         <soapenv:Header/>
                         <soapenv:Body>
                             <fid:GetGeoLevelsRequest>
@@ -44,8 +44,6 @@ namespace WSClient.CustomerArea.Request
                         </soapenv:Body>
                     </soapenv:Envelope>", Settings.Shared.CUSTOMER_AREA_NS, Session, Level, FatherId,
                    Pagination != null ? Pagination.toXMLString() : "");
-
-			return bodyString;
 		}
 
 		protected override GetGeoLevelsRP HandleResonde(string responseString)
