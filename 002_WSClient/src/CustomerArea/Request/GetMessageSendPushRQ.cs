@@ -31,7 +31,7 @@ namespace WSClient.CustomerArea.Request
 		{
 			// This request names the session element sessionID, not session as the other customer
 			// area requests do.
-			string bodyString = @"<soapenv:Envelope xmlns:soapenv='http://schemas.xmlsoap.org/soap/envelope/' xmlns:fid='" + Settings.Shared.CUSTOMER_AREA_NS + @"'>
+			return @"<soapenv:Envelope xmlns:soapenv='http://schemas.xmlsoap.org/soap/envelope/' xmlns:fid='" + Settings.Shared.CUSTOMER_AREA_NS + @"'>
                             <soapenv:Header/> 
                             <soapenv:Body>  
                                 <fid:GetMessageSendPushRequest>   
@@ -42,8 +42,6 @@ namespace WSClient.CustomerArea.Request
                                 </fid:GetMessageSendPushRequest>                    
                        </soapenv:Body>
                      </soapenv:Envelope> ";
-
-			return bodyString;
 		}
 
 		protected override GetMessageSendPushRP HandleResonde(string responseString)
