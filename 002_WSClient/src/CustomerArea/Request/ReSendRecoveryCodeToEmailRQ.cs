@@ -32,7 +32,7 @@ namespace WSClient.CustomerArea.Request
 
             // Built by concatenation rather than string.Format, so braces in the values need no
             // doubling.
-            string body = @"<soapenv:Envelope xmlns:soapenv='http://schemas.xmlsoap.org/soap/envelope/' xmlns:fid='" + Settings.Shared.CUSTOMER_AREA_NS + @"'>
+            return @"<soapenv:Envelope xmlns:soapenv='http://schemas.xmlsoap.org/soap/envelope/' xmlns:fid='" + Settings.Shared.CUSTOMER_AREA_NS + @"'>
                         <soapenv:Header/> 
                         <soapenv:Body>  
                             <fid:ReSendRecoveryCodeToEmailRequest>   
@@ -42,8 +42,6 @@ namespace WSClient.CustomerArea.Request
                             </fid:ReSendRecoveryCodeToEmailRequest>       
                         </soapenv:Body>
                     </soapenv:Envelope>";
-
-            return body;
         }
 
         protected override ReSendRecoveryCodeToEmailRP HandleResonde(string responseString)
