@@ -204,16 +204,13 @@ namespace WSClient.CustomerArea.Request
             string inviteCustomerId = this.InviteCustomerId == null ? "" : "<fid:inviteCustomerId>" + this.InviteCustomerId + "</fid:inviteCustomerId>";
             string invitorCode = this.InvitorCode == null ? "" : "<fid:invitor_code>" + XmlText(this.InvitorCode) + "</fid:invitor_code>";
 
-            string body = personalInfoXml + @"</fid:personalInfo>
+            return personalInfoXml + @"</fid:personalInfo>
                                         " + inviteCustomerId + @"
                                         " + invitorCode + @"
                                      </fid:customer>
                                   </fid:RegistrationVCWithVerificationCodeRequest>
                                </soapenv:Body>
                             </soapenv:Envelope>";
-
-
-            return body;
         }
 
         protected override RegistrationVCWithVerificationCodeRP HandleResonde(string responseString)
