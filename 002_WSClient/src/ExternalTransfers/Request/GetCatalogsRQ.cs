@@ -44,7 +44,7 @@ namespace WSClient.ExternalTransfers.Request
             // The response element and the repeated lists are matched by local name only, while
             // single fields need the exact namespace. A missing field throws
             // NullReferenceException, and a missing GetCatalogsResponse makes First throw.
-            var response = xDocument.Descendants()
+            return xDocument.Descendants()
                                     .Where(x => x.Name.LocalName == "GetCatalogsResponse")
                                     .Select(x => new GetCatalogsRP
                                     {
@@ -77,8 +77,6 @@ namespace WSClient.ExternalTransfers.Request
                                             UpperPointsLimit = Double.Parse(x1.Element(NS_DATA + "upperPointsLimit").Value, Provider)
                                         }).ToList()
                                     }).First();
-
-            return response;
         }
     }
 
