@@ -46,7 +46,9 @@ namespace WSClient.CustomerArea.Request
             string ns = "{" + Settings.Shared.CUSTOMER_AREA_NS + "}";
 
             // Only "true" maps to true. "True", "1" or a missing flag all become false.
-            GetDynamicFieldsRP getDynamicFieldsRP = doc.Descendants().Where(x1 => x1.Name.LocalName == "GetDynamicFieldsResponse")
+            // The reply's Pagination can be assigned to the next request, with the page adjusted,
+            // to walk the pages until ActualPage reaches TotalPages.
+            return doc.Descendants().Where(x1 => x1.Name.LocalName == "GetDynamicFieldsResponse")
               .Select(x => new GetDynamicFieldsRP
               {
                   AnswerCode = int.Parse(x.Element(ns + "answerCode").Value),
@@ -93,10 +95,6 @@ namespace WSClient.CustomerArea.Request
                                                     TotalPages = int.Parse(x1.Element(ns + "totalPages").Value)
                                                 }).First()
               }).First();
-
-            // The reply's Pagination can be assigned to the next request, with the page adjusted,
-            // to walk the pages until ActualPage reaches TotalPages.
-            return getDynamicFieldsRP;
         }
     }
 }
