@@ -77,7 +77,10 @@ namespace WSClient.Terminal.Request
             // Matches the response element on local name only, so it is found whatever prefix or
             // namespace the envelope uses. First() throws InvalidOperationException if the element
             // is missing, for example on a SOAP fault.
-            SearchCustomerByCardRP res = xdoc.Descendants()
+            // The response also carries a pagination element. Its First() throws if the service
+            // leaves it out, even when the request sent no paging. An empty customerList produces
+            // an empty list rather than an error.
+            return xdoc.Descendants()
                                         .Where(x => x.Name.LocalName == "SearchCustomerByCardResponse")
                                         .Select(x =>
                                          {
@@ -219,10 +222,6 @@ namespace WSClient.Terminal.Request
                                              };
                                          })
                                          .First();
-            // The response also carries a pagination element. Its First() throws if the service
-            // leaves it out, even when the request sent no paging. An empty customerList produces
-            // an empty list rather than an error.
-            return res;
         }
     }
 }
