@@ -71,7 +71,8 @@ namespace WSClient.Terminal.Request
 
             // Matches the response element on local name alone. First() throws if the answer
             // contains no such element.
-            SearchCustomerByIdentityCardRP res = xdoc.Descendants()
+            // An answer with no customerList entries returns an empty list rather than null.
+            return xdoc.Descendants()
                                         .Where(x => x.Name.LocalName == "SearchCustomerByIdentityCardResponse")
                                         .Select(x =>
                                          {
@@ -206,8 +207,6 @@ namespace WSClient.Terminal.Request
                                              };
                                          })
                                          .First();
-            // An answer with no customerList entries returns an empty list rather than null.
-            return res;
         }
     }
 }
