@@ -79,7 +79,9 @@ namespace WSClient.Terminal.Request {
             // field sits in the second. Mixing them up makes Element return null.
             String TERMINAL_NS1 = "{" + Settings.Shared.TERMINAL_AREA_NS + "}";
             String TERMINAL_NS2 = "{" + Settings.Shared.TERMINAL_AREA_NS2 + "}";
-            SearchCustomerByPersonalDataRP result = (from x in response.Descendants()
+            // Callers must check AnswerCode themselves, because a non-success code is returned
+            // here like any other.
+            return (from x in response.Descendants()
                                                where x.Name.LocalName == "SearchCustomerByPersonalDataResponse"
                                                select new SearchCustomerByPersonalDataRP() {
                                                    // int.Parse depends on the current culture and
@@ -194,9 +196,6 @@ namespace WSClient.Terminal.Request {
                                                                    }).ToList()
 
                                                }).First();
-            // Callers must check AnswerCode themselves, because a non-success code is returned
-            // here like any other.
-            return result;
         }
 
     }
