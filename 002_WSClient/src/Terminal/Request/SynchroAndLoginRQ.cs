@@ -47,7 +47,8 @@ namespace WSClient.Terminal.Request {
             XDocument response = XDocument.Parse(responseString);
             String TERMINAL_NS1 = "{" + Settings.Shared.TERMINAL_AREA_NS + "}";
             String TERMINAL_NS2 = "{" + Settings.Shared.TERMINAL_AREA_NS2 + "}";
-            SynchroAndLoginRP result = (from x in response.Descendants()
+            // The session ID returned here is what later requests send as sessionID.
+            return (from x in response.Descendants()
                                         where x.Name.LocalName == "SynchroAndLoginResponse"
                                         select new SynchroAndLoginRP() {
                 // The answer code and session ID are read from the first namespace, and the
@@ -120,8 +121,6 @@ namespace WSClient.Terminal.Request {
                             }).First(),
 
             }).First();
-            // The session ID returned here is what later requests send as sessionID.
-            return result;
         }
     }
 }
