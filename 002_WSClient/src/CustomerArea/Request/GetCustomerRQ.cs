@@ -49,7 +49,9 @@ namespace WSClient.CustomerArea.Request
             string ns = "{" + Settings.Shared.CUSTOMER_AREA_NS + "}";
             // Only the first GetCustomerResponse is read, and only the first customer under it.
             // Any further ones are ignored.
-            GetCustomerRP GetCustomerRP = doc.Descendants().Where(x => x.Name.LocalName == "GetCustomerResponse")
+            // Balance_status_points is filled from the "balance_status_points" element, not from
+            // "balance_gift_credits".
+            return doc.Descendants().Where(x => x.Name.LocalName == "GetCustomerResponse")
               .Select(x => new GetCustomerRP
               {
 
@@ -124,11 +126,6 @@ namespace WSClient.CustomerArea.Request
                        TotalDischargedPointsInTransfer = Utilities.ConvertDouble(x1.Element(ns + "totalDischargedPointsInTransfer")?.Value),
                    }).First()
               }).First();
-
-            // Balance_status_points is filled from the "balance_status_points" element, not from
-            // "balance_gift_credits".
-            return GetCustomerRP;
-
         }
     }
 }
