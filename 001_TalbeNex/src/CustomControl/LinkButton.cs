@@ -12,8 +12,8 @@ namespace TalbeNex.CustomControl
             BorderColor = Color.Transparent;
             // Requires a "Secondary" Color in application resources; if missing, the cast below
             // throws on a null value.
-            Application.Current.Resources.TryGetValue("Secondary", out object primaryObjectColor);
-            TextColor = (Color)primaryObjectColor;
+            Application.Current.Resources.TryGetValue("Secondary", out object secondaryObjectColor);
+            TextColor = (Color)secondaryObjectColor;
 
 			// Group and state names must match "ButtonStates", "Normal" and "Pressed" so the
 			// manager can switch them.
