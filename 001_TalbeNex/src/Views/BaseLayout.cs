@@ -90,7 +90,7 @@ namespace TalbeNex.Views
         /// <summary>
         /// The redeem tab opens the prize catalogue, where redeeming starts.
         /// </summary>
-        async void TapGestureRecognizer_Tapped2(object sender, EventArgs e)
+        async void RedeemTapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
             await Shell.Current.GoToAsync("//PrizesCatalogPage");
         }

@@ -196,7 +196,7 @@ namespace TalbeNex.Views
                 Constraint.RelativeToParent(parent => parent.Height * 0.6 - 55)));
             redeemButtonLabel.Margin = PlatformValue(new Thickness(0, 0, 0, 10), new Thickness(0, 0, 0, 5));
             var redeemTap = new TapGestureRecognizer();
-            redeemTap.Tapped += TapGestureRecognizer_Tapped2;
+            redeemTap.Tapped += RedeemTapGestureRecognizer_Tapped;
             redeemButtonLabel.GestureRecognizers.Add(redeemTap);
             ((ICollection<View>)layout.Children).Add(redeemButtonLabel);
 
