@@ -63,7 +63,7 @@ namespace TalbeNex.Views
             ((PrizesCatalogViewModel)BindingContext).SearchCommand.Execute(e.NewTextValue);
         }
 
-        private void TapGestureRecognizer_Tapped_1(object sender, EventArgs e)
+        private void HowToRedeemTapped(object sender, EventArgs e)
         {
             Shell.Current.Navigation.PushModalAsync(new InfoReedemPage(), true);
         }

@@ -89,7 +89,7 @@ namespace TalbeNex.Views
             ((PrizesViewModel)BindingContext).ShowSearchBarCommand.Execute(null);
         }
 
-        void TapGestureRecognizer_Tapped_1(System.Object sender, System.EventArgs e)
+        void HowToRedeemTapped(System.Object sender, System.EventArgs e)
         {
             // Shown modally, so the prize grid and its state stay underneath.
             Shell.Current.Navigation.PushModalAsync(new InfoReedemPage(), true);
