@@ -30,24 +30,24 @@ namespace TalbeNex.Views
             // group's Expanded state.
             List.Clear();
 
-            var tmp = new List<IPickerObjectSelected>();
-            tmp.AddRange(ListComplete);
+            var rows = new List<IPickerObjectSelected>();
+            rows.AddRange(ListComplete);
             
-            var n = tmp.Count;
+            var n = rows.Count;
             for (var i = 0; i < n; i++)
             {
-                if (tmp[i].Expanded && tmp[i].Sublist.Count > 0)
+                if (rows[i].Expanded && rows[i].Sublist.Count > 0)
                 {
-                    var itm = tmp[i];
-                    for (var k = 1; k <= tmp[i].Sublist.Count; k++)
+                    var itm = rows[i];
+                    for (var k = 1; k <= rows[i].Sublist.Count; k++)
                     {
                         // Each child goes directly after its group, so the group's rows stay
                         // contiguous in display order.
-                        tmp.Insert(i + k, tmp[i].Sublist[k-1]);
+                        rows.Insert(i + k, rows[i].Sublist[k-1]);
                     }
 
                     // Skips the rows just inserted so children are never expanded themselves; only
-                    // top-level groups open. With A (expanded, 2 children) and B, tmp becomes
+                    // top-level groups open. With A (expanded, 2 children) and B, rows becomes
                     // A,a1,a2,B and i moves from 0 to 3.
                     i += itm.Sublist.Count;
                     // The end bound grows by the rows added, so items after the group are still
@@ -61,7 +61,7 @@ namespace TalbeNex.Views
                 }
             }
 
-            List.AddRange(tmp);
+            List.AddRange(rows);
         }
 
         private void Close_Tapped(object sender, EventArgs e)
@@ -127,15 +127,15 @@ namespace TalbeNex.Views
 
         private void ButtonAccept_Clicked(object sender, EventArgs e)
         {
-            var tmp = List.Where(it => it.Selected == true).ToList();
+            var selected = List.Where(it => it.Selected == true).ToList();
             // With nothing selected, accept does nothing and the page stays open.
-            if (tmp.Count == 0)
+            if (selected.Count == 0)
             {
                 return;
             }
 
             // Only the first selected row is handed back.
-            protocol.SetSelected(tmp[0]);
+            protocol.SetSelected(selected[0]);
             Shell.Current.Navigation.PopModalAsync();
             protocol.EnableView();
         }
