@@ -83,8 +83,8 @@ namespace TalbeNex.Views
             {
                 // Groups are looked up by SelectedId in ListComplete, so only top-level groups can
                 // be toggled.
-                var nListId = ListComplete.FindIndex(it => it.SelectedId == itm.SelectedId);
-                ListToggle(nListId);
+                var groupIndex = ListComplete.FindIndex(it => it.SelectedId == itm.SelectedId);
+                ListToggle(groupIndex);
             }
             else
             {
