@@ -154,7 +154,7 @@ namespace TalbeNex.CustomControl
             // giving a 200-pixel diameter; the inner arcs use a 200-pixel inset, giving a
             // 100-pixel diameter.
             SKRect rectangle = new SKRect(left + 150, top + 150, info.Width - right - 150, info.Height - bottom - 150);
-            SKRect rectangle2 = new SKRect(left + 200, top + 200, info.Width - right - 200, info.Height - bottom - 200);
+            SKRect innerRectangle = new SKRect(left + 200, top + 200, info.Width - right - 200, info.Height - bottom - 200);
 
             using (SKPath path = new SKPath())
             {
@@ -170,12 +170,12 @@ namespace TalbeNex.CustomControl
             }
             using (SKPath path = new SKPath())
             {
-                path.AddArc(rectangle2, InnerOvalStartAngle, InnerOvalSweepAngle);
+                path.AddArc(innerRectangle, InnerOvalStartAngle, InnerOvalSweepAngle);
                 canvas.DrawPath(path, secondArcPaint);
             }
             using (SKPath path = new SKPath())
             {
-                path.AddArc(rectangle2, InnerSecondOvalStartAngle, InnerOvalSweepAngle);
+                path.AddArc(innerRectangle, InnerSecondOvalStartAngle, InnerOvalSweepAngle);
                 canvas.DrawPath(path, secondArcPaint);
 
             }
