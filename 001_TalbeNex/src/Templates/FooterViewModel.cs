@@ -51,10 +51,10 @@ namespace TalbeNex.Templates
             IsBussy = true;
             var nav = Shell.Current.Navigation;
 
-            var current = route.Split('/').ToList();
+            var segments = route.Split('/').ToList();
             // Split always returns at least one element, so the last segment is always there. For
             // example, "//home/orders" gives "orders".
-            Current = current[current.Count - 1];
+            Current = segments[segments.Count - 1];
 
             // The bound is taken once, so this removes the pages between the root and the top
             // page, always the second from the top. For example, a stack of 4 (root plus 3 pages)
