@@ -75,8 +75,6 @@ namespace TalbeNex.CustomControl
 
             if (command.CanExecute(null))
                 command.Execute(null);
-
-            var button = new Button();
         }
 
         public static BindableProperty CommandParameterProperty = BindableProperty.Create(nameof(CommandParameter), typeof(object), typeof(OkayButton), default(Command));
