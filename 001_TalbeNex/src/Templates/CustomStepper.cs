@@ -89,7 +89,6 @@ namespace TalbeNex.Templates {
         }
 
         static void BorderColorPropertyChanged(BindableObject bindable, object oldValue, object newValue) {
-            var control = (CustomStepper)bindable;
             
         }
 
