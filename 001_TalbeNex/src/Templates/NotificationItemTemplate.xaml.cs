@@ -18,8 +18,8 @@ namespace TalbeNex.Templates
         /// </summary>
         async void TapGestureRecognizerTapped(object sender, System.EventArgs e)
         {
-            Notification n = (Notification)BindingContext;
-            var navigationParameter = $"notificationId={n.Id}";
+            Notification notification = (Notification)BindingContext;
+            var navigationParameter = $"notificationId={notification.Id}";
 
             // The route name must match the registered detail route exactly, including its
             // spelling, or navigation fails.
