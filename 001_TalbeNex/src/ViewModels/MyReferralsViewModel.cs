@@ -165,11 +165,11 @@ namespace TalbeNex.ViewModels
                     Name = item.Name + " " + (item.Surname ?? ""),
                 };
 
-                CustomerLoginDynamicFields campaignDynamicValue = item.DynamicFields.Find(it => it.Id == Config.Shared.StatusReferredDynamicId.ToString());
-                if(campaignDynamicValue != null)
+                CustomerLoginDynamicFields statusDynamicValue = item.DynamicFields.Find(it => it.Id == Config.Shared.StatusReferredDynamicId.ToString());
+                if(statusDynamicValue != null)
                 {
                     // A non-numeric or unlisted value leaves the status empty.
-                    infor.Status = long.TryParse(campaignDynamicValue.Value, out long status) && StatusName.TryGetValue(status, out string name) ? name : null;
+                    infor.Status = long.TryParse(statusDynamicValue.Value, out long status) && StatusName.TryGetValue(status, out string name) ? name : null;
                 }
 
                 CustomerLoginDynamicFields codeDynamicValue = item.DynamicFields.Find(it => it.Id == Config.Shared.CampaignDynamicId.ToString());
