@@ -131,7 +131,7 @@ namespace TalbeNex.ViewModels
                 ItemTreshold = 1;
             }
 
-            var resPizes = await new GetMLMInfoRQ
+            var resReferrals = await new GetMLMInfoRQ
             {
                 Session = LocalSave.Get("Session"),
                 Pagination = new Pagination
@@ -141,7 +141,7 @@ namespace TalbeNex.ViewModels
                 }
             }.Send();
 
-            if (!resPizes.Success)
+            if (!resReferrals.Success)
             {
                 return new List<ReferralInfo>();
             }
@@ -151,14 +151,14 @@ namespace TalbeNex.ViewModels
             initLimit += shift;
 
 
-            if (resPizes.Pagination.RecordsTotal < initLimit)
+            if (resReferrals.Pagination.RecordsTotal < initLimit)
             {
                 ItemTreshold = -1;
             }
 
             var referralListNew = new List<ReferralInfo>();
 
-            foreach (CustomerMLNInfo item in resPizes.InferiorLevelCustomers)
+            foreach (CustomerMLNInfo item in resReferrals.InferiorLevelCustomers)
             {
                 // A null surname leaves a trailing space after the name.
                 ReferralInfo infor = new ReferralInfo {
