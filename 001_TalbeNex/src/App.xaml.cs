@@ -121,10 +121,10 @@ namespace TalbeNex
         /// <summary>
         /// Any value other than Environment.TEST is treated as production.
         /// </summary>
-        private void SetEnvironment(Environment isTest)
+        private void SetEnvironment(Environment environment)
         {
-            WSClient.Settings.Init(isTest == Environment.TEST);
-            Config.Init(isTest == Environment.TEST);
+            WSClient.Settings.Init(environment == Environment.TEST);
+            Config.Init(environment == Environment.TEST);
         }
     }
 }
