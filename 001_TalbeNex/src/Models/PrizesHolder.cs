@@ -95,7 +95,7 @@ namespace TalbeNex.Models
                 // prizes of its own.
                 if(category.IdFather != 0)
                 {
-                    PrizeCategoryRO pcFather = new PrizeCategoryRO()
+                    PrizeCategoryRO pcChild = new PrizeCategoryRO()
                     {
                         Id = category.Id,
                         Description = category.Description,
@@ -109,12 +109,12 @@ namespace TalbeNex.Models
                     if(subCategoryList.ContainsKey(category.IdFather))
                     {
                         List<IPickerObjectSelected> catList = subCategoryList[category.IdFather];
-                        catList.Add(pcFather);
+                        catList.Add(pcChild);
                         subCategoryList[category.IdFather] = catList;
                     }else
                     {
                         List<IPickerObjectSelected> catList = new List<IPickerObjectSelected>();
-                        catList.Add(pcFather);
+                        catList.Add(pcChild);
                         subCategoryList.Add(category.IdFather, catList);
                     }
 
