@@ -122,18 +122,18 @@ namespace TalbeNex.Models
                     // otherwise its subcategories are never attached.
                     if(PrizeCategories.Find(it => it.Id == category.IdFather) == null)
                     {
-                        WSClient.Model.PrizeCategory categoryB = responseCategories.CategoryList.Find(it => it.Id == category.IdFather && it.Flags.Enabled);
-                        if(categoryB != null)
+                        WSClient.Model.PrizeCategory fatherCategory = responseCategories.CategoryList.Find(it => it.Id == category.IdFather && it.Flags.Enabled);
+                        if(fatherCategory != null)
                         {
-                            PrizeCategoryRO pcFather2 = new PrizeCategoryRO()
+                            PrizeCategoryRO pcFather = new PrizeCategoryRO()
                             {
-                                Id = categoryB.Id,
-                                Description = categoryB.Description,
+                                Id = fatherCategory.Id,
+                                Description = fatherCategory.Description,
                                 Father = true,
-                                ImagePath = categoryB.ImageFile,
-                                Order = categoryB.Order,
+                                ImagePath = fatherCategory.ImageFile,
+                                Order = fatherCategory.Order,
                             };
-                            PrizeCategories.Add(pcFather2);
+                            PrizeCategories.Add(pcFather);
                         }
                     }
                 }
