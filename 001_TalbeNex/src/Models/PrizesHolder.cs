@@ -78,7 +78,7 @@ namespace TalbeNex.Models
 
                 // Only prizes whose catalog is in the enabled gallery are kept, then only
                 // in-stock, enabled ones.
-                List<WSClient.Model.PrizeCustomer> allPrize = response.PrizeList.FindAll(it => PrizeCategoriesGallery.Any(it2 => it2.Id == it.IdCatalog));
+                List<WSClient.Model.PrizeCustomer> allPrize = response.PrizeList.FindAll(it => PrizeCategoriesGallery.Any(catalog => catalog.Id == it.IdCatalog));
                 Prizes.AddRange(PrizeRequetToModel(allPrize.Where(x => x.Stock > 0 && x.Flags.Enabled).ToList()));
                 
             } while (initLimit < recordsTotal);
@@ -210,7 +210,7 @@ namespace TalbeNex.Models
             if (!response.Success)
                 return false;
 
-            List<WSClient.Model.PrizeCustomer> allPrize = response.PrizeList.FindAll(it => PrizeCategoriesGallery.Any(it2 => it2.Id == it.IdCatalog));
+            List<WSClient.Model.PrizeCustomer> allPrize = response.PrizeList.FindAll(it => PrizeCategoriesGallery.Any(catalog => catalog.Id == it.IdCatalog));
             PrizesOutstading.AddRange(PrizeRequetToModel(allPrize));
             return true;
         }
@@ -231,7 +231,7 @@ namespace TalbeNex.Models
             if (!response.Success)
                 return false;
 
-            List<WSClient.Model.PrizeCustomer> allPrize = response.PrizeList.FindAll(it => PrizeCategoriesGallery.Any(it2 => it2.Id == it.IdCatalog));
+            List<WSClient.Model.PrizeCustomer> allPrize = response.PrizeList.FindAll(it => PrizeCategoriesGallery.Any(catalog => catalog.Id == it.IdCatalog));
             PrizesSeasson.AddRange(PrizeRequetToModel(allPrize));
             return true;
         }
@@ -254,7 +254,7 @@ namespace TalbeNex.Models
             if (!response.Success)
                 return false;
 
-            List<WSClient.Model.PrizeCustomer> allPrize = response.PrizeList.FindAll(it => PrizeCategoriesGallery.Any(it2 => it2.Id == it.IdCatalog));
+            List<WSClient.Model.PrizeCustomer> allPrize = response.PrizeList.FindAll(it => PrizeCategoriesGallery.Any(catalog => catalog.Id == it.IdCatalog));
             PrizesRedeemed.AddRange(PrizeRequetToModel(allPrize));
             return true;
         }
