@@ -214,7 +214,7 @@ namespace TalbeNex.ViewModels
 
             List<PrizeRO> filterList = list.FindAll(it =>
                  (StaticFilter.PrizeType == "outstandind" ? it.OutstandingPrize : true) &&
-                 (StaticFilter.PrizeType == "redemed" ? PrizesHolder.Shared.PrizesRedeemed.Find(it2 => it2.Id == it.Id) != null : true) &&
+                 (StaticFilter.PrizeType == "redemed" ? PrizesHolder.Shared.PrizesRedeemed.Find(redeemed => redeemed.Id == it.Id) != null : true) &&
                  (StaticFilter.PrizeType == "offers" ? it.HasPromotion : true) &&
                  (StaticFilter.PrizeType == "season" ? it.Seasson : true)
                 );
