@@ -403,9 +403,8 @@ namespace TalbeNex.ViewModels
             
             }
 
-            var servicio = this.prizesService;
 
-            return (await servicio.UpdateWishlist(Models.Session.CustomerProfile.Instance.Id.ToString(), request)).Success;
+            return (await this.prizesService.UpdateWishlist(Models.Session.CustomerProfile.Instance.Id.ToString(), request)).Success;
         }
 
         public void ApplyFilter(List<ClassificationPrize> list)
