@@ -172,9 +172,8 @@ namespace TalbeNex.ViewModels
                 request.Add(new Prize { Id = it.Id, CatalogId = it.CatalogId, Code = it.Code, Status = it.Id == id ? WSEnum.WishListStatus.Selected : WSEnum.WishListStatus.Active });
 
             }
-            var servicio = this.prizesService;
 
-            return (await servicio.UpdateWishlist(Models.Session.CustomerProfile.Instance.Id.ToString(), request)).Success;
+            return (await this.prizesService.UpdateWishlist(Models.Session.CustomerProfile.Instance.Id.ToString(), request)).Success;
         }
 
         /// <summary>
