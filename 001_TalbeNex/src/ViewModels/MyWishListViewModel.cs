@@ -91,7 +91,7 @@ namespace TalbeNex.ViewModels
                         Id = wishPrize.Id,
                         CatalogId = wishPrize.CatalogId,
                         Code = wishPrize.Code,
-                        Status = prize.Id == item.Id ? 0 : 1
+                        Status = prize.Id == item.Id ? WSEnum.WishListStatus.Selected : WSEnum.WishListStatus.Active
                     });
             }
 
