@@ -104,8 +104,8 @@ namespace TalbeNex.ViewModels
                 PrizeList.Remove(prize);
 
                 // Elimina de la base de datos local
-                PrizeWishListRO wp = WishHolder.Shared.GetWishList().Find(it => it.Id == prize.Id);
-                localDB.RemoveToWishList(wp);
+                PrizeWishListRO wishPrize = WishHolder.Shared.GetWishList().Find(it => it.Id == prize.Id);
+                localDB.RemoveToWishList(wishPrize);
             }
 
             NoWishList = PrizeList.Count == 0;
