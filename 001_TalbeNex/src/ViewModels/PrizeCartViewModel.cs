@@ -88,9 +88,9 @@ namespace TalbeNex.ViewModels
             // running.
             if (IsBusy) return;
             IsBusy = true;
-            ExchangePrize ICEP = new ExchangePrize();
+            ExchangePrize exchangePrize = new ExchangePrize();
 
-            await ICEP.Exchange();
+            await exchangePrize.Exchange();
             IsBusy = false;
         }
 
