@@ -50,10 +50,10 @@ namespace TalbeNex.ViewModels
         private async void AddToCart()
         {
             // Each tap adds one unit; whether repeats merge depends on Cart.Add.
-            var p = new PrizeCart();
-            p.Prize = Prize;
-            p.Quantity = 1;
-            Models.Cart.Current.Add(p);
+            var prizeCart = new PrizeCart();
+            prizeCart.Prize = Prize;
+            prizeCart.Quantity = 1;
+            Models.Cart.Current.Add(prizeCart);
 
             var navigation = Shell.Current.Navigation;
 
