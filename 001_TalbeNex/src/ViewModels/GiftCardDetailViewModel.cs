@@ -64,7 +64,7 @@ namespace TalbeNex.ViewModels
 
         private async void PrizeSeen()
         {
-            var response = await prizesService.PrizeSeen(Prize.Id, Prize.PrizeCode, Prize.IdCatalog);
+            await prizesService.PrizeSeen(Prize.Id, Prize.PrizeCode, Prize.IdCatalog);
         }
 
         /// <summary>
