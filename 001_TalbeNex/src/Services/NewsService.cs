@@ -42,7 +42,7 @@ namespace TalbeNex.Services
                 Session = Utility.LocalSave.Get("Session"),
                 IdNews = id
             };
-            WSClient.CustomerArea.Response.ReadNewsRP response = await request.Send();
+            await request.Send();
         }
     }
 }
