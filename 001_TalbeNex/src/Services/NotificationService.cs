@@ -37,7 +37,7 @@ namespace TalbeNex.Services
                 IdMessage = id
             };
 
-            WSClient.CustomerArea.Response.ReadPushRP response = await request.Send();
+            await request.Send();
         }
     }
 }
