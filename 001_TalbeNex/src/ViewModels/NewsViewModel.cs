@@ -238,19 +238,19 @@ namespace TalbeNex.ViewModels
             IsBusy = false;
         }
 
-        async void OpenURL(New t)
+        async void OpenURL(New news)
         {
             // Marking as read is fire and forget; navigation does not wait for it or check its
             // result.
-            _ = newsService.ReadNewsRQ(t.Id);
+            _ = newsService.ReadNewsRQ(news.Id);
 
-            New newNews = TrainigList.Where(it => it.Id == t.Id).First();
+            New newNews = TrainigList.Where(it => it.Id == news.Id).First();
             int index = TrainigList.IndexOf(newNews);
-            t.Seen = true;
+            news.Seen = true;
             // Replacing the item raises a collection change so the row repaints with its read
             // colour.
-            TrainigList[index] = t;
-            await Shell.Current.GoToAsync($"NewsDetailPage?newsId={t.Id}");
+            TrainigList[index] = news;
+            await Shell.Current.GoToAsync($"NewsDetailPage?newsId={news.Id}");
         }
     }
 
