@@ -278,11 +278,8 @@ namespace TalbeNex.ViewModels
             {
                 if (!Seen)
                 {
-                    Color returnColor = Color.White;
                     Application.Current.Resources.TryGetValue("GrayLight", out object colorSeen);
-                    returnColor = (Color)colorSeen;
-
-                    return returnColor;
+                    return (Color)colorSeen;
                 }
                 return Color.White;
             }
