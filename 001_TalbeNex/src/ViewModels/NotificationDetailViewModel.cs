@@ -54,8 +54,8 @@ namespace TalbeNex.ViewModels
                 // Status 5 marks a notification as read; the shared copy is replaced so the list
                 // and badge count reflect it.
                 Notification.Status = 5;
-                var n = NotificationsHolder.Shared.Notifications.Where(it => it.Id == Notification.Id).First();
-                var index = NotificationsHolder.Shared.Notifications.IndexOf(n);
+                var sharedNotification = NotificationsHolder.Shared.Notifications.Where(it => it.Id == Notification.Id).First();
+                var index = NotificationsHolder.Shared.Notifications.IndexOf(sharedNotification);
                 NotificationsHolder.Shared.Notifications[index] = Notification;
                 // The badge counts every notification whose status is not 5.
                 NotificationsHolder.Shared.NumberNotifications = NotificationsHolder.Shared.Notifications.Count(it => it.Status != 5);
