@@ -31,7 +31,7 @@ namespace TalbeNex.ViewModels
             IsBusy = true;
 
             var termsData = await Models.Session.DynamicInfoContent.SearchInfoContent(termsId);
-            var s = termsData.response.StaticContentBody;
+            var termsBody = termsData.response.StaticContentBody;
 
             // iOS uses a larger font size (48px against 18px).
             if(Device.RuntimePlatform == Device.iOS)
@@ -50,7 +50,7 @@ namespace TalbeNex.ViewModels
                           }}
                         </style>
                         </head>
-                        <body>{s}</body></html>";                
+                        <body>{termsBody}</body></html>";                
             }
             else
             {
@@ -66,7 +66,7 @@ namespace TalbeNex.ViewModels
                             text-align: justify;
                             text-justify: inter-word;
                           }}
-                        </style><title></title></head><body>{s}</body></html>";
+                        </style><title></title></head><body>{termsBody}</body></html>";
             }
             IsBusy = false;
         }
