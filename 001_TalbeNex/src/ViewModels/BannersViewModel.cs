@@ -37,11 +37,11 @@ namespace TalbeNex.ViewModels
         private void GetBannerList()
         {
             // Any throw here or below propagates out of the constructor.
-            var list = LocalSave.Get("Banners");
+            var json = LocalSave.Get("Banners");
 
 
             // With none stored the text is empty and deserializes to null: no banners.
-            var banners = JsonConvert.DeserializeObject<List<BannerItem>>(list) ?? new List<BannerItem>();
+            var banners = JsonConvert.DeserializeObject<List<BannerItem>>(json) ?? new List<BannerItem>();
 
             foreach (var d in banners)
             {
