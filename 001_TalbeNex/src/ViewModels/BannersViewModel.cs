@@ -43,12 +43,12 @@ namespace TalbeNex.ViewModels
             // With none stored the text is empty and deserializes to null: no banners.
             var banners = JsonConvert.DeserializeObject<List<BannerItem>>(json) ?? new List<BannerItem>();
 
-            foreach (var d in banners)
+            foreach (var banner in banners)
             {
                 // Strips every "media/" occurrence, not just a leading one, so "media/a.png"
                 // becomes "a.png".
-                d.Archivo = d.Archivo.Replace("media/", string.Empty);
-                BannerList.Add(d);
+                banner.Archivo = banner.Archivo.Replace("media/", string.Empty);
+                BannerList.Add(banner);
             }
         }
 
