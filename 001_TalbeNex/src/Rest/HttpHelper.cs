@@ -66,15 +66,15 @@ namespace TalbeNex.Rest
         /// </summary>
         public T GetRestServiceDataAsync(Dictionary<string, string> request)
         {
-            HttpWebRequest w = (HttpWebRequest)WebRequest.Create(Config.Shared.LOGIN_SERVICE_ENDPOINT);
+            HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(Config.Shared.LOGIN_SERVICE_ENDPOINT);
 
-            w.ContentType = "text/json";
-            w.Method = "POST";
+            webRequest.ContentType = "text/json";
+            webRequest.Method = "POST";
 
             byte[] byteArray = System.Text.Encoding.ASCII.GetBytes($"{Config.Shared.LOGIN_SERVICE_USERNAME}:{Config.Shared.LOGIN_SERVICE_PASSWORD}");
-            w.Headers.Add("Authorization", "Basic " + Convert.ToBase64String(byteArray));
+            webRequest.Headers.Add("Authorization", "Basic " + Convert.ToBase64String(byteArray));
 
-            using (var sw = new StreamWriter(w.GetRequestStream()))
+            using (var sw = new StreamWriter(webRequest.GetRequestStream()))
             {
                 string json = JsonConvert.SerializeObject(request);
                 sw.Write(json);
@@ -83,7 +83,7 @@ namespace TalbeNex.Rest
             Stream responseStream;
             try
             {
-                responseStream = ((HttpWebResponse)w.GetResponse()).GetResponseStream();
+                responseStream = ((HttpWebResponse)webRequest.GetResponse()).GetResponseStream();
             }
             catch (WebException e)
             {
