@@ -15,12 +15,10 @@ namespace TalbeNex.Models.Session
         {
             var httpHelper = new HttpHelper<InfoContent>();
 
-            var result = await httpHelper.GetCMSServiceDataAsync("StaticContent", new Dictionary<string, string>()
+            return await httpHelper.GetCMSServiceDataAsync("StaticContent", new Dictionary<string, string>()
             {
                 { "staticContentId", contentId },
             });
-
-            return result;
         }
     }
 }
