@@ -62,8 +62,7 @@ namespace TalbeNex.Models.Session
             var apiRest = new HttpHelper<MenuJSON>();
             // Narrows "Menus" to one category and the home type; the result feeds MenuJSONMain
             // only.
-            var result = await apiRest.GetCMSServiceDataAsync("Menus", new Dictionary<string, string>() { { "Category", category }, { "Type", Config.Shared.MenuHome } });
-            MenuJSONMain = result;
+            MenuJSONMain = await apiRest.GetCMSServiceDataAsync("Menus", new Dictionary<string, string>() { { "Category", category }, { "Type", Config.Shared.MenuHome } });
         }
         public static DynamicMenu Current { get; } = new DynamicMenu();
     }
