@@ -128,9 +128,7 @@ namespace TalbeNex.Models
             if (text == null)
                 return null;
 
-            List<PrizeCart> prizes = JsonConvert.DeserializeObject<List<PrizeCart>>(text);
-
-            return prizes;
+            return JsonConvert.DeserializeObject<List<PrizeCart>>(text);
         }
 
         public void CleanInfo(string key)
