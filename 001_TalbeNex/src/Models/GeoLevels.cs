@@ -63,19 +63,19 @@ namespace TalbeNex.Models
 
             // The key separates level and parent, so level 1 with parent 23 (GEO_LEVEL-1-23) and
             // level 12 with parent 3 (GEO_LEVEL-12-3) are kept apart.
-            string K = $"{CacheKeyGeoLevel2}-{levelId}-{fatherId}";
-            if (!(Barrel.Current.IsExpired(K)))
+            string cacheKey = $"{CacheKeyGeoLevel2}-{levelId}-{fatherId}";
+            if (!(Barrel.Current.IsExpired(cacheKey)))
             {
                 // An empty cached list counts as a miss and is fetched again.
-                if (Barrel.Current.Get<List<GeoLevel>>(K).Count > 0)
+                if (Barrel.Current.Get<List<GeoLevel>>(cacheKey).Count > 0)
                 {
-                    return Barrel.Current.Get<List<GeoLevel>>(K);
+                    return Barrel.Current.Get<List<GeoLevel>>(cacheKey);
                 }
             }
             List<GeoLevel> response = await Instance.SearchGeoLevels(fatherId, levelId);
             // Whatever was fetched is cached for seven days; an empty list (none, or an error) is
             // fetched again on the next call.
-            Barrel.Current.Add(key: K, data: response, expireIn: System.TimeSpan.FromDays(7));
+            Barrel.Current.Add(key: cacheKey, data: response, expireIn: System.TimeSpan.FromDays(7));
             return response;
         }
     }
