@@ -15,7 +15,7 @@ namespace TalbeNex.Models
         {
         }
 
-        static string CacheKeyGeoLevel2 { get; } = "GEO_LEVEL";
+        static string CacheKeyGeoLevel { get; } = "GEO_LEVEL";
         static int SHIFT { get; } = 100;
         public static GeoLevels Instance => instance;
 
@@ -63,7 +63,7 @@ namespace TalbeNex.Models
 
             // The key separates level and parent, so level 1 with parent 23 (GEO_LEVEL-1-23) and
             // level 12 with parent 3 (GEO_LEVEL-12-3) are kept apart.
-            string cacheKey = $"{CacheKeyGeoLevel2}-{levelId}-{fatherId}";
+            string cacheKey = $"{CacheKeyGeoLevel}-{levelId}-{fatherId}";
             if (!(Barrel.Current.IsExpired(cacheKey)))
             {
                 // An empty cached list counts as a miss and is fetched again.
