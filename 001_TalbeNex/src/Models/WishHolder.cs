@@ -30,11 +30,11 @@ namespace TalbeNex.Models
         /// </summary>
         public async Task SearchWishList()
         {
-            GetWishlistRP request = await loginService.GetWishList();
-            if (!request.Success)
+            GetWishlistRP response = await loginService.GetWishList();
+            if (!response.Success)
                 return;
 
-            localDB.SaveWishList(request.PrizeList);
+            localDB.SaveWishList(response.PrizeList);
         }
 
         public List<PrizeWishListRO> GetWishList()
