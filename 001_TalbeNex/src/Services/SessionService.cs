@@ -36,17 +36,17 @@ namespace TalbeNex.Services
         //WSClient.BackOffice.Request.SynchroRQ, WSClient.BackOffice.Request.LoginRQ
         async public Task<string> BackOfficeToken()
         {
-            var backOfficeToken = await new WSClient.BackOffice.Request.SynchroRQ().Send();
+            var synchroRP = await new WSClient.BackOffice.Request.SynchroRQ().Send();
 
-            if (backOfficeToken.AnswerCode == 0)
+            if (synchroRP.AnswerCode == 0)
             {
                 var log = new WSClient.BackOffice.Request.LoginRQ()
                 {
-                    SessionID = backOfficeToken.SessionID
+                    SessionID = synchroRP.SessionID
                 };
                 var loginRP = await log.Send();
 
-                return loginRP.AnswerCode == 0 ? backOfficeToken.SessionID : string.Empty;
+                return loginRP.AnswerCode == 0 ? synchroRP.SessionID : string.Empty;
             }
 
             return string.Empty;
