@@ -25,10 +25,10 @@ namespace TalbeNex.Services
         async public Task<string> TerminalSessionID()
         {
             var request = new WSClient.Terminal.Request.SynchroAndLoginRQ();
-            var log = await request.Send();
-            if (log.Success)
+            var loginRP = await request.Send();
+            if (loginRP.Success)
             {
-                return log.SessionID;
+                return loginRP.SessionID;
             }
             return string.Empty;
         }
@@ -40,11 +40,11 @@ namespace TalbeNex.Services
 
             if (synchroRP.AnswerCode == 0)
             {
-                var log = new WSClient.BackOffice.Request.LoginRQ()
+                var loginRQ = new WSClient.BackOffice.Request.LoginRQ()
                 {
                     SessionID = synchroRP.SessionID
                 };
-                var loginRP = await log.Send();
+                var loginRP = await loginRQ.Send();
 
                 return loginRP.AnswerCode == 0 ? synchroRP.SessionID : string.Empty;
             }
@@ -74,10 +74,10 @@ namespace TalbeNex.Services
         async public Task<string> ExternalTransfersSessionID()
         {
             var login = new WSClient.ExternalTransfers.Request.SynchroAndLoginRQ();
-            var log = await login.Send();
-            if (log.Success)
+            var loginRP = await login.Send();
+            if (loginRP.Success)
             {
-                return log.SessionID;
+                return loginRP.SessionID;
             }
             return string.Empty;
         }
