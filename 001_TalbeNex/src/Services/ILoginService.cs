@@ -24,6 +24,6 @@ namespace TalbeNex.Services
         Task<RegresaBannersRP> GetBanners();
         Task<GetWishlistRP> GetWishList();
         Task<LoginWSRP> GetPolicy();
-        void SendPlayerID(string username, string playerIR);
+        void SendPlayerID(string username, string playerID);
     }
 }

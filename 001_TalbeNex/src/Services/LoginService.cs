@@ -140,12 +140,12 @@ namespace TalbeNex.Services
             return await request.Send();
         }
 
-        public async void SendPlayerID(string username, string playerIR)
+        public async void SendPlayerID(string username, string playerID)
         {
             var request = new WSClient.CustomerArea.Request.SendPlayerIdRQ()
             {
                 Session = Utility.LocalSave.Get("Session"),
-                PlayerId = playerIR,
+                PlayerId = playerID,
                 DeviceType = Xamarin.Forms.Device.RuntimePlatform == "iOS" ? WSClient.Model.Enum.DeviceType.IOS : WSClient.Model.Enum.DeviceType.ANDROID,
                 Status = 1
 
