@@ -170,13 +170,13 @@ namespace TalbeNex.Services
             HttpHelper<LoginRP> http = new HttpHelper<LoginRP>();
 
             //Encrypt
-            string textcifOne = EncryptionAES256.Encrypt(numberClient, Config.Shared.LOGIN_SERVICE_KEY, Config.Shared.LOGIN_SERVICE_IV);
-            string textcifSecond = EncryptionAES256.Encrypt(password, Config.Shared.LOGIN_SERVICE_KEY, Config.Shared.LOGIN_SERVICE_IV);
+            string encryptedNumberClient = EncryptionAES256.Encrypt(numberClient, Config.Shared.LOGIN_SERVICE_KEY, Config.Shared.LOGIN_SERVICE_IV);
+            string encryptedPassword = EncryptionAES256.Encrypt(password, Config.Shared.LOGIN_SERVICE_KEY, Config.Shared.LOGIN_SERVICE_IV);
 
             var request = new System.Collections.Generic.Dictionary<string, string>
             {
-                { "userIdDisplay", textcifOne },
-                { "userIdPass",textcifSecond }
+                { "userIdDisplay", encryptedNumberClient },
+                { "userIdPass",encryptedPassword }
             };
 
             var result = http.GetRestServiceDataAsync(request);
