@@ -101,8 +101,7 @@ namespace TalbeNex.ViewModels
             var months = new List<string>{"Enero","Febrero","Marzo","Abril","Mayo","Junio","Julio",
                 "Agosto", "Septiembre","Octubre","Noviembre","Diciembre"};
             var item = date.Split('-');
-            var finalDate = $"{item[0]}-{months[(int.Parse(item[1]) - 1)]}-{item[2]}";
-            return finalDate;
+            return $"{item[0]}-{months[(int.Parse(item[1]) - 1)]}-{item[2]}";
         }
         private string FormatMobile(string mobile)
         {
