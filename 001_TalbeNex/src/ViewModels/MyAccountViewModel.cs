@@ -65,15 +65,15 @@ namespace TalbeNex.ViewModels
                 return;
             }
             IsBusy = true;
-            WSClient.CustomerArea.Response.GetCustomerRP customer = await profileService.GetCustomer();
-            if (customer.Customer == null)
+            WSClient.CustomerArea.Response.GetCustomerRP customerResponse = await profileService.GetCustomer();
+            if (customerResponse.Customer == null)
             {
                 IsBusy = false;
-                await Application.Current.MainPage.Navigation.PushModalAsync(new ErrorPage("Error", customer.Message, "Cerrar"));
+                await Application.Current.MainPage.Navigation.PushModalAsync(new ErrorPage("Error", customerResponse.Message, "Cerrar"));
                 return;
             }
-            customer.Customer.MailContactData = Email;
-            WSClient.CustomerArea.Response.ModifyCustomerRP response = await profileService.ModifyEmailContactInfo(customer.Customer);
+            customerResponse.Customer.MailContactData = Email;
+            WSClient.CustomerArea.Response.ModifyCustomerRP response = await profileService.ModifyEmailContactInfo(customerResponse.Customer);
             if (response.AnswerCode != 0)
             {
                 ErrorPage error = new ErrorPage("Error", response.Message, "Cerrar");
