@@ -96,8 +96,7 @@ namespace TalbeNex.Utility
 
         public List<PrizeWishListRO> GetWishList()
         {
-            var itemList = conexionRealm.All<PrizeWishListRO>();
-            return itemList.ToList();
+            return conexionRealm.All<PrizeWishListRO>().ToList();
         }
 
         /// <summary>
@@ -211,8 +210,7 @@ namespace TalbeNex.Utility
 
         public List<PrizeCartRO> GetPrizeCart()
         {
-            var itemList = conexionRealm.All<PrizeCartRO>();
-            return itemList.ToList();
+            return conexionRealm.All<PrizeCartRO>().ToList();
         }
 
         public void RemovePrizeCart()
@@ -306,8 +304,7 @@ namespace TalbeNex.Utility
 
         public List<PrizeExchangePrizeRO> GetPrizePolls()
         {
-            var itemList = conexionRealm.All<PrizeExchangePrizeRO>();
-            return itemList.ToList();
+            return conexionRealm.All<PrizeExchangePrizeRO>().ToList();
         }
 
         /// <summary>
