@@ -58,9 +58,7 @@ namespace TalbeNex.Models
                 
                 // The smallest of balance, stock and per-prize limit wins; a zero Stock or
                 // MaxExchange blocks redeeming.
-                var maxList = new List<long>() { max, Stock, MaxExchange };
-
-                return maxList.Min();
+                return new List<long>() { max, Stock, MaxExchange }.Min();
             }
         }
         public double PointsTotal
