@@ -93,7 +93,7 @@ namespace TalbeNex.ViewModels
             if (Device.RuntimePlatform == "iOS") {
                 if (!currentTab.Contains("HomePage"))
                 {
-                    ((ShellItem)AppShell.Shared.tabBar).CurrentItem = AppShell.Shared.homeTab;
+                    AppShell.Shared.tabBar.CurrentItem = AppShell.Shared.homeTab;
                 }
             }
 
