@@ -276,7 +276,7 @@ namespace TalbeNex
             Shell.Current.FlyoutIsPresented = false;
 
             // Reads the route of the section that is active before navigating.
-            var currentRoute = ((BaseShellItem)Shell.Current.CurrentItem.CurrentItem).Route;
+            var currentRoute = Shell.Current.CurrentItem.CurrentItem.Route;
             // On iOS, when the user is outside the home tab and the target route is under
             // HomePage, the home tab is selected first, and only then does GoToAsync run.
             if(Device.RuntimePlatform == "iOS" && !currentRoute.Contains("HomePage") && route.Contains("HomePage"))
