@@ -316,7 +316,7 @@ namespace TalbeNex
         /// and, when HasLine is set, a 1-unit black separator spanning both columns in the second
         /// row.
         /// </summary>
-        public DataTemplate MenuTemplate(MenuItemInfo r)
+        public DataTemplate MenuTemplate(MenuItemInfo menuItem)
         {
             return new DataTemplate(() =>
             {
@@ -334,13 +334,13 @@ namespace TalbeNex
                         new RowDefinition{Height = new GridLength(1)}
                     }
                 };
-                grid.Children.Add(new Image { Source = r.Image, Margin = new Thickness(0,0,5,0) });
+                grid.Children.Add(new Image { Source = menuItem.Image, Margin = new Thickness(0,0,5,0) });
                 // If the HeadingBlack3 resource is missing, headingStyle is null and the label
                 // keeps its default style, with the explicit font settings below still applied.
                 Application.Current.Resources.TryGetValue("HeadingBlack3", out var headingStyle);
                 var label = new Label
                 {
-                    Text = r.Label,
+                    Text = menuItem.Label,
                     Style = (Style)headingStyle,
 
                     FontAttributes = FontAttributes.Bold,
@@ -351,7 +351,7 @@ namespace TalbeNex
                 Grid.SetColumn(label, 1);
                 grid.Children.Add(label);
 
-                if (r.HasLine == true)
+                if (menuItem.HasLine == true)
                 {
                     var line = new BoxView
                     {
