@@ -161,7 +161,7 @@ namespace TalbeNex.ViewModels
             foreach (CustomerMLNInfo item in resReferrals.InferiorLevelCustomers)
             {
                 // A null surname leaves a trailing space after the name.
-                ReferralInfo infor = new ReferralInfo {
+                ReferralInfo referral = new ReferralInfo {
                     Name = item.Name + " " + (item.Surname ?? ""),
                 };
 
@@ -169,13 +169,13 @@ namespace TalbeNex.ViewModels
                 if(statusDynamicValue != null)
                 {
                     // A non-numeric or unlisted value leaves the status empty.
-                    infor.Status = long.TryParse(statusDynamicValue.Value, out long status) && StatusName.TryGetValue(status, out string name) ? name : null;
+                    referral.Status = long.TryParse(statusDynamicValue.Value, out long status) && StatusName.TryGetValue(status, out string name) ? name : null;
                 }
 
                 CustomerLoginDynamicFields codeDynamicValue = item.DynamicFields.Find(it => it.Id == Config.Shared.CampaignDynamicId.ToString());
                 if (codeDynamicValue != null) {
                     // The campaign value is shown with a "C" prefix, e.g. "12" becomes "C12".
-                    infor.Code = "C" + codeDynamicValue.Value;
+                    referral.Code = "C" + codeDynamicValue.Value;
                 }
 
                 CustomerLoginDynamicFields dateDynamicValue = item.DynamicFields.Find(it => it.Id == Config.Shared.DateDynamicId.ToString());
@@ -184,9 +184,9 @@ namespace TalbeNex.ViewModels
                     // An unparseable or non dd/MM/yyyy date leaves DateTime.MinValue rather than
                     // throwing.
                     DateTime.TryParseExact(dateDynamicValue.Value, "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out DateTime dateTime);
-                    infor.Date = dateTime;
+                    referral.Date = dateTime;
                 }
-                referralListNew.Add(infor);
+                referralListNew.Add(referral);
             }
 
             ReferralComplete.AddRange(referralListNew);
