@@ -57,13 +57,13 @@ namespace TalbeNex.Converters
 
             if (item.OtherImages != null)
             {
-                foreach (var ot in item.OtherImages)
+                foreach (var otherImage in item.OtherImages)
                 {
                     dataPrize.OtherImages.Add(new PrizeRO.OtherImageRO()
                     {
-                        OrderImage = ot.OrderImage,
-                        PathImage = string.IsNullOrEmpty(ot.PathImage) ? "default_premio.png" : ot.PathImage,
-                        PathImageAbsolute = string.IsNullOrEmpty(ot.PathImageAbsolute) ? "default_premio.png" : ot.PathImageAbsolute
+                        OrderImage = otherImage.OrderImage,
+                        PathImage = string.IsNullOrEmpty(otherImage.PathImage) ? "default_premio.png" : otherImage.PathImage,
+                        PathImageAbsolute = string.IsNullOrEmpty(otherImage.PathImageAbsolute) ? "default_premio.png" : otherImage.PathImageAbsolute
                     }
                     );
                 }
