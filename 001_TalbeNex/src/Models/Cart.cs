@@ -63,11 +63,11 @@ namespace TalbeNex.Models
 
             if (prize != null)
             {
-                int currentItem = Items.IndexOf(prize);
+                int index = Items.IndexOf(prize);
                 prize.Quantity += prizeCart.Quantity;
                 // Writing the item back to the same index raises a replace notification so bound
                 // lists redraw.
-                Items[currentItem] = prize;
+                Items[index] = prize;
             }
             else {
                 Items.Add(prizeCart);
