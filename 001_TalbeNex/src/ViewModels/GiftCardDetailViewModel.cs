@@ -50,8 +50,8 @@ namespace TalbeNex.ViewModels
             prizesService = DependencyService.Get<IPrizesService>();
             DisperseCommand = new Command<Object>(points => Disperse(Convert.ToDouble(points)));
 
-            string prize = LocalSave.Get("Prize");
-            Prize = JsonConvert.DeserializeObject<PrizeRO>(prize);
+            string json = LocalSave.Get("Prize");
+            Prize = JsonConvert.DeserializeObject<PrizeRO>(json);
 
             // PrizeCode must be an integer string, or int.Parse throws inside the constructor.
             GiftCard = localDB.GetGiftCard(int.Parse(Prize.PrizeCode));
