@@ -64,7 +64,7 @@ namespace TalbeNex.Rest
         /// <summary>
         /// Synchronous POST of the request entries as a JSON object to the login service.
         /// </summary>
-        public T GetRestServiceDataAsync(Dictionary<string, string> request)
+        public T GetRestServiceData(Dictionary<string, string> request)
         {
             HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(Config.Shared.LOGIN_SERVICE_ENDPOINT);
 

@@ -179,7 +179,7 @@ namespace TalbeNex.Services
                 { "userIdPass",encryptedPassword }
             };
 
-            var result = http.GetRestServiceDataAsync(request);
+            var result = http.GetRestServiceData(request);
 
             if (result.Success != null) return true;
             else return false;
