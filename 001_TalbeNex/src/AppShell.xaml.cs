@@ -37,7 +37,7 @@ namespace TalbeNex
         /// </summary>
         public ICommand UrlCommand => new Command<string>(async(s) => { await Browser.OpenAsync(LocalSave.Get("UrlPrivacy")); });
 
-        public ICommand LogOutCommand => new Command(LogOutCommandActionAsync);
+        public ICommand LogOutCommand => new Command(LogOutCommandAction);
 
         MenuItem Logout { get; set; }
 
@@ -371,7 +371,7 @@ namespace TalbeNex
         /// flyout or trim the navigation stack. Any cleanup step added there should be added here
         /// as well.
         /// </summary>
-        void LogOutCommandActionAsync()
+        void LogOutCommandAction()
         {
             CustomerProfile.Instance.CleanCustomer();
             Barrel.Current.Empty(key: "CATALOG_KEY");
