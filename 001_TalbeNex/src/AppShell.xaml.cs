@@ -37,7 +37,7 @@ namespace TalbeNex
         /// </summary>
         public ICommand UrlCommand => new Command<string>(async(s) => { await Browser.OpenAsync(LocalSave.Get("UrlPrivacy")); });
 
-        public ICommand LogOutCommand => new Command(LogOutCommandActionAsync);
+        public ICommand LogOutCommand => new Command(LogOutCommandAction);
 
         MenuItem Logout { get; set; }
 
@@ -276,7 +276,7 @@ namespace TalbeNex
             Shell.Current.FlyoutIsPresented = false;
 
             // Reads the route of the section that is active before navigating.
-            var currentRoute = ((BaseShellItem)Shell.Current.CurrentItem.CurrentItem).Route;
+            var currentRoute = Shell.Current.CurrentItem.CurrentItem.Route;
             // On iOS, when the user is outside the home tab and the target route is under
             // HomePage, the home tab is selected first, and only then does GoToAsync run.
             if(Device.RuntimePlatform == "iOS" && !currentRoute.Contains("HomePage") && route.Contains("HomePage"))
@@ -316,7 +316,7 @@ namespace TalbeNex
         /// and, when HasLine is set, a 1-unit black separator spanning both columns in the second
         /// row.
         /// </summary>
-        public DataTemplate MenuTemplate(MenuItemInfo r)
+        public DataTemplate MenuTemplate(MenuItemInfo menuItem)
         {
             return new DataTemplate(() =>
             {
@@ -334,13 +334,13 @@ namespace TalbeNex
                         new RowDefinition{Height = new GridLength(1)}
                     }
                 };
-                grid.Children.Add(new Image { Source = r.Image, Margin = new Thickness(0,0,5,0) });
+                grid.Children.Add(new Image { Source = menuItem.Image, Margin = new Thickness(0,0,5,0) });
                 // If the HeadingBlack3 resource is missing, headingStyle is null and the label
                 // keeps its default style, with the explicit font settings below still applied.
                 Application.Current.Resources.TryGetValue("HeadingBlack3", out var headingStyle);
                 var label = new Label
                 {
-                    Text = r.Label,
+                    Text = menuItem.Label,
                     Style = (Style)headingStyle,
 
                     FontAttributes = FontAttributes.Bold,
@@ -351,7 +351,7 @@ namespace TalbeNex
                 Grid.SetColumn(label, 1);
                 grid.Children.Add(label);
 
-                if (r.HasLine == true)
+                if (menuItem.HasLine == true)
                 {
                     var line = new BoxView
                     {
@@ -371,7 +371,7 @@ namespace TalbeNex
         /// flyout or trim the navigation stack. Any cleanup step added there should be added here
         /// as well.
         /// </summary>
-        void LogOutCommandActionAsync()
+        void LogOutCommandAction()
         {
             CustomerProfile.Instance.CleanCustomer();
             Barrel.Current.Empty(key: "CATALOG_KEY");

@@ -63,11 +63,11 @@ namespace TalbeNex.Models
 
             if (prize != null)
             {
-                int currentItem = Items.IndexOf(prize);
+                int index = Items.IndexOf(prize);
                 prize.Quantity += prizeCart.Quantity;
                 // Writing the item back to the same index raises a replace notification so bound
                 // lists redraw.
-                Items[currentItem] = prize;
+                Items[index] = prize;
             }
             else {
                 Items.Add(prizeCart);
@@ -128,9 +128,7 @@ namespace TalbeNex.Models
             if (text == null)
                 return null;
 
-            List<PrizeCart> prizes = JsonConvert.DeserializeObject<List<PrizeCart>>(text);
-
-            return prizes;
+            return JsonConvert.DeserializeObject<List<PrizeCart>>(text);
         }
 
         public void CleanInfo(string key)

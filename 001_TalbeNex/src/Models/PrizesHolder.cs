@@ -78,7 +78,7 @@ namespace TalbeNex.Models
 
                 // Only prizes whose catalog is in the enabled gallery are kept, then only
                 // in-stock, enabled ones.
-                List<WSClient.Model.PrizeCustomer> allPrize = response.PrizeList.FindAll(it => PrizeCategoriesGallery.Any(it2 => it2.Id == it.IdCatalog));
+                List<WSClient.Model.PrizeCustomer> allPrize = response.PrizeList.FindAll(it => PrizeCategoriesGallery.Any(catalog => catalog.Id == it.IdCatalog));
                 Prizes.AddRange(PrizeRequetToModel(allPrize.Where(x => x.Stock > 0 && x.Flags.Enabled).ToList()));
                 
             } while (initLimit < recordsTotal);
@@ -95,7 +95,7 @@ namespace TalbeNex.Models
                 // prizes of its own.
                 if(category.IdFather != 0)
                 {
-                    PrizeCategoryRO pcFather = new PrizeCategoryRO()
+                    PrizeCategoryRO pcChild = new PrizeCategoryRO()
                     {
                         Id = category.Id,
                         Description = category.Description,
@@ -109,12 +109,12 @@ namespace TalbeNex.Models
                     if(subCategoryList.ContainsKey(category.IdFather))
                     {
                         List<IPickerObjectSelected> catList = subCategoryList[category.IdFather];
-                        catList.Add(pcFather);
+                        catList.Add(pcChild);
                         subCategoryList[category.IdFather] = catList;
                     }else
                     {
                         List<IPickerObjectSelected> catList = new List<IPickerObjectSelected>();
-                        catList.Add(pcFather);
+                        catList.Add(pcChild);
                         subCategoryList.Add(category.IdFather, catList);
                     }
 
@@ -122,18 +122,18 @@ namespace TalbeNex.Models
                     // otherwise its subcategories are never attached.
                     if(PrizeCategories.Find(it => it.Id == category.IdFather) == null)
                     {
-                        WSClient.Model.PrizeCategory categoryB = responseCategories.CategoryList.Find(it => it.Id == category.IdFather && it.Flags.Enabled);
-                        if(categoryB != null)
+                        WSClient.Model.PrizeCategory fatherCategory = responseCategories.CategoryList.Find(it => it.Id == category.IdFather && it.Flags.Enabled);
+                        if(fatherCategory != null)
                         {
-                            PrizeCategoryRO pcFather2 = new PrizeCategoryRO()
+                            PrizeCategoryRO pcFather = new PrizeCategoryRO()
                             {
-                                Id = categoryB.Id,
-                                Description = categoryB.Description,
+                                Id = fatherCategory.Id,
+                                Description = fatherCategory.Description,
                                 Father = true,
-                                ImagePath = categoryB.ImageFile,
-                                Order = categoryB.Order,
+                                ImagePath = fatherCategory.ImageFile,
+                                Order = fatherCategory.Order,
                             };
-                            PrizeCategories.Add(pcFather2);
+                            PrizeCategories.Add(pcFather);
                         }
                     }
                 }
@@ -210,7 +210,7 @@ namespace TalbeNex.Models
             if (!response.Success)
                 return false;
 
-            List<WSClient.Model.PrizeCustomer> allPrize = response.PrizeList.FindAll(it => PrizeCategoriesGallery.Any(it2 => it2.Id == it.IdCatalog));
+            List<WSClient.Model.PrizeCustomer> allPrize = response.PrizeList.FindAll(it => PrizeCategoriesGallery.Any(catalog => catalog.Id == it.IdCatalog));
             PrizesOutstading.AddRange(PrizeRequetToModel(allPrize));
             return true;
         }
@@ -231,7 +231,7 @@ namespace TalbeNex.Models
             if (!response.Success)
                 return false;
 
-            List<WSClient.Model.PrizeCustomer> allPrize = response.PrizeList.FindAll(it => PrizeCategoriesGallery.Any(it2 => it2.Id == it.IdCatalog));
+            List<WSClient.Model.PrizeCustomer> allPrize = response.PrizeList.FindAll(it => PrizeCategoriesGallery.Any(catalog => catalog.Id == it.IdCatalog));
             PrizesSeasson.AddRange(PrizeRequetToModel(allPrize));
             return true;
         }
@@ -254,7 +254,7 @@ namespace TalbeNex.Models
             if (!response.Success)
                 return false;
 
-            List<WSClient.Model.PrizeCustomer> allPrize = response.PrizeList.FindAll(it => PrizeCategoriesGallery.Any(it2 => it2.Id == it.IdCatalog));
+            List<WSClient.Model.PrizeCustomer> allPrize = response.PrizeList.FindAll(it => PrizeCategoriesGallery.Any(catalog => catalog.Id == it.IdCatalog));
             PrizesRedeemed.AddRange(PrizeRequetToModel(allPrize));
             return true;
         }

@@ -140,12 +140,12 @@ namespace TalbeNex.Services
             return await request.Send();
         }
 
-        public async void SendPlayerID(string username, string playerIR)
+        public async void SendPlayerID(string username, string playerID)
         {
             var request = new WSClient.CustomerArea.Request.SendPlayerIdRQ()
             {
                 Session = Utility.LocalSave.Get("Session"),
-                PlayerId = playerIR,
+                PlayerId = playerID,
                 DeviceType = Xamarin.Forms.Device.RuntimePlatform == "iOS" ? WSClient.Model.Enum.DeviceType.IOS : WSClient.Model.Enum.DeviceType.ANDROID,
                 Status = 1
 
@@ -170,16 +170,16 @@ namespace TalbeNex.Services
             HttpHelper<LoginRP> http = new HttpHelper<LoginRP>();
 
             //Encrypt
-            string textcifOne = EncryptionAES256.Encrypt(numberClient, Config.Shared.LOGIN_SERVICE_KEY, Config.Shared.LOGIN_SERVICE_IV);
-            string textcifSecond = EncryptionAES256.Encrypt(password, Config.Shared.LOGIN_SERVICE_KEY, Config.Shared.LOGIN_SERVICE_IV);
+            string encryptedNumberClient = EncryptionAES256.Encrypt(numberClient, Config.Shared.LOGIN_SERVICE_KEY, Config.Shared.LOGIN_SERVICE_IV);
+            string encryptedPassword = EncryptionAES256.Encrypt(password, Config.Shared.LOGIN_SERVICE_KEY, Config.Shared.LOGIN_SERVICE_IV);
 
             var request = new System.Collections.Generic.Dictionary<string, string>
             {
-                { "userIdDisplay", textcifOne },
-                { "userIdPass",textcifSecond }
+                { "userIdDisplay", encryptedNumberClient },
+                { "userIdPass",encryptedPassword }
             };
 
-            var result = http.GetRestServiceDataAsync(request);
+            var result = http.GetRestServiceData(request);
 
             if (result.Success != null) return true;
             else return false;

@@ -25,10 +25,10 @@ namespace TalbeNex.Services
         async public Task<string> TerminalSessionID()
         {
             var request = new WSClient.Terminal.Request.SynchroAndLoginRQ();
-            var log = await request.Send();
-            if (log.Success)
+            var loginRP = await request.Send();
+            if (loginRP.Success)
             {
-                return log.SessionID;
+                return loginRP.SessionID;
             }
             return string.Empty;
         }
@@ -36,17 +36,17 @@ namespace TalbeNex.Services
         //WSClient.BackOffice.Request.SynchroRQ, WSClient.BackOffice.Request.LoginRQ
         async public Task<string> BackOfficeToken()
         {
-            var backOfficeToken = await new WSClient.BackOffice.Request.SynchroRQ().Send();
+            var synchroRP = await new WSClient.BackOffice.Request.SynchroRQ().Send();
 
-            if (backOfficeToken.AnswerCode == 0)
+            if (synchroRP.AnswerCode == 0)
             {
-                var log = new WSClient.BackOffice.Request.LoginRQ()
+                var loginRQ = new WSClient.BackOffice.Request.LoginRQ()
                 {
-                    SessionID = backOfficeToken.SessionID
+                    SessionID = synchroRP.SessionID
                 };
-                var loginRP = await log.Send();
+                var loginRP = await loginRQ.Send();
 
-                return loginRP.AnswerCode == 0 ? backOfficeToken.SessionID : string.Empty;
+                return loginRP.AnswerCode == 0 ? synchroRP.SessionID : string.Empty;
             }
 
             return string.Empty;
@@ -74,10 +74,10 @@ namespace TalbeNex.Services
         async public Task<string> ExternalTransfersSessionID()
         {
             var login = new WSClient.ExternalTransfers.Request.SynchroAndLoginRQ();
-            var log = await login.Send();
-            if (log.Success)
+            var loginRP = await login.Send();
+            if (loginRP.Success)
             {
-                return log.SessionID;
+                return loginRP.SessionID;
             }
             return string.Empty;
         }

@@ -131,7 +131,7 @@ namespace TalbeNex.ViewModels
                 ItemTreshold = 1;
             }
 
-            var resPizes = await new GetMLMInfoRQ
+            var resReferrals = await new GetMLMInfoRQ
             {
                 Session = LocalSave.Get("Session"),
                 Pagination = new Pagination
@@ -141,7 +141,7 @@ namespace TalbeNex.ViewModels
                 }
             }.Send();
 
-            if (!resPizes.Success)
+            if (!resReferrals.Success)
             {
                 return new List<ReferralInfo>();
             }
@@ -151,31 +151,31 @@ namespace TalbeNex.ViewModels
             initLimit += shift;
 
 
-            if (resPizes.Pagination.RecordsTotal < initLimit)
+            if (resReferrals.Pagination.RecordsTotal < initLimit)
             {
                 ItemTreshold = -1;
             }
 
             var referralListNew = new List<ReferralInfo>();
 
-            foreach (CustomerMLNInfo item in resPizes.InferiorLevelCustomers)
+            foreach (CustomerMLNInfo item in resReferrals.InferiorLevelCustomers)
             {
                 // A null surname leaves a trailing space after the name.
-                ReferralInfo infor = new ReferralInfo {
+                ReferralInfo referral = new ReferralInfo {
                     Name = item.Name + " " + (item.Surname ?? ""),
                 };
 
-                CustomerLoginDynamicFields campaignDynamicValue = item.DynamicFields.Find(it => it.Id == Config.Shared.StatusReferredDynamicId.ToString());
-                if(campaignDynamicValue != null)
+                CustomerLoginDynamicFields statusDynamicValue = item.DynamicFields.Find(it => it.Id == Config.Shared.StatusReferredDynamicId.ToString());
+                if(statusDynamicValue != null)
                 {
                     // A non-numeric or unlisted value leaves the status empty.
-                    infor.Status = long.TryParse(campaignDynamicValue.Value, out long status) && StatusName.TryGetValue(status, out string name) ? name : null;
+                    referral.Status = long.TryParse(statusDynamicValue.Value, out long status) && StatusName.TryGetValue(status, out string name) ? name : null;
                 }
 
                 CustomerLoginDynamicFields codeDynamicValue = item.DynamicFields.Find(it => it.Id == Config.Shared.CampaignDynamicId.ToString());
                 if (codeDynamicValue != null) {
                     // The campaign value is shown with a "C" prefix, e.g. "12" becomes "C12".
-                    infor.Code = "C" + codeDynamicValue.Value;
+                    referral.Code = "C" + codeDynamicValue.Value;
                 }
 
                 CustomerLoginDynamicFields dateDynamicValue = item.DynamicFields.Find(it => it.Id == Config.Shared.DateDynamicId.ToString());
@@ -184,9 +184,9 @@ namespace TalbeNex.ViewModels
                     // An unparseable or non dd/MM/yyyy date leaves DateTime.MinValue rather than
                     // throwing.
                     DateTime.TryParseExact(dateDynamicValue.Value, "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out DateTime dateTime);
-                    infor.Date = dateTime;
+                    referral.Date = dateTime;
                 }
-                referralListNew.Add(infor);
+                referralListNew.Add(referral);
             }
 
             ReferralComplete.AddRange(referralListNew);

@@ -91,7 +91,7 @@ namespace TalbeNex.ViewModels
                         Id = wishPrize.Id,
                         CatalogId = wishPrize.CatalogId,
                         Code = wishPrize.Code,
-                        Status = prize.Id == item.Id ? 0 : 1
+                        Status = prize.Id == item.Id ? WSEnum.WishListStatus.Selected : WSEnum.WishListStatus.Active
                     });
             }
 
@@ -104,8 +104,8 @@ namespace TalbeNex.ViewModels
                 PrizeList.Remove(prize);
 
                 // Elimina de la base de datos local
-                PrizeWishListRO wp = WishHolder.Shared.GetWishList().Find(it => it.Id == prize.Id);
-                localDB.RemoveToWishList(wp);
+                PrizeWishListRO wishPrize = WishHolder.Shared.GetWishList().Find(it => it.Id == prize.Id);
+                localDB.RemoveToWishList(wishPrize);
             }
 
             NoWishList = PrizeList.Count == 0;

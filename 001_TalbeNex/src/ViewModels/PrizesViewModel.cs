@@ -172,9 +172,8 @@ namespace TalbeNex.ViewModels
                 request.Add(new Prize { Id = it.Id, CatalogId = it.CatalogId, Code = it.Code, Status = it.Id == id ? WSEnum.WishListStatus.Selected : WSEnum.WishListStatus.Active });
 
             }
-            var servicio = this.prizesService;
 
-            return (await servicio.UpdateWishlist(Models.Session.CustomerProfile.Instance.Id.ToString(), request)).Success;
+            return (await this.prizesService.UpdateWishlist(Models.Session.CustomerProfile.Instance.Id.ToString(), request)).Success;
         }
 
         /// <summary>
@@ -214,7 +213,7 @@ namespace TalbeNex.ViewModels
 
             List<PrizeRO> filterList = list.FindAll(it =>
                  (StaticFilter.PrizeType == "outstandind" ? it.OutstandingPrize : true) &&
-                 (StaticFilter.PrizeType == "redemed" ? PrizesHolder.Shared.PrizesRedeemed.Find(it2 => it2.Id == it.Id) != null : true) &&
+                 (StaticFilter.PrizeType == "redemed" ? PrizesHolder.Shared.PrizesRedeemed.Find(redeemed => redeemed.Id == it.Id) != null : true) &&
                  (StaticFilter.PrizeType == "offers" ? it.HasPromotion : true) &&
                  (StaticFilter.PrizeType == "season" ? it.Seasson : true)
                 );
