@@ -34,23 +34,23 @@ namespace TalbeNex.Tests
                 ((IShellItemController)Shell.tabBar).ProposeSection(Shell.tabBar.Items.First(s => s.CurrentItem.Route == "NewsPage")));
             var vm = (NewsViewModel)Assert.IsType<NewsPage>(Page).BindingContext;
             Assert.Equal(new[] { "Todas", "Promociones", "Novedades" }, vm.Categories.Select(c => c.Name));
-            Assert.Equal(4, vm.TrainigList.Count);
+            Assert.Equal(4, vm.NewsList.Count);
 
             await HeadlessHost.Run(async () => Find<Picker>().SelectedIndex = 1);
-            Assert.Equal(new[] { "Promociones", "Promociones" }, vm.TrainigList.Select(n => n.Category.Name));
+            Assert.Equal(new[] { "Promociones", "Promociones" }, vm.NewsList.Select(n => n.Category.Name));
 
             await HeadlessHost.Run(async () => Find<RefreshView>().IsRefreshing = true);
-            Assert.Equal(4, vm.TrainigList.Count);
+            Assert.Equal(4, vm.NewsList.Count);
             Assert.False(vm.IsRefreshing);
 
-            var unread = vm.TrainigList.First(n => !n.Seen);
+            var unread = vm.NewsList.First(n => !n.Seen);
             await TapRow(unread);
             Assert.Equal("//NewsPage/NewsDetailPage", Location);
             Assert.NotNull(Text(unread.LongDescription));
             await TapButton("<< Regresar a Noticias");
             Assert.IsType<NewsPage>(Page);
             await HeadlessHost.Run(async () => vm.RefreshList());
-            Assert.True(vm.TrainigList.Single(n => n.Id == unread.Id).Seen);
+            Assert.True(vm.NewsList.Single(n => n.Id == unread.Id).Seen);
         }
 
         [Fact]

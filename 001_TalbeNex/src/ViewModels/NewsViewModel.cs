@@ -32,7 +32,7 @@ namespace TalbeNex.ViewModels
         /// Static cache shared with NewsDetailViewModel, which finds the opened item here.
         /// </summary>
         public static List<New> NewsComplete { get; } = new List<New>();
-        public RangeObservableCollection<New> TrainigList
+        public RangeObservableCollection<New> NewsList
         {
             get;
         } = new RangeObservableCollection<New>();
@@ -197,18 +197,18 @@ namespace TalbeNex.ViewModels
             if (CategoryId == null)
                 return;
 
-            TrainigList.Clear();
+            NewsList.Clear();
 
             if (CategoryId.Id != 0)
             {
-                TrainigList.AddRange(NewsComplete.FindAll(it => it.Category.Id == CategoryId.Id));
+                NewsList.AddRange(NewsComplete.FindAll(it => it.Category.Id == CategoryId.Id));
             }
             else
             {
-                TrainigList.AddRange(NewsComplete);
+                NewsList.AddRange(NewsComplete);
             }
 
-            NoNewsFound = TrainigList.Count == 0;
+            NoNewsFound = NewsList.Count == 0;
         }
 
         /// <summary>
@@ -228,10 +228,10 @@ namespace TalbeNex.ViewModels
             // Cleared first because FillCategories returns early when categories exist.
             Categories.Clear();
             FillCategories();
-            TrainigList.Clear();
-            TrainigList.AddRange(NewsComplete);
+            NewsList.Clear();
+            NewsList.AddRange(NewsComplete);
 
-            NoNewsFound = TrainigList.Count == 0;
+            NoNewsFound = NewsList.Count == 0;
 
             IsRefreshing = false;
 
@@ -244,12 +244,12 @@ namespace TalbeNex.ViewModels
             // result.
             _ = newsService.ReadNewsRQ(news.Id);
 
-            New newNews = TrainigList.Where(it => it.Id == news.Id).First();
-            int index = TrainigList.IndexOf(newNews);
+            New newNews = NewsList.Where(it => it.Id == news.Id).First();
+            int index = NewsList.IndexOf(newNews);
             news.Seen = true;
             // Replacing the item raises a collection change so the row repaints with its read
             // colour.
-            TrainigList[index] = news;
+            NewsList[index] = news;
             await Shell.Current.GoToAsync($"NewsDetailPage?newsId={news.Id}");
         }
     }
