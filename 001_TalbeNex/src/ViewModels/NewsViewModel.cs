@@ -68,17 +68,17 @@ namespace TalbeNex.ViewModels
             }
         }
 
-        private NewsCategory categoryId;
+        private NewsCategory selectedCategory;
         /// <summary>
         /// Changing the category reapplies the filter at once.
         /// </summary>
-        public NewsCategory CategoryId
+        public NewsCategory SelectedCategory
         {
-            get { return categoryId; }
+            get { return selectedCategory; }
             set
             {
-                categoryId = value;
-                OnPropertyChanged(nameof(CategoryId));
+                selectedCategory = value;
+                OnPropertyChanged(nameof(SelectedCategory));
 
                 Filter();
             }
@@ -188,20 +188,20 @@ namespace TalbeNex.ViewModels
             Categories.AddRange(OptionsFullList);
 
             // Selecting the first option through the property also runs Filter.
-            CategoryId = Categories[0];
+            SelectedCategory = Categories[0];
         }
 
         public void Filter()
         {
             // Null until FillCategories has run; before that there is nothing to filter by.
-            if (CategoryId == null)
+            if (SelectedCategory == null)
                 return;
 
             NewsList.Clear();
 
-            if (CategoryId.Id != 0)
+            if (SelectedCategory.Id != 0)
             {
-                NewsList.AddRange(NewsComplete.FindAll(it => it.Category.Id == CategoryId.Id));
+                NewsList.AddRange(NewsComplete.FindAll(it => it.Category.Id == SelectedCategory.Id));
             }
             else
             {
