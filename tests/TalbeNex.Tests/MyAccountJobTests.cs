@@ -140,7 +140,7 @@ namespace TalbeNex.Tests
         {
             await LogIn("10000001", "Clave123");
             var wishes = (WishListModalViewModel)Page.BindingContext;
-            await HeadlessHost.Run(async () => wishes.AddToCardCommand.Execute(wishes.WishList.First(p => p.CanReedem)));
+            await HeadlessHost.Run(async () => wishes.AddToCartCommand.Execute(wishes.WishList.First(p => p.CanReedem)));
             await HeadlessHost.Run(async () => wishes.CloseCommand.Execute(null));
             await Open<object>("Mis redenciones");
             await Scroll();

@@ -14,12 +14,12 @@ namespace TalbeNex.ViewModels
         public RangeObservableCollection<PrizeRO> WishList { get; set; } = new RangeObservableCollection<PrizeRO>();
 
         public ICommand CloseCommand { get; }
-        public ICommand AddToCardCommand { get; }
+        public ICommand AddToCartCommand { get; }
 
         public WishListModalViewModel()
         {
             this.CloseCommand = new Command(CloseModal);
-            this.AddToCardCommand = new Command<PrizeRO>((param) => AddToCartClicked(param));
+            this.AddToCartCommand = new Command<PrizeRO>((param) => AddToCartClicked(param));
 
         }
 
